@@ -1,0 +1,11 @@
+using System;
+
+namespace WebApi.Models
+{
+    /// <summary>
+    /// Marker attribute with no members.
+    /// </summary>
+    internal class MetatypeAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,70 @@
+using System.Web;
+
+namespace WebApi.Models
+{
+    /// <summary>
+    /// Company identity. CPFCNPJEmpresa is an int, so any leading zeros are lost and numbers above
+    /// int.MaxValue cannot be stored.
+    /// </summary>
+    public class NFSeModel
+    {
+        private int v_IDEmpresa;
+
+        public NFSeModel(int idempresa, int cpfcnpjempresa, string nomeempresa)
+        {
+            v_IDEmpresa = idempresa;
+            this.v_CPFCNPJEmpresa = cpfcnpjempresa;
+            this.v_NomeEmpresa = nomeempresa;
+        }
+
+        private int v_CPFCNPJEmpresa;
+
+        private string v_NomeEmpresa;
+
+        /// <summary>
+        /// Parameterless constructor used for deserialization. Fields start at 0 and null.
+        /// </summary>
+        public NFSeModel()
+        {
+        }
+
+        public int IDEmpresa
+        {
+            get
+            {
+                return v_IDEmpresa;
+            }
+
+            set
+            {
+                v_IDEmpresa = value;
+            }
+        }
+
+        public int CPFCNPJEmpresa
+        {
+            get
+            {
+                return v_CPFCNPJEmpresa;
+            }
+
+            set
+            {
+                v_CPFCNPJEmpresa = value;
+            }
+        }
+
+        public string NomeEmpresa
+        {
+            get
+            {
+                return v_NomeEmpresa;
+            }
+
+            set
+            {
+                v_NomeEmpresa = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace WebApi.Models.Validations
+{
+    /// <summary>
+    /// Rules for a password change come from ITrocaSenhaValidation.
+    /// </summary>
+    [MetadataType(typeof(ITrocaSenhaValidation))]
+    public class TrocaSenhaValidation : UsuarioValidationModel
+    {
+    }
+}

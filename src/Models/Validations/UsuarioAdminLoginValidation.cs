@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace WebApi.Models.Validations
+{
+    /// <summary>
+    /// Validation rules come from ILoginValidation applied through MetadataType.
+    /// </summary>
+    [MetadataType(typeof(ILoginValidation))]
+    public class UsuarioAdminLoginValidation : UsuarioValidationModel
+    {
+    }
+}

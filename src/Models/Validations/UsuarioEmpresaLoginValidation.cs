@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace WebApi.Models.Validations
+{
+    /// <summary>
+    /// Uses ILoginEmpresaValidation, which can require the company code.
+    /// </summary>
+    [MetadataType(typeof(ILoginEmpresaValidation))]
+    public class UsuarioEmpresaLoginValidation : UsuarioValidationModel
+    {
+    }
+}
