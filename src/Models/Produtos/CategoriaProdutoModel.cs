@@ -1,4 +1,3 @@
-using WebApi.Models.Cadastros;
 
 namespace WebApi.Models.Produtos
 {

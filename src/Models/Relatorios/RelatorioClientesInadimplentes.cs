@@ -1,5 +1,4 @@
 using System;
-using WebApi.Models.PedidoVendaViews;
 
 namespace WebApi.Models.Relatorios
 {

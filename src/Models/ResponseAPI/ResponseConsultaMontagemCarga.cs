@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Web;
 using WebApi.Models.PedidoVenda;
-using WebApi.Models.PedidoVendaViews;
 
 namespace WebApi.Models.ResponseAPI
 {

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Web;
 using WebApi.Models.PedidoVenda;
-using WebApi.Models.PedidoVendaViews;
 
 namespace WebApi.Models.ResponseAPI
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Web;
 using WebApi.Helpers;
 using WebApi.Models.Relatorios;
-using WebApi.Models.ResponseAPI.ResponseRelatorios;
+using static WebApi.Models.ResponseAPI.ResponseRelatorios;
 using ClsConfiguracaoSistema = egestao.Negocio.clsConfiguracaoSistema;
 using egestao.Negocio;
 using Page = System.Web.UI.Page;

@@ -1,0 +1,2 @@
+-- Stand-in schema of the admin database (users, companies and their ds_banco, login tokens, logs).
+-- Tables and the rows a job needs to start come in with the issue of that job.

@@ -1,0 +1,2 @@
+-- Stand-in schema of a company's database (one SQLite file per company, found by its ds_banco).
+-- Tables and the rows a job needs to start come in with the issue of that job.
