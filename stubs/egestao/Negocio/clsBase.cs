@@ -2,11 +2,16 @@
 // the shared SQLite plumbing of every cls class. The admin database's connection string is in
 // Web.config ("admin"); a company's is in Session["v_connectionstring"]. A database file that
 // does not exist yet is created from the embedded script sql/admin.sql or sql/empresa.sql.
+// Also the sign-in token service (a plain stand-in: a random token kept in the admin database)
+// and Encrypt (AES, Base64 out).
 using System;
 using System.Configuration;
 using System.Data;
 using System.IO;
+using System.Net;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using System.Web;
 using Mono.Data.Sqlite;
 
@@ -24,6 +29,16 @@ namespace egestao.Negocio
         public static string ConexaoEmpresa
         {
             get { return Convert.ToString(HttpContext.Current.Session["v_connectionstring"]); }
+        }
+
+        /// <summary>A pasta de |DataDirectory| (App_Data no site; a pasta que um teste escolhe).</summary>
+        public static string PastaDados
+        {
+            get
+            {
+                return AppDomain.CurrentDomain.GetData("DataDirectory") as string
+                    ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data");
+            }
         }
 
         public static SqliteConnection AbrirConexao(string conexao)
@@ -91,14 +106,61 @@ namespace egestao.Negocio
             return comando;
         }
 
+        public static string GetIp()
+        {
+            return HttpContext.Current.Request.UserHostAddress;
+        }
+
+        public static RespostaToken GenerateLoginToken(int codigoUsuario, string ip)
+        {
+            var bytes = new byte[32];
+            using (var rng = RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            string token = Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            Executar(ConexaoAdmin, "INSERT INTO login_token (ds_token, cd_usuario_admin, ds_ip, dt_criacao) VALUES (@p0, @p1, @p2, @p3)",
+                token, codigoUsuario, ip, DateTime.Now);
+            return new RespostaToken(HttpStatusCode.OK, true, "Token gerado", token);
+        }
+
+        public static RespostaToken ValidateLoginToken(string token)
+        {
+            if (string.IsNullOrEmpty(token))
+                return new RespostaToken(HttpStatusCode.Unauthorized, false, "Token não informado", null);
+            DataSet ds = Consultar(ConexaoAdmin, "SELECT cd_usuario_admin FROM login_token WHERE ds_token = @p0", token);
+            if (ds.Tables[0].Rows.Count == 0)
+                return new RespostaToken(HttpStatusCode.Unauthorized, false, "Token inválido", null);
+            return new RespostaToken(HttpStatusCode.OK, true, "Token válido", token);
+        }
+
+        /// <summary>AES-CBC com IV aleatório à frente; a chave é o texto recebido (SHA-256 dele quando usarHash).</summary>
+        public static string Encrypt(string valor, string chave, bool usarHash)
+        {
+            byte[] bytesChave = Encoding.UTF8.GetBytes(chave);
+            if (usarHash)
+                using (var sha = SHA256.Create())
+                    bytesChave = sha.ComputeHash(bytesChave);
+            using (var aes = Aes.Create())
+            {
+                aes.Key = bytesChave;
+                aes.GenerateIV();
+                byte[] dados = Encoding.UTF8.GetBytes(valor);
+                using (var cifra = aes.CreateEncryptor())
+                using (var saida = new MemoryStream())
+                {
+                    saida.Write(aes.IV, 0, aes.IV.Length);
+                    byte[] cifrado = cifra.TransformFinalBlock(dados, 0, dados.Length);
+                    saida.Write(cifrado, 0, cifrado.Length);
+                    return Convert.ToBase64String(saida.ToArray());
+                }
+            }
+        }
+
         private static string CaminhoArquivo(string dataSource)
         {
             const string marcador = "|DataDirectory|";
             if (dataSource.StartsWith(marcador, StringComparison.OrdinalIgnoreCase))
             {
-                string pasta = AppDomain.CurrentDomain.GetData("DataDirectory") as string
-                    ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data");
-                dataSource = Path.Combine(pasta, dataSource.Substring(marcador.Length).TrimStart('/', '\\'));
+                dataSource = Path.Combine(PastaDados, dataSource.Substring(marcador.Length).TrimStart('/', '\\'));
             }
             return dataSource;
         }
@@ -111,5 +173,25 @@ namespace egestao.Negocio
                 return leitor.ReadToEnd();
             }
         }
+    }
+
+    /// <summary>Resposta do serviço de token de login, na forma que os chamadores leem.</summary>
+    public class RespostaToken
+    {
+        public RespostaToken(HttpStatusCode codigo, bool status, string mensagem, string token)
+        {
+            ResponseCode = codigo;
+            DeserializedClass = new DadosToken { ResponseStatus = status, ResponseMessage = mensagem, UserToken = token };
+        }
+
+        public HttpStatusCode ResponseCode { get; }
+        public DadosToken DeserializedClass { get; }
+    }
+
+    public class DadosToken
+    {
+        public bool ResponseStatus { get; set; }
+        public string ResponseMessage { get; set; }
+        public string UserToken { get; set; }
     }
 }

@@ -1,0 +1,77 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.Http;
+using System.Web.SessionState;
+using Newtonsoft.Json.Linq;
+
+namespace WebApi.Tests
+{
+    /// <summary>
+    /// Ambiente de um teste: DataDirectory numa pasta nova (os bancos nascem dos scripts) e um
+    /// HttpContext com sessão, como o programa tem numa requisição.
+    /// </summary>
+    public class Contexto
+    {
+        public string Pasta { get; } = Path.Combine(Path.GetTempPath(), "webapi-tests-" + Guid.NewGuid().ToString("N"));
+
+        public Contexto()
+        {
+            Directory.CreateDirectory(Pasta);
+            AppDomain.CurrentDomain.SetData("DataDirectory", Pasta);
+            NovaRequisicao();
+        }
+
+        /// <summary>Nova requisição com uma sessão vazia.</summary>
+        public void NovaRequisicao()
+        {
+            var ctx = new HttpContext(new SimpleWorkerRequest("/", Pasta, "default.aspx", "", new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(ctx, new HttpSessionStateContainer(Guid.NewGuid().ToString("N"),
+                new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies,
+                SessionStateMode.InProc, false));
+            HttpContext.Current = ctx;
+            // Fora de um site, o System.Web do Mono troca a configuração por uma que procura o Web.config
+            // pelo caminho da requisição e falha; volta à do processo (o Web.config é o .dll.config dos testes).
+            var sistema = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            if (sistema.GetValue(null).GetType().Name != "ClientConfigurationSystem")
+                sistema.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+        }
+
+        /// <summary>Chama a API pelo pipeline do Web API (rotas, AuthFilter, validação), como o programa.</summary>
+        public static JObject Chamar(HttpMethod metodo, string caminho, object corpo = null, string token = null)
+        {
+            var config = new HttpConfiguration { IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always };
+            WebApiConfig.Register(config);
+            config.EnsureInitialized();
+            var requisicao = new HttpRequestMessage(metodo, "http://localhost/" + caminho);
+            if (corpo != null)
+                requisicao.Content = new StringContent(JObject.FromObject(corpo).ToString(), System.Text.Encoding.UTF8, "application/json");
+            if (token != null)
+                requisicao.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            using (var servidor = new HttpServer(config))
+            using (var invocador = new HttpMessageInvoker(servidor))
+            {
+                HttpResponseMessage resposta = invocador.SendAsync(requisicao, System.Threading.CancellationToken.None).Result;
+                var json = JObject.Parse(resposta.Content.ReadAsStringAsync().Result);
+                json["HttpStatus"] = (int)resposta.StatusCode;
+                return json;
+            }
+        }
+
+        public static T Controller<T>(string url = "http://localhost/") where T : ApiController, new()
+        {
+            return new T { Request = new HttpRequestMessage(HttpMethod.Post, url), Configuration = new HttpConfiguration() };
+        }
+
+        /// <summary>O conteúdo de um IHttpActionResult (OkNegotiatedContentResult e afins) como JSON.</summary>
+        public static JObject Conteudo(IHttpActionResult resultado)
+        {
+            object conteudo = resultado.GetType().GetProperty("Content").GetValue(resultado);
+            return JObject.FromObject(conteudo);
+        }
+    }
+}
