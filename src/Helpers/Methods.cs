@@ -1,7 +1,15 @@
 using egestao.Negocio;
 using egestao.Negocio.eGestaoLog;
+using Newtonsoft.Json;
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
 using WebApi.Models;
 using WebApi.Models.ResponseAPI;
 
@@ -54,5 +62,136 @@ namespace WebApi.Helpers
             }
             return response;
         }
+
+        /// <summary>
+        /// Converte as linhas da tabela em objetos, preenchendo cada campo do modelo com a coluna de
+        /// mesmo nome; com preencherObjetos, os objetos aninhados do modelo também são preenchidos pela linha
+        /// </summary>
+        public static List<T> DataTableToList<T>(this DataTable dt, bool preencherObjetos) where T : new()
+        {
+            var colunas = Colunas(dt);
+            return dt.AsEnumerable().Select(row => Preencher(new T(), row, colunas, preencherObjetos ? 1 : 0)).ToList();
+        }
+
+        /// <summary>
+        /// Como DataTableToList, mas os objetos aninhados são preenchidos em todos os níveis
+        /// </summary>
+        public static List<T> DataTableToListRecursive<T>(this DataTable dt, bool preencherObjetos) where T : new()
+        {
+            var colunas = Colunas(dt);
+            return dt.AsEnumerable().Select(row => Preencher(new T(), row, colunas, preencherObjetos ? int.MaxValue : 0)).ToList();
+        }
+
+        /// <summary>
+        /// O objeto da primeira linha da tabela, ou nulo quando ela está vazia
+        /// </summary>
+        public static T DataTableToSingleObject<T>(this DataTable dt, bool preencherObjetos) where T : new()
+        {
+            return dt.Rows.Count == 0 ? default(T) : Preencher(new T(), dt.Rows[0], Colunas(dt), preencherObjetos ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Preenche o objeto com a linha; colunas são os nomes das colunas da linha em minúsculas
+        /// </summary>
+        public static T DataRowToObject<T>(T objeto, DataRow row, List<string> colunas, bool preencherObjetos)
+        {
+            return Preencher(objeto, row, colunas, preencherObjetos ? 1 : 0);
+        }
+
+        private static List<string> Colunas(DataTable dt)
+        {
+            return dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName.ToLower()).ToList();
+        }
+
+        private static T Preencher<T>(T objeto, DataRow row, List<string> colunas, int niveis)
+        {
+            Preencher((object)objeto, row, colunas, niveis);
+            return objeto;
+        }
+
+        // devolve se alguma coluna foi atribuída ao objeto
+        private static bool Preencher(object objeto, DataRow row, List<string> colunas, int niveis)
+        {
+            bool preenchido = false;
+            for (Type tipo = objeto.GetType(); tipo != null && tipo != typeof(object); tipo = tipo.BaseType)
+            {
+                foreach (FieldInfo campo in tipo.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    // propriedade automática: o campo de apoio é <Nome>k__BackingField
+                    string nome = campo.Name.StartsWith("<") ? campo.Name.Substring(1, campo.Name.IndexOf('>') - 1) : campo.Name;
+                    int indice = colunas.IndexOf(nome.ToLower());
+                    if (indice >= 0)
+                    {
+                        object valor = row[indice];
+                        if (valor != DBNull.Value)
+                            campo.SetValue(objeto, Converter(valor, campo.FieldType));
+                        preenchido = true;
+                    }
+                    else if (niveis > 0 && EhModelo(campo.FieldType))
+                    {
+                        object aninhado = Activator.CreateInstance(campo.FieldType);
+                        if (Preencher(aninhado, row, colunas, niveis - 1))
+                        {
+                            campo.SetValue(objeto, aninhado);
+                            preenchido = true;
+                        }
+                    }
+                }
+            }
+            return preenchido;
+        }
+
+        private static bool EhModelo(Type tipo)
+        {
+            return tipo.IsClass && tipo != typeof(string) && !typeof(IEnumerable).IsAssignableFrom(tipo)
+                && tipo.GetConstructor(Type.EmptyTypes) != null && !tipo.Namespace.StartsWith("System");
+        }
+
+        private static object Converter(object valor, Type tipo)
+        {
+            Type destino = Nullable.GetUnderlyingType(tipo) ?? tipo;
+            if (destino.IsInstanceOfType(valor))
+                return valor;
+            if (destino.IsEnum)
+                return valor is string texto ? Enum.Parse(destino, texto, true) : Enum.ToObject(destino, Convert.ToInt64(valor));
+            if (destino == typeof(bool))
+                return valor is string b ? b == "1" || bool.Parse(b) : Convert.ToBoolean(valor);
+            return Convert.ChangeType(valor, destino, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Faz a requisição HTTP e desserializa a resposta JSON quando o status é OK
+        /// </summary>
+        public static RespostaHttp<T> SendHttpRequest<T>(string url, string method)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = method;
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse)
+            {
+                response = (HttpWebResponse)ex.Response;
+            }
+
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                string corpo = reader.ReadToEnd();
+                return new RespostaHttp<T>
+                {
+                    ResponseCode = response.StatusCode,
+                    DeserializedClass = response.StatusCode == HttpStatusCode.OK ? JsonConvert.DeserializeObject<T>(corpo) : default(T)
+                };
+            }
+        }
+    }
+
+    public class RespostaHttp<T>
+    {
+        public HttpStatusCode ResponseCode { get; set; }
+        public T DeserializedClass { get; set; }
     }
 }

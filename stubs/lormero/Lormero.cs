@@ -10,6 +10,17 @@ namespace lormero.Negocio
     public class clsBase : egestao.Negocio.clsBase { }
     public class clsUsuario : egestao.Negocio.clsUsuario { }
     public class clsConfiguracaoSistema : egestao.Negocio.clsConfiguracaoSistema { }
+    public class clsTransportadora : egestao.Negocio.clsTransportadora { }
+
+    public class clsDominioBase : egestao.Negocio.clsDominioBase
+    {
+        public clsDominioBase(Tipodominio tipo) : base(tipo) { }
+    }
+}
+
+namespace lormero.Paginas.Externo
+{
+    public class lormeRoIntegracaoSystax : egestao.Negocio.eGestaoLog.eGestaoIntegracaoSystax { }
 }
 
 namespace lormero.Negocio.DominiosWizQ { internal static class Namespace { } }

@@ -1,5 +1,6 @@
 -- Stand-in schema of a company's database (one SQLite file per company, found by its ds_banco).
--- Seed: the company's configuration row and the users of the admin seed with their profile.
+-- Seed: the company's configuration row, the users of the admin seed with their profile, and a
+-- few rows of each lookup domain, one carrier, one customer and one sales route.
 CREATE TABLE configuracao_sistema (
     nr_cnpj VARCHAR(14),
     ds_razao_social VARCHAR(200),
@@ -27,3 +28,100 @@ VALUES ('11222333000181', 'Empresa Exemplo Ltda', 'empresa', 'token-integracao-e
 INSERT INTO usuario (cd_usuario, ds_usuario, ds_email, cd_perfil) VALUES (1, 'Administrador', 'admin@empresa1.example', 1), (2, 'Gestor', 'gestor@empresas.example', 1);
 
 INSERT INTO perfil_funcao (cd_perfil, cd_funcao, ind_acesso) VALUES (1, 1, 1), (1, 2, 1), (1, 3, 1);
+
+-- Lookup domains (clsDominioBase), one table each, columns named as the models' fields.
+CREATE TABLE tipo_cliente (cd_tipo_cliente INTEGER PRIMARY KEY, ds_tipo_cliente VARCHAR(100) NOT NULL);
+CREATE TABLE regiao (cd_regiao INTEGER PRIMARY KEY, ds_regiao VARCHAR(100) NOT NULL);
+CREATE TABLE unidade_medida (cd_unidade_medida INTEGER PRIMARY KEY, ds_unidade_medida VARCHAR(100) NOT NULL);
+CREATE TABLE tipo_endereco (cd_tipo_endereco INTEGER PRIMARY KEY, ds_tipo_endereco VARCHAR(100) NOT NULL);
+CREATE TABLE tipo_telefone (cd_tipo_telefone INTEGER PRIMARY KEY, ds_tipo_telefone VARCHAR(100) NOT NULL);
+CREATE TABLE tipo_documento (cd_tipo_documento INTEGER PRIMARY KEY, ds_tipo_documento VARCHAR(100) NOT NULL);
+CREATE TABLE condicao_faturamento (cd_condicao_faturamento INTEGER PRIMARY KEY, ds_condicao_faturamento VARCHAR(100) NOT NULL);
+CREATE TABLE tipo_produto (cd_tipo_produto INTEGER PRIMARY KEY, ds_tipo_produto VARCHAR(100) NOT NULL, fg_nao_calcula_comissao_desconto BIT NOT NULL DEFAULT 0, fg_tipo_servico BIT NOT NULL DEFAULT 0);
+CREATE TABLE cargo (cd_cargo INTEGER PRIMARY KEY, ds_cargo VARCHAR(100) NOT NULL);
+CREATE TABLE pais (cd_pais INTEGER PRIMARY KEY, ds_pais VARCHAR(100) NOT NULL);
+CREATE TABLE inventario (cd_inventario INTEGER PRIMARY KEY, ds_inventario VARCHAR(100) NOT NULL, ind_tipo_inventario INT NOT NULL);
+CREATE TABLE icms_origem_mercadoria (cd_icms_origem_mercadoria INTEGER PRIMARY KEY, ds_icms_origem_mercadoria VARCHAR(200) NOT NULL);
+CREATE TABLE marca (cd_marca INTEGER PRIMARY KEY, ds_marca VARCHAR(100) NOT NULL);
+
+INSERT INTO tipo_cliente VALUES (1, 'Varejo'), (2, 'Atacado'), (3, 'Distribuidor');
+INSERT INTO regiao VALUES (1, 'Sudeste'), (2, 'Sul'), (3, 'Nordeste');
+INSERT INTO unidade_medida VALUES (1, 'UN'), (2, 'KG'), (3, 'CX');
+INSERT INTO tipo_endereco VALUES (1, 'Comercial'), (2, 'Entrega'), (3, 'Cobrança');
+INSERT INTO tipo_telefone VALUES (1, 'Fixo'), (2, 'Celular');
+INSERT INTO tipo_documento VALUES (1, 'Boleto'), (2, 'Depósito'), (3, 'Cartão');
+INSERT INTO condicao_faturamento VALUES (1, 'À vista'), (2, '30 dias'), (3, '30/60/90');
+INSERT INTO tipo_produto (cd_tipo_produto, ds_tipo_produto, fg_tipo_servico) VALUES (1, 'Revenda', 0), (2, 'Serviço', 1);
+INSERT INTO cargo VALUES (1, 'Comprador'), (2, 'Financeiro'), (3, 'Diretor');
+INSERT INTO pais VALUES (1058, 'Brasil'), (5860, 'Paraguai'), (639, 'Argentina');
+INSERT INTO inventario VALUES (1, 'Inventário geral', 1), (2, 'Inventário rotativo', 2);
+INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - importação direta'), (2, 'Estrangeira - mercado interno');
+INSERT INTO marca VALUES (1, 'Marca Própria'), (2, 'Marca Parceira');
+
+CREATE TABLE centro_custo (cd_centro_custo INTEGER PRIMARY KEY, ds_centro_custo VARCHAR(100) NOT NULL, cd_centro_custo_pai INT);
+INSERT INTO centro_custo VALUES (1, 'Administrativo', NULL), (2, 'Comercial', NULL), (3, 'Vendas internas', 2), (4, 'Vendas externas', 2);
+
+CREATE TABLE tipo_conta_contabil (cd_tipo_conta_contabil INTEGER PRIMARY KEY, ds_tipo_conta_contabil VARCHAR(100) NOT NULL);
+CREATE TABLE conta_contabil (cd_conta_contabil INTEGER PRIMARY KEY, nr_conta_contabil VARCHAR(30) NOT NULL, ds_conta_contabil VARCHAR(100) NOT NULL,
+    cd_tipo_conta_contabil INT NOT NULL, nr_conta_reduzida INT, cd_conta_contabil_pai INT);
+INSERT INTO tipo_conta_contabil VALUES (1, 'Ativo'), (2, 'Passivo'), (3, 'Resultado');
+INSERT INTO conta_contabil VALUES (1, '1', 'Ativo', 1, 1, NULL), (2, '1.1', 'Ativo circulante', 1, 2, 1), (3, '1.1.01', 'Clientes', 1, 3, 2),
+    (4, '2', 'Passivo', 2, 4, NULL), (5, '2.1.01', 'Fornecedores', 2, 5, 4);
+
+CREATE TABLE categoria_produto (cd_categoria_produto INTEGER PRIMARY KEY, ds_categoria_produto VARCHAR(100) NOT NULL, vlr_markup_inicial DECIMAL(18,2),
+    vlr_markup_minimo DECIMAL(18,2), nr_ordem INT, cd_categoria_mercado_livre INT);
+CREATE TABLE benchmark (cd_benchmark INTEGER PRIMARY KEY, ds_benchmark VARCHAR(100) NOT NULL);
+INSERT INTO categoria_produto VALUES (1, 'Alimentos', 1.50, 1.20, 1, NULL), (2, 'Limpeza', 1.80, 1.30, 2, NULL);
+INSERT INTO benchmark VALUES (1, 'Grãos'), (2, 'Detergentes');
+
+-- Products (clsProduto) and their pictures (clsAtributoEcommerce).
+CREATE TABLE produto (
+    cd_produto INTEGER PRIMARY KEY, nr_codigo_produto VARCHAR(50) NOT NULL UNIQUE, ds_produto VARCHAR(200) NOT NULL, ds_codigo_barra VARCHAR(50),
+    cd_categoria_produto INT, cd_benchmark INT, cd_tipo_produto INT, cd_marca INT, ind_tipo INT, vlr_preco_venda DECIMAL(18,2), vlr_venda DECIMAL(18,2),
+    vlr_custo_total DECIMAL(18,2), vlr_custo_materia_prima DECIMAL(18,2), nr_perc_markup DECIMAL(18,2), vlr_markup_minimo DECIMAL(18,2),
+    nr_ipi DECIMAL(18,2), nr_icms DECIMAL(18,2), fg_excecao_ipi BIT NOT NULL DEFAULT 0, cd_unidade_medida INT, vlr_peso_liquido DECIMAL(18,4),
+    nr_quantidade DECIMAL(18,4), vlr_peso_bruto DECIMAL(18,4), vlr_densidade DECIMAL(18,4), vlr_cubagem_altura DECIMAL(18,4),
+    vlr_cubagem_largura DECIMAL(18,4), vlr_cubagem_comprimento DECIMAL(18,4), nr_estoque_minimo DECIMAL(18,4) NOT NULL DEFAULT 0,
+    vlr_indice_perda DECIMAL(18,4), cd_icms_origem_mercadoria INT, cd_ncm INT, fg_ativo BIT NOT NULL DEFAULT 1, fg_aplicativo BIT NOT NULL DEFAULT 0,
+    cd_usuario_inclusao INT, cd_usuario_alteracao INT
+);
+CREATE TABLE produto_imagem (nr_codigo_produto VARCHAR(50) NOT NULL, fg_aplicativo BIT NOT NULL, ds_imagem_1 VARCHAR(300), ds_imagem_2 VARCHAR(300),
+    ds_imagem_3 VARCHAR(300), ds_imagem_4 VARCHAR(300), ds_imagem_5 VARCHAR(300), PRIMARY KEY (nr_codigo_produto, fg_aplicativo));
+
+CREATE TABLE municipio (cd_municipio INTEGER PRIMARY KEY, ds_municipio VARCHAR(100) NOT NULL, cd_uf INT NOT NULL);
+INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33), (3106200, 'Belo Horizonte', 31),
+    (4106902, 'Curitiba', 41), (2927408, 'Salvador', 29), (5300108, 'Brasília', 53);
+
+-- Carriers (clsTransportadora) with plates and drivers.
+CREATE TABLE transportadora (cd_transportadora INTEGER PRIMARY KEY, ds_razao_social VARCHAR(200) NOT NULL, ds_nome_fantasia VARCHAR(200),
+    nr_cnpj VARCHAR(14), nr_cpf VARCHAR(11), ds_telefone_1 VARCHAR(20), ds_contato VARCHAR(100), nr_cubagem_altura DECIMAL(18,2) NOT NULL DEFAULT 0,
+    nr_cubagem_largura DECIMAL(18,2) NOT NULL DEFAULT 0, nr_cubagem_comprimento DECIMAL(18,2) NOT NULL DEFAULT 0,
+    vlr_carga_maxima DECIMAL(18,2) NOT NULL DEFAULT 0, fg_caminhao BIT NOT NULL DEFAULT 0);
+CREATE TABLE transportadora_placa (cd_transportadora INT NOT NULL, ds_placa VARCHAR(10) NOT NULL, ds_uf VARCHAR(2), nr_rntc VARCHAR(20));
+CREATE TABLE transportadora_motorista (cd_transportadora INT NOT NULL, ds_nome_motorista VARCHAR(100) NOT NULL, ds_email VARCHAR(200),
+    nr_ddd_1 VARCHAR(3), nr_telefone_1 VARCHAR(12), nr_ddd_2 VARCHAR(3), nr_telefone_2 VARCHAR(12));
+INSERT INTO transportadora VALUES (1, 'Transportes Rápidos Ltda', 'Rápidos', '22333444000155', NULL, '1133334444', 'Carlos', 2.50, 2.40, 7.00, 8000, 1),
+    (2, 'Entregas Expressas Ltda', 'Expressas', '33444555000166', NULL, '2122223333', 'Ana', 1.80, 1.70, 3.00, 1500, 0);
+INSERT INTO transportadora_placa VALUES (1, 'ABC1D23', 'SP', '123456789'), (1, 'EFG4H56', 'SP', '123456789');
+INSERT INTO transportadora_motorista VALUES (1, 'João Motorista', 'joao@rapidos.example', '11', '988887777', NULL, NULL);
+
+-- Customers (clsCliente) with addresses, contacts (pessoa), phones and account executives.
+CREATE TABLE executivo_conta (cd_executivo_conta INTEGER PRIMARY KEY, ds_nome VARCHAR(100) NOT NULL, ds_email VARCHAR(200), nr_perc_comissao DECIMAL(18,2));
+CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(200) NOT NULL, ds_nome_fantasia VARCHAR(200), nr_cnpj VARCHAR(14), nr_cpf VARCHAR(11));
+CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, PRIMARY KEY (cd_cliente, cd_executivo_conta));
+CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
+    ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
+CREATE TABLE pessoa (cd_pessoa INTEGER PRIMARY KEY, cd_endereco INT, ds_nome VARCHAR(100), ds_email VARCHAR(200), ds_rg VARCHAR(20), ds_cpf VARCHAR(11), cd_cargo INT);
+CREATE TABLE telefone (cd_telefone INTEGER PRIMARY KEY, cd_pessoa INT NOT NULL, cd_tipo_telefone INT NOT NULL, nr_ddd INT NOT NULL, nr_ddi INT NOT NULL, ds_telefone VARCHAR(20));
+INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 3.00);
+INSERT INTO cliente VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', NULL);
+INSERT INTO cliente_executivo_conta VALUES (1, 1);
+INSERT INTO endereco VALUES (1, 1, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
+INSERT INTO pessoa VALUES (1, 1, 'Marcos Compras', 'marcos@bompreco.example', '123456789', '52998224725', 1);
+INSERT INTO telefone VALUES (1, 1, 1, 11, 55, '33221100');
+
+-- Sales routes (clsRotaVendas): a day of an account executive with the customers to visit.
+CREATE TABLE rota_vendas (cd_rota_vendas INTEGER PRIMARY KEY, dt_definicao DATETIME NOT NULL, cd_executivo_conta INT NOT NULL);
+CREATE TABLE rota_vendas_cliente (cd_rota_vendas INT NOT NULL, cd_cliente INT NOT NULL, nr_ordem INT NOT NULL);
+INSERT INTO rota_vendas VALUES (1, '2026-12-14 08:00:00', 1);
+INSERT INTO rota_vendas_cliente VALUES (1, 1, 1);

@@ -9,6 +9,8 @@ using System.Web.Http;
 using System.Web.SessionState;
 using Newtonsoft.Json.Linq;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WebApi.Tests
 {
     /// <summary>
@@ -60,6 +62,42 @@ namespace WebApi.Tests
                 json["HttpStatus"] = (int)resposta.StatusCode;
                 return json;
             }
+        }
+
+        /// <summary>
+        /// Sobe o substituto dos serviços externos (stubs/Servicos) na porta do Web.config, se ainda não
+        /// está no ar; o Dispose o derruba.
+        /// </summary>
+        public static IDisposable ServicosExternos()
+        {
+            var url = new Uri(ConfigurationManager.AppSettings["url.viacep"]);
+            if (NoAr(url))
+                return new System.IO.MemoryStream();
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Servicos/bin/Debug/net48/Servicos.exe"));
+            var processo = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", $"\"{exe}\" {url.Port}") { UseShellExecute = false });
+            for (int i = 0; i < 50 && !NoAr(url); i++)
+                System.Threading.Thread.Sleep(100);
+            return new Parada(processo);
+        }
+
+        private static bool NoAr(Uri url)
+        {
+            try
+            {
+                using (new System.Net.Sockets.TcpClient(url.Host, url.Port))
+                    return true;
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return false;
+            }
+        }
+
+        private class Parada : IDisposable
+        {
+            private readonly System.Diagnostics.Process processo;
+            public Parada(System.Diagnostics.Process processo) { this.processo = processo; }
+            public void Dispose() { processo.Kill(); processo.WaitForExit(); }
         }
 
         public static T Controller<T>(string url = "http://localhost/") where T : ApiController, new()

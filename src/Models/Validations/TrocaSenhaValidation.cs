@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using WebApi.Services.Validation;
 
 namespace WebApi.Models.Validations
 {

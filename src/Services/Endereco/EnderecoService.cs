@@ -107,7 +107,7 @@ namespace WebApi.Services.Endereco
                     throw new ArgumentException("O CEP é inválido");                   
                 }
 
-                var result = Methods.SendHttpRequest<ViaCEPModel>($"https://viacep.com.br/ws/{cep}/json/", "GET");
+                var result = Methods.SendHttpRequest<ViaCEPModel>($"{System.Configuration.ConfigurationManager.AppSettings["url.viacep"]}/ws/{cep}/json/", "GET");
 
                 var responseViaCEP = result.DeserializedClass;
 

@@ -8,6 +8,7 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -74,7 +75,24 @@ namespace egestao.Negocio
             {
                 adapter.Fill(ds);
             }
+            // o SQLite devolve inteiros como Int64; o negócio lê códigos como Int32
+            foreach (DataTable tabela in ds.Tables)
+                foreach (DataColumn coluna in tabela.Columns.Cast<DataColumn>().ToList())
+                    if (coluna.DataType == typeof(long))
+                        ParaInt32(tabela, coluna);
             return ds;
+        }
+
+        private static void ParaInt32(DataTable tabela, DataColumn coluna)
+        {
+            var nova = new DataColumn(coluna.ColumnName + "_int32", typeof(int));
+            int posicao = coluna.Ordinal;
+            tabela.Columns.Add(nova);
+            foreach (DataRow linha in tabela.Rows)
+                linha[nova] = linha[coluna] == DBNull.Value ? (object)DBNull.Value : Convert.ToInt32(linha[coluna]);
+            tabela.Columns.Remove(coluna);
+            nova.ColumnName = coluna.ColumnName;
+            nova.SetOrdinal(posicao);
         }
 
         public static int Executar(string conexao, string sql, params object[] valores)

@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using WebApi.Helpers;
 
-namespace WebApi.Models.Validations
+namespace WebApi.Services.Validation
 {
     /// <summary>
     /// Regras da troca de senha

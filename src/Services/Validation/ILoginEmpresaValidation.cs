@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-namespace WebApi.Models.Validations
+namespace WebApi.Services.Validation
 {
     /// <summary>
     /// Regras do login do usuário em uma empresa

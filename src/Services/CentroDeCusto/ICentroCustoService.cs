@@ -1,0 +1,7 @@
+namespace WebApi.Services.CentroDeCusto
+{
+    public interface ICentroCustoService
+    {
+        object ConsultarCentroDeCusto(int cdEmpresa, int? idPai);
+    }
+}

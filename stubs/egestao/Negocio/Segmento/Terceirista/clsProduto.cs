@@ -1,0 +1,147 @@
+// Stand-in for the business layer's product (egestao.Negocio.Segmento.Terceirista.clsProduto):
+// products of the company's database.
+using System;
+using System.Data;
+
+namespace egestao.Negocio.Segmento.Terceirista
+{
+    public class clsProduto : clsBase
+    {
+        public int CodigoProduto { get; set; } = int.MinValue;
+        public string NumeroCodigoProduto { get; set; }
+        public string NomeProduto { get; set; }
+        public string CodigoBarras { get; set; }
+        public int CodigoUnidadeMedida { get; set; } = int.MinValue;
+        public string DescricaoUnidadeMedida { get; set; }
+        public decimal PesoLiquido { get; set; } = decimal.MinValue;
+        public decimal Quantidade { get; set; } = decimal.MinValue;
+        public decimal PesoEmbalagem { get; set; } = decimal.MinValue;
+        public decimal PesoEspecifico { get; set; } = decimal.MinValue;
+        public decimal IndicePerda { get; set; } = decimal.MinValue;
+        public decimal ValorVenda { get; set; } = decimal.MinValue;
+        public decimal ValorPrecoVenda { get; set; } = decimal.MinValue;
+        public decimal ValorCustoTotal { get; set; } = decimal.MinValue;
+        public decimal ValorCustoMateriaPrima { get; set; } = decimal.MinValue;
+        public decimal ValorIcms { get; set; } = decimal.MinValue;
+        public decimal Ipi { get; set; } = decimal.MinValue;
+        public bool ExcecaoIPI { get; set; }
+        public int CodigoNcm { get; set; } = int.MinValue;
+        public int CodigoIcmsOrigemMercadoria { get; set; }
+        public decimal NumeroCubagemAltura { get; set; } = decimal.MinValue;
+        public decimal NumeroCubagemLargura { get; set; } = decimal.MinValue;
+        public decimal NumeroCubagemComprimento { get; set; } = decimal.MinValue;
+        public decimal MarkupMinimo { get; set; } = decimal.MinValue;
+        public decimal PordentagemMarkup { get; set; } = decimal.MinValue;
+        public int Ind_Tipo { get; set; }
+        public decimal EstoqueMinimo { get; set; }
+
+        private const string Campos =
+            "p.cd_produto, p.nr_codigo_produto, p.ds_produto, p.ds_codigo_barra, p.cd_categoria_produto, c.ds_categoria_produto, " +
+            "p.cd_benchmark, b.ds_benchmark, p.cd_tipo_produto, t.ds_tipo_produto, p.cd_marca, m.ds_marca, p.ind_tipo, p.vlr_preco_venda, " +
+            "p.vlr_custo_total, p.vlr_custo_materia_prima, p.nr_perc_markup, p.nr_ipi, p.nr_icms, p.fg_excecao_ipi, u.ds_unidade_medida, " +
+            "p.cd_unidade_medida, p.vlr_peso_liquido, p.vlr_peso_bruto, p.vlr_densidade, p.vlr_cubagem_altura, p.vlr_cubagem_largura, " +
+            "p.vlr_cubagem_comprimento, p.nr_estoque_minimo, p.vlr_indice_perda, p.cd_icms_origem_mercadoria, p.cd_ncm, p.fg_aplicativo";
+
+        private const string Juncoes =
+            " FROM produto p LEFT JOIN categoria_produto c ON c.cd_categoria_produto = p.cd_categoria_produto " +
+            "LEFT JOIN benchmark b ON b.cd_benchmark = p.cd_benchmark LEFT JOIN tipo_produto t ON t.cd_tipo_produto = p.cd_tipo_produto " +
+            "LEFT JOIN marca m ON m.cd_marca = p.cd_marca LEFT JOIN unidade_medida u ON u.cd_unidade_medida = p.cd_unidade_medida";
+
+        /// <summary>A página de produtos que atendem aos filtros informados (valores mínimos e vazios não filtram).</summary>
+        public DataSet Pesquisar(string numeroCodigo, bool somenteAplicativo, string nome, decimal preco, int codigoCategoria, int codigoSubcategoria,
+            int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int codigoMarca, int pageCount, int pageNumber,
+            string ordem, int codigoProduto)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT " + Campos + Juncoes + " WHERE (IFNULL(@p0, '') = '' OR p.nr_codigo_produto = @p0) AND (@p1 = 0 OR p.fg_aplicativo = 1) " +
+                "AND (IFNULL(@p2, '') = '' OR p.ds_produto LIKE '%' || @p2 || '%') AND (@p3 = @p9 OR p.cd_categoria_produto = @p3) " +
+                "AND (@p4 = @p9 OR p.cd_benchmark = @p4) AND (@p5 = @p9 OR p.cd_tipo_produto = @p5) AND (@p6 = @p9 OR p.cd_marca = @p6) " +
+                "AND (@p7 = @p9 OR p.cd_produto = @p7) AND (@p8 = 0 OR p.fg_ativo = 1) ORDER BY p.ds_produto LIMIT @p10 OFFSET @p11",
+                numeroCodigo, somenteAplicativo, nome, codigoCategoria, codigoSubcategoria, codigoTipo, codigoMarca, codigoProduto, somenteAtivos,
+                int.MinValue, pageCount, (Math.Max(pageNumber, 1) - 1) * pageCount);
+        }
+
+        /// <summary>O código interno do produto pelo seu número de código, ou 0 quando não existe.</summary>
+        public int PesquisarCodigoProduto(string numeroCodigo)
+        {
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT cd_produto FROM produto WHERE nr_codigo_produto = @p0", numeroCodigo).Tables[0];
+            return dt.Rows.Count == 0 ? 0 : (int)dt.Rows[0]["cd_produto"];
+        }
+
+        public void Carregar(int codigo)
+        {
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT " + Campos + ", p.vlr_venda, p.nr_quantidade, p.vlr_markup_minimo" + Juncoes + " WHERE p.cd_produto = @p0", codigo).Tables[0];
+            if (dt.Rows.Count == 0)
+                return;
+            DataRow r = dt.Rows[0];
+            CodigoProduto = (int)r["cd_produto"];
+            NumeroCodigoProduto = Convert.ToString(r["nr_codigo_produto"]);
+            NomeProduto = Convert.ToString(r["ds_produto"]);
+            CodigoBarras = Convert.ToString(r["ds_codigo_barra"]);
+            CodigoUnidadeMedida = Inteiro(r["cd_unidade_medida"]);
+            DescricaoUnidadeMedida = Convert.ToString(r["ds_unidade_medida"]);
+            PesoLiquido = Decimal(r["vlr_peso_liquido"]);
+            Quantidade = Decimal(r["nr_quantidade"]);
+            PesoEmbalagem = Decimal(r["vlr_peso_bruto"]);
+            PesoEspecifico = Decimal(r["vlr_densidade"]);
+            IndicePerda = Decimal(r["vlr_indice_perda"]);
+            ValorVenda = Decimal(r["vlr_venda"]);
+            ValorPrecoVenda = Decimal(r["vlr_preco_venda"]);
+            ValorCustoTotal = Decimal(r["vlr_custo_total"]);
+            ValorCustoMateriaPrima = Decimal(r["vlr_custo_materia_prima"]);
+            ValorIcms = Decimal(r["nr_icms"]);
+            Ipi = Decimal(r["nr_ipi"]);
+            ExcecaoIPI = (bool)r["fg_excecao_ipi"];
+            CodigoNcm = Inteiro(r["cd_ncm"]);
+            CodigoIcmsOrigemMercadoria = Inteiro(r["cd_icms_origem_mercadoria"]);
+            NumeroCubagemAltura = Decimal(r["vlr_cubagem_altura"]);
+            NumeroCubagemLargura = Decimal(r["vlr_cubagem_largura"]);
+            NumeroCubagemComprimento = Decimal(r["vlr_cubagem_comprimento"]);
+            MarkupMinimo = Decimal(r["vlr_markup_minimo"]);
+            PordentagemMarkup = Decimal(r["nr_perc_markup"]);
+            Ind_Tipo = Inteiro(r["ind_tipo"]);
+            EstoqueMinimo = Decimal(r["nr_estoque_minimo"]);
+        }
+
+        public void Inserir(int codigoUsuario)
+        {
+            CodigoProduto = Inserir(ConexaoEmpresa,
+                "INSERT INTO produto (nr_codigo_produto, ds_produto, ds_codigo_barra, cd_unidade_medida, vlr_peso_liquido, nr_quantidade, vlr_peso_bruto, " +
+                "vlr_densidade, vlr_indice_perda, vlr_venda, vlr_preco_venda, cd_ncm, cd_icms_origem_mercadoria, vlr_cubagem_altura, vlr_cubagem_largura, " +
+                "vlr_cubagem_comprimento, vlr_markup_minimo, nr_perc_markup, ind_tipo, nr_estoque_minimo, cd_usuario_inclusao) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20)",
+                Valores(codigoUsuario));
+        }
+
+        public void Alterar(int codigoUsuario)
+        {
+            object[] valores = Valores(codigoUsuario);
+            Array.Resize(ref valores, valores.Length + 1);
+            valores[valores.Length - 1] = CodigoProduto;
+            if (Executar(ConexaoEmpresa,
+                "UPDATE produto SET nr_codigo_produto = @p0, ds_produto = @p1, ds_codigo_barra = @p2, cd_unidade_medida = @p3, vlr_peso_liquido = @p4, " +
+                "nr_quantidade = @p5, vlr_peso_bruto = @p6, vlr_densidade = @p7, vlr_indice_perda = @p8, vlr_venda = @p9, vlr_preco_venda = @p10, cd_ncm = @p11, " +
+                "cd_icms_origem_mercadoria = @p12, vlr_cubagem_altura = @p13, vlr_cubagem_largura = @p14, vlr_cubagem_comprimento = @p15, " +
+                "vlr_markup_minimo = @p16, nr_perc_markup = @p17, ind_tipo = @p18, nr_estoque_minimo = @p19, cd_usuario_alteracao = @p20 WHERE cd_produto = @p21",
+                valores) == 0)
+                throw new Exception("Produto não encontrado");
+        }
+
+        // os valores mínimos são o "não informado" do negócio e vão ao banco como nulos
+        private object[] Valores(int codigoUsuario)
+        {
+            return new object[]
+            {
+                NumeroCodigoProduto, NomeProduto, CodigoBarras, Nulo(CodigoUnidadeMedida), Nulo(PesoLiquido), Nulo(Quantidade), Nulo(PesoEmbalagem),
+                Nulo(PesoEspecifico), Nulo(IndicePerda), Nulo(ValorVenda), Nulo(ValorPrecoVenda), Nulo(CodigoNcm), CodigoIcmsOrigemMercadoria,
+                Nulo(NumeroCubagemAltura), Nulo(NumeroCubagemLargura), Nulo(NumeroCubagemComprimento), Nulo(MarkupMinimo), Nulo(PordentagemMarkup),
+                Ind_Tipo, EstoqueMinimo, codigoUsuario
+            };
+        }
+
+        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
+        private static object Nulo(decimal valor) => valor == decimal.MinValue ? null : (object)valor;
+        private static int Inteiro(object valor) => valor == DBNull.Value ? int.MinValue : (int)valor;
+        private static decimal Decimal(object valor) => valor == DBNull.Value ? decimal.MinValue : (decimal)valor;
+    }
+}
