@@ -12,6 +12,7 @@ using System.Net;
 using System.Reflection;
 using WebApi.Models;
 using WebApi.Models.ResponseAPI;
+using WebApi.Models.Tipos;
 
 namespace WebApi.Helpers
 {
@@ -24,6 +25,16 @@ namespace WebApi.Helpers
         {
             DataTable dt = clsBase.Consultar(clsBase.ConexaoAdmin, "SELECT ds_banco FROM empresa_admin WHERE cd_empresa_admin = @p0", cdEmpresa).Tables[0];
             return dt.Rows.Count > 0 ? dt.Rows[0]["ds_banco"].ToString() : null;
+        }
+
+        /// <summary>
+        /// A condição de faturamento padrão da empresa
+        /// </summary>
+        public static CondicaoFaturamentoModel BuscarCondicaoFaturamentoPadrao(int cdEmpresa)
+        {
+            DataTable dt = clsBase.Consultar(GetConnectionStringEmpresa(cdEmpresa),
+                "SELECT cd_condicao_faturamento, ds_condicao_faturamento FROM condicao_faturamento WHERE fg_padrao = 1").Tables[0];
+            return dt.DataTableToSingleObject<CondicaoFaturamentoModel>(false) ?? new CondicaoFaturamentoModel();
         }
 
         /// <summary>
@@ -109,7 +120,7 @@ namespace WebApi.Helpers
             return objeto;
         }
 
-        // devolve se alguma coluna foi atribuída ao objeto
+        // devolve se alguma coluna não nula foi atribuída ao objeto
         private static bool Preencher(object objeto, DataRow row, List<string> colunas, int niveis)
         {
             bool preenchido = false;
@@ -124,8 +135,10 @@ namespace WebApi.Helpers
                     {
                         object valor = row[indice];
                         if (valor != DBNull.Value)
+                        {
                             campo.SetValue(objeto, Converter(valor, campo.FieldType));
-                        preenchido = true;
+                            preenchido = true;
+                        }
                     }
                     else if (niveis > 0 && EhModelo(campo.FieldType))
                     {

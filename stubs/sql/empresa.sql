@@ -36,7 +36,7 @@ CREATE TABLE unidade_medida (cd_unidade_medida INTEGER PRIMARY KEY, ds_unidade_m
 CREATE TABLE tipo_endereco (cd_tipo_endereco INTEGER PRIMARY KEY, ds_tipo_endereco VARCHAR(100) NOT NULL);
 CREATE TABLE tipo_telefone (cd_tipo_telefone INTEGER PRIMARY KEY, ds_tipo_telefone VARCHAR(100) NOT NULL);
 CREATE TABLE tipo_documento (cd_tipo_documento INTEGER PRIMARY KEY, ds_tipo_documento VARCHAR(100) NOT NULL);
-CREATE TABLE condicao_faturamento (cd_condicao_faturamento INTEGER PRIMARY KEY, ds_condicao_faturamento VARCHAR(100) NOT NULL);
+CREATE TABLE condicao_faturamento (cd_condicao_faturamento INTEGER PRIMARY KEY, ds_condicao_faturamento VARCHAR(100) NOT NULL, fg_padrao BIT NOT NULL DEFAULT 0);
 CREATE TABLE tipo_produto (cd_tipo_produto INTEGER PRIMARY KEY, ds_tipo_produto VARCHAR(100) NOT NULL, fg_nao_calcula_comissao_desconto BIT NOT NULL DEFAULT 0, fg_tipo_servico BIT NOT NULL DEFAULT 0);
 CREATE TABLE cargo (cd_cargo INTEGER PRIMARY KEY, ds_cargo VARCHAR(100) NOT NULL);
 CREATE TABLE pais (cd_pais INTEGER PRIMARY KEY, ds_pais VARCHAR(100) NOT NULL);
@@ -50,7 +50,7 @@ INSERT INTO unidade_medida VALUES (1, 'UN'), (2, 'KG'), (3, 'CX');
 INSERT INTO tipo_endereco VALUES (1, 'Comercial'), (2, 'Entrega'), (3, 'Cobrança');
 INSERT INTO tipo_telefone VALUES (1, 'Fixo'), (2, 'Celular');
 INSERT INTO tipo_documento VALUES (1, 'Boleto'), (2, 'Depósito'), (3, 'Cartão');
-INSERT INTO condicao_faturamento VALUES (1, 'À vista'), (2, '30 dias'), (3, '30/60/90');
+INSERT INTO condicao_faturamento VALUES (1, 'À vista', 0), (2, '30 dias', 1), (3, '30/60/90', 0);
 INSERT INTO tipo_produto (cd_tipo_produto, ds_tipo_produto, fg_tipo_servico) VALUES (1, 'Revenda', 0), (2, 'Serviço', 1);
 INSERT INTO cargo VALUES (1, 'Comprador'), (2, 'Financeiro'), (3, 'Diretor');
 INSERT INTO pais VALUES (1058, 'Brasil'), (5860, 'Paraguai'), (639, 'Argentina');
@@ -107,14 +107,19 @@ INSERT INTO transportadora_motorista VALUES (1, 'João Motorista', 'joao@rapidos
 
 -- Customers (clsCliente) with addresses, contacts (pessoa), phones and account executives.
 CREATE TABLE executivo_conta (cd_executivo_conta INTEGER PRIMARY KEY, ds_nome VARCHAR(100) NOT NULL, ds_email VARCHAR(200), nr_perc_comissao DECIMAL(18,2));
-CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(200) NOT NULL, ds_nome_fantasia VARCHAR(200), nr_cnpj VARCHAR(14), nr_cpf VARCHAR(11));
+CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(200) NOT NULL, ds_nome_fantasia VARCHAR(200), nr_cnpj VARCHAR(14), nr_cpf VARCHAR(11),
+    nr_inscricao_estadual VARCHAR(20), ds_observacoes TEXT, cd_tipo_cliente INT, ind_tipo INT NOT NULL DEFAULT 0, ind_tipo_dolar INT NOT NULL DEFAULT 0,
+    cd_condicao_faturamento INT, cd_regiao INT, cd_conta_contabil INT, cd_centro_custo INT, cd_usuario INT, fg_venda_consumo BIT NOT NULL DEFAULT 0,
+    fg_nao_contribuinte_icms BIT NOT NULL DEFAULT 0, ind_apuracao_fiscal INT NOT NULL DEFAULT 0, cd_tipo_documento INT, cd_transportadora INT, fg_frete BIT,
+    fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1);
 CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
     ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
 CREATE TABLE pessoa (cd_pessoa INTEGER PRIMARY KEY, cd_endereco INT, ds_nome VARCHAR(100), ds_email VARCHAR(200), ds_rg VARCHAR(20), ds_cpf VARCHAR(11), cd_cargo INT);
 CREATE TABLE telefone (cd_telefone INTEGER PRIMARY KEY, cd_pessoa INT NOT NULL, cd_tipo_telefone INT NOT NULL, nr_ddd INT NOT NULL, nr_ddi INT NOT NULL, ds_telefone VARCHAR(20));
 INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 3.00);
-INSERT INTO cliente VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', NULL);
+INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario)
+    VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1);
 INSERT INTO cliente_executivo_conta VALUES (1, 1);
 INSERT INTO endereco VALUES (1, 1, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
 INSERT INTO pessoa VALUES (1, 1, 'Marcos Compras', 'marcos@bompreco.example', '123456789', '52998224725', 1);
@@ -125,3 +130,10 @@ CREATE TABLE rota_vendas (cd_rota_vendas INTEGER PRIMARY KEY, dt_definicao DATET
 CREATE TABLE rota_vendas_cliente (cd_rota_vendas INT NOT NULL, cd_cliente INT NOT NULL, nr_ordem INT NOT NULL);
 INSERT INTO rota_vendas VALUES (1, '2026-12-14 08:00:00', 1);
 INSERT INTO rota_vendas_cliente VALUES (1, 1, 1);
+
+-- SEFAZ taxpayer registry (clsNotaFiscalEletronica.ConsultaContribuinte answers from it).
+CREATE TABLE cadastro_contribuinte (nr_cnpj VARCHAR(14) NOT NULL, ds_uf VARCHAR(2) NOT NULL, nr_ie VARCHAR(20) NOT NULL, ds_nome VARCHAR(200) NOT NULL,
+    ds_regime_apuracao VARCHAR(50) NOT NULL, dt_inicio_atividade DATETIME NOT NULL, ds_logradouro VARCHAR(200), nr_numero VARCHAR(20), ds_complemento VARCHAR(100),
+    ds_bairro VARCHAR(100), ds_municipio VARCHAR(100), nr_cep VARCHAR(8), PRIMARY KEY (nr_cnpj, ds_uf));
+INSERT INTO cadastro_contribuinte VALUES ('11444777000161', 'SP', '110042490114', 'MERCADO BOM PRECO LTDA', 'NORMAL - REGIME PERIODICO DE APURACAO', '2010-03-15', 'PRACA DA SE', '100', 'LOJA 2', 'SE', 'SAO PAULO', '01001000'),
+    ('45723174000110', 'SP', '635041247117', 'DISTRIBUIDORA EXEMPLO LTDA', 'SIMPLES NACIONAL', '2015-08-01', 'AVENIDA PAULISTA', '1000', NULL, 'BELA VISTA', 'SAO PAULO', '01310100');

@@ -1,11 +1,49 @@
 // Stand-in for the business layer's customer (egestao.Negocio.clsCliente): customers of the
-// company's database with their addresses and account executives.
+// company's database with their addresses, contacts (pessoa), phones and account executives.
+using System;
+using System.Collections;
 using System.Data;
 
 namespace egestao.Negocio
 {
     public class clsCliente : clsBase
     {
+        public enum ApuracaoFiscal
+        {
+            Normal = 0,
+            SimplesNacional = 2,
+            Consumidor = 3
+        }
+
+        public int Codigo { get; set; } = int.MinValue;
+        public string CNPJ { get; set; }
+        public string CPF { get; set; }
+        public string RazaoSocial { get; set; }
+        public string NomeFantasia { get; set; }
+        public string InscricaoEstadual { get; set; }
+        public int CodigoRegiao { get; set; } = int.MinValue;
+        public int TipoCliente { get; set; } = int.MinValue;
+        public int IndTipo { get; set; }
+        public int CodigoUsuario { get; set; } = int.MinValue;
+        public string Observacoes { get; set; }
+        public int CodigoContaContabil { get; set; } = int.MinValue;
+        public int CentroCusto { get; set; } = int.MinValue;
+        public int CondicaoFaturamento { get; set; } = int.MinValue;
+        public short TipoDolar { get; set; }
+        public DataTable ExecutivosConta { get; set; } = new DataTable();
+        public bool VendaConsumo { get; set; }
+        public bool NaoContribuinteICMS { get; set; }
+        public ApuracaoFiscal ModeloApuracaoFiscal { get; set; }
+        public int CodigoTransportadora { get; set; } = int.MinValue;
+        public bool TipoFrete { get; set; }
+        public ArrayList Endereco { get; set; } = new ArrayList();
+
+        private const string CamposCliente =
+            "c.*, tc.ds_tipo_cliente, r.ds_regiao, cf.ds_condicao_faturamento, cc.ds_centro_custo, ct.nr_conta_contabil, ct.ds_conta_contabil, td.ds_tipo_documento " +
+            "FROM cliente c LEFT JOIN tipo_cliente tc ON tc.cd_tipo_cliente = c.cd_tipo_cliente LEFT JOIN regiao r ON r.cd_regiao = c.cd_regiao " +
+            "LEFT JOIN condicao_faturamento cf ON cf.cd_condicao_faturamento = c.cd_condicao_faturamento LEFT JOIN centro_custo cc ON cc.cd_centro_custo = c.cd_centro_custo " +
+            "LEFT JOIN conta_contabil ct ON ct.cd_conta_contabil = c.cd_conta_contabil LEFT JOIN tipo_documento td ON td.cd_tipo_documento = c.cd_tipo_documento";
+
         /// <summary>
         /// Quatro tabelas: o cliente (por código ou CPF/CNPJ), seus telefones, seus endereços e seus executivos de conta.
         /// </summary>
@@ -16,12 +54,108 @@ namespace egestao.Negocio
                 : !string.IsNullOrEmpty(cpf) ? "c.nr_cpf = @p1"
                 : !string.IsNullOrEmpty(cnpj) ? "c.nr_cnpj = @p2" : "0 = 1";
             return Consultar(ConexaoEmpresa,
-                "SELECT c.* FROM cliente c WHERE " + filtro + ";" +
+                "SELECT " + CamposCliente + " WHERE " + filtro + ";" +
                 "SELECT t.* FROM telefone t JOIN pessoa p ON p.cd_pessoa = t.cd_pessoa JOIN endereco e ON e.cd_endereco = p.cd_endereco JOIN cliente c ON c.cd_cliente = e.cd_cliente WHERE " + filtro + ";" +
                 "SELECT e.cd_endereco FROM endereco e JOIN cliente c ON c.cd_cliente = e.cd_cliente WHERE " + filtro + " ORDER BY e.cd_endereco;" +
                 "SELECT x.cd_executivo_conta, x.ds_nome, x.ds_email, x.nr_perc_comissao FROM executivo_conta x " +
                 "JOIN cliente_executivo_conta ce ON ce.cd_executivo_conta = x.cd_executivo_conta JOIN cliente c ON c.cd_cliente = ce.cd_cliente WHERE " + filtro,
                 codigo, cpf, cnpj);
         }
+
+        /// <summary>
+        /// A página de clientes que atendem aos filtros informados (nulos, vazios e mínimos não filtram);
+        /// o CNPJ ou CPF vem na coluna doc.
+        /// </summary>
+        public DataSet Pesquisar(string razaoSocial, string nomeFantasia, string inscricaoEstadual, string cpf, string cnpj, int codigoInterno,
+            bool somenteAtivos, int codigoExecutivo, bool paginar, int codigoRegiao, int codigoTipo, string ordem, int pageNumber, int pageCount, string registro)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT " + CamposCliente.Replace("c.*,", "c.cd_cliente, c.ds_razao_social, c.ds_nome_fantasia, IFNULL(c.nr_cnpj, c.nr_cpf) AS doc, c.nr_inscricao_estadual, " +
+                    "c.ds_observacoes, c.cd_tipo_cliente, c.ind_tipo_dolar, c.cd_condicao_faturamento, c.cd_regiao, c.cd_conta_contabil, c.cd_centro_custo, c.cd_usuario, " +
+                    "c.fg_venda_consumo, c.fg_nao_contribuinte_icms, c.ind_apuracao_fiscal, c.cd_tipo_documento, c.cd_transportadora, c.fg_frete, c.fg_restricao_caminhao, c.nr_perc_desconto,") +
+                " WHERE (IFNULL(@p0, '') = '' OR c.ds_razao_social LIKE '%' || @p0 || '%') AND (IFNULL(@p1, '') = '' OR c.ds_nome_fantasia LIKE '%' || @p1 || '%') " +
+                "AND (IFNULL(@p2, '') = '' OR c.nr_cpf = @p2) AND (IFNULL(@p3, '') = '' OR c.nr_cnpj = @p3) AND (@p4 = @p8 OR c.cd_cliente = @p4) " +
+                "AND (@p5 = 0 OR c.fg_ativo = 1) AND (@p6 = @p8 OR EXISTS (SELECT 1 FROM cliente_executivo_conta ce WHERE ce.cd_cliente = c.cd_cliente AND ce.cd_executivo_conta = @p6)) " +
+                "ORDER BY c.ds_razao_social LIMIT @p7 OFFSET @p9",
+                razaoSocial, nomeFantasia, cpf, cnpj, codigoInterno, somenteAtivos, codigoExecutivo, paginar ? pageCount : -1, int.MinValue,
+                paginar ? (Math.Max(pageNumber, 1) - 1) * pageCount : 0);
+        }
+
+        /// <summary>Grava o cliente novo com seus endereços, pessoas, telefones e executivos; devolve o código.</summary>
+        public int InserirBack()
+        {
+            Codigo = Inserir(ConexaoEmpresa,
+                "INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, nr_inscricao_estadual, ds_observacoes, cd_tipo_cliente, ind_tipo, " +
+                "ind_tipo_dolar, cd_condicao_faturamento, cd_regiao, cd_conta_contabil, cd_centro_custo, cd_usuario, fg_venda_consumo, fg_nao_contribuinte_icms, " +
+                "ind_apuracao_fiscal, cd_transportadora, fg_frete) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18)",
+                Valores());
+            GravarFilhos();
+            return Codigo;
+        }
+
+        public void Alterar()
+        {
+            object[] valores = Valores();
+            Array.Resize(ref valores, valores.Length + 1);
+            valores[valores.Length - 1] = Codigo;
+            if (Executar(ConexaoEmpresa,
+                "UPDATE cliente SET ds_razao_social = @p0, ds_nome_fantasia = @p1, nr_cnpj = @p2, nr_cpf = @p3, nr_inscricao_estadual = @p4, ds_observacoes = @p5, " +
+                "cd_tipo_cliente = @p6, ind_tipo = @p7, ind_tipo_dolar = @p8, cd_condicao_faturamento = @p9, cd_regiao = @p10, cd_conta_contabil = @p11, " +
+                "cd_centro_custo = @p12, cd_usuario = @p13, fg_venda_consumo = @p14, fg_nao_contribuinte_icms = @p15, ind_apuracao_fiscal = @p16, " +
+                "cd_transportadora = @p17, fg_frete = @p18 WHERE cd_cliente = @p19",
+                valores) == 0)
+                throw new Exception("Cliente não encontrado");
+            GravarFilhos();
+        }
+
+        private object[] Valores()
+        {
+            return new object[]
+            {
+                RazaoSocial, NomeFantasia, Vazio(CNPJ), Vazio(CPF), InscricaoEstadual, Observacoes, Nulo(TipoCliente), IndTipo, TipoDolar, Nulo(CondicaoFaturamento),
+                Nulo(CodigoRegiao), Nulo(CodigoContaContabil), Nulo(CentroCusto), Nulo(CodigoUsuario), VendaConsumo, NaoContribuinteICMS,
+                (int)ModeloApuracaoFiscal, Nulo(CodigoTransportadora), TipoFrete
+            };
+        }
+
+        // endereços, pessoas e telefones sem código são inseridos, os demais alterados; os executivos são regravados
+        private void GravarFilhos()
+        {
+            foreach (clsEndereco e in Endereco)
+            {
+                object[] endereco = { Codigo, e.TipoEndereco, e.Endereco, e.Numero, e.Bairro, e.Complemento, e.CEP, e.UF, e.Cidade, e.Codigo };
+                if (e.Codigo == int.MinValue)
+                    e.Codigo = Inserir(ConexaoEmpresa, "INSERT INTO endereco (cd_cliente, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade) " +
+                        "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)", endereco);
+                else
+                    Executar(ConexaoEmpresa, "UPDATE endereco SET cd_tipo_endereco = @p1, ds_endereco = @p2, nr_numero = @p3, ds_bairro = @p4, ds_complemento = @p5, " +
+                        "nr_cep = @p6, ds_uf = @p7, ds_cidade = @p8 WHERE cd_endereco = @p9 AND cd_cliente = @p0", endereco);
+
+                foreach (clsPessoa p in e.Pessoas)
+                {
+                    object[] pessoa = { e.Codigo, p.Nome, p.email, p.RG, p.CPF, p.Cargo, p.CodigoPessoa };
+                    if (p.CodigoPessoa == int.MinValue)
+                        p.CodigoPessoa = Inserir(ConexaoEmpresa, "INSERT INTO pessoa (cd_endereco, ds_nome, ds_email, ds_rg, ds_cpf, cd_cargo) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", pessoa);
+                    else
+                        Executar(ConexaoEmpresa, "UPDATE pessoa SET ds_nome = @p1, ds_email = @p2, ds_rg = @p3, ds_cpf = @p4, cd_cargo = @p5 WHERE cd_pessoa = @p6 AND cd_endereco = @p0", pessoa);
+
+                    foreach (clsTelefone t in p.Telefones)
+                    {
+                        object[] telefone = { p.CodigoPessoa, t.TipoTelefone, t.DDD, t.DDI, t.Telefone, t.CodigoTelefone };
+                        if (t.CodigoTelefone == int.MinValue)
+                            t.CodigoTelefone = Inserir(ConexaoEmpresa, "INSERT INTO telefone (cd_pessoa, cd_tipo_telefone, nr_ddd, nr_ddi, ds_telefone) VALUES (@p0, @p1, @p2, @p3, @p4)", telefone);
+                        else
+                            Executar(ConexaoEmpresa, "UPDATE telefone SET cd_tipo_telefone = @p1, nr_ddd = @p2, nr_ddi = @p3, ds_telefone = @p4 WHERE cd_telefone = @p5 AND cd_pessoa = @p0", telefone);
+                    }
+                }
+            }
+
+            Executar(ConexaoEmpresa, "DELETE FROM cliente_executivo_conta WHERE cd_cliente = @p0", Codigo);
+            foreach (DataRow executivo in ExecutivosConta.Rows)
+                Executar(ConexaoEmpresa, "INSERT OR IGNORE INTO cliente_executivo_conta (cd_cliente, cd_executivo_conta) VALUES (@p0, @p1)", Codigo, Convert.ToInt32(executivo["cd_executivo_conta"]));
+        }
+
+        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
+        private static object Vazio(string valor) => string.IsNullOrWhiteSpace(valor) ? null : valor;
     }
 }

@@ -29,6 +29,13 @@ namespace egestao.Negocio
                 Codigo);
         }
 
+        /// <summary>Os endereços do cliente.</summary>
+        public DataTable Pesquisar(int codigoCliente)
+        {
+            return Consultar(ConexaoEmpresa, "SELECT cd_endereco, cd_tipo_endereco, ds_endereco, nr_numero, ds_bairro, ds_complemento, nr_cep, ds_uf, ds_cidade " +
+                "FROM endereco WHERE cd_cliente = @p0 ORDER BY cd_endereco", codigoCliente).Tables[0];
+        }
+
         public DataTable PesquisarMunicipios(int codigoUf)
         {
             return Consultar(ConexaoEmpresa, "SELECT cd_municipio, ds_municipio FROM municipio WHERE cd_uf = @p0 ORDER BY ds_municipio", codigoUf).Tables[0];
