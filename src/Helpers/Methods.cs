@@ -38,6 +38,15 @@ namespace WebApi.Helpers
         }
 
         /// <summary>
+        /// O país padrão da empresa
+        /// </summary>
+        public static PaisModel BuscarTipoPadrao(int cdEmpresa)
+        {
+            DataTable dt = clsBase.Consultar(GetConnectionStringEmpresa(cdEmpresa), "SELECT cd_pais, ds_pais FROM pais WHERE fg_padrao = 1").Tables[0];
+            return dt.DataTableToSingleObject<PaisModel>(false) ?? new PaisModel();
+        }
+
+        /// <summary>
         /// Registra no banco administrativo a falha ocorrida em um serviço
         /// </summary>
         public static void RegistraExecption(string servico, string mensagem, string metodo, Exception ex, int? cdEmpresa = null, string usuario = null)

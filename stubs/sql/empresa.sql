@@ -39,7 +39,7 @@ CREATE TABLE tipo_documento (cd_tipo_documento INTEGER PRIMARY KEY, ds_tipo_docu
 CREATE TABLE condicao_faturamento (cd_condicao_faturamento INTEGER PRIMARY KEY, ds_condicao_faturamento VARCHAR(100) NOT NULL, fg_padrao BIT NOT NULL DEFAULT 0);
 CREATE TABLE tipo_produto (cd_tipo_produto INTEGER PRIMARY KEY, ds_tipo_produto VARCHAR(100) NOT NULL, fg_nao_calcula_comissao_desconto BIT NOT NULL DEFAULT 0, fg_tipo_servico BIT NOT NULL DEFAULT 0);
 CREATE TABLE cargo (cd_cargo INTEGER PRIMARY KEY, ds_cargo VARCHAR(100) NOT NULL);
-CREATE TABLE pais (cd_pais INTEGER PRIMARY KEY, ds_pais VARCHAR(100) NOT NULL);
+CREATE TABLE pais (cd_pais INTEGER PRIMARY KEY, ds_pais VARCHAR(100) NOT NULL, fg_padrao BIT NOT NULL DEFAULT 0);
 CREATE TABLE inventario (cd_inventario INTEGER PRIMARY KEY, ds_inventario VARCHAR(100) NOT NULL, ind_tipo_inventario INT NOT NULL);
 CREATE TABLE icms_origem_mercadoria (cd_icms_origem_mercadoria INTEGER PRIMARY KEY, ds_icms_origem_mercadoria VARCHAR(200) NOT NULL);
 CREATE TABLE marca (cd_marca INTEGER PRIMARY KEY, ds_marca VARCHAR(100) NOT NULL);
@@ -53,7 +53,7 @@ INSERT INTO tipo_documento VALUES (1, 'Boleto'), (2, 'Depósito'), (3, 'Cartão'
 INSERT INTO condicao_faturamento VALUES (1, 'À vista', 0), (2, '30 dias', 1), (3, '30/60/90', 0);
 INSERT INTO tipo_produto (cd_tipo_produto, ds_tipo_produto, fg_tipo_servico) VALUES (1, 'Revenda', 0), (2, 'Serviço', 1);
 INSERT INTO cargo VALUES (1, 'Comprador'), (2, 'Financeiro'), (3, 'Diretor');
-INSERT INTO pais VALUES (1058, 'Brasil'), (5860, 'Paraguai'), (639, 'Argentina');
+INSERT INTO pais VALUES (1058, 'Brasil', 1), (5860, 'Paraguai', 0), (639, 'Argentina', 0);
 INSERT INTO inventario VALUES (1, 'Inventário geral', 1), (2, 'Inventário rotativo', 2);
 INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - importação direta'), (2, 'Estrangeira - mercado interno');
 INSERT INTO marca VALUES (1, 'Marca Própria'), (2, 'Marca Parceira');
@@ -113,7 +113,7 @@ CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(20
     fg_nao_contribuinte_icms BIT NOT NULL DEFAULT 0, ind_apuracao_fiscal INT NOT NULL DEFAULT 0, cd_tipo_documento INT, cd_transportadora INT, fg_frete BIT,
     fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1);
 CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, PRIMARY KEY (cd_cliente, cd_executivo_conta));
-CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
+CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_fornecedor INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
     ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
 CREATE TABLE pessoa (cd_pessoa INTEGER PRIMARY KEY, cd_endereco INT, ds_nome VARCHAR(100), ds_email VARCHAR(200), ds_rg VARCHAR(20), ds_cpf VARCHAR(11), cd_cargo INT);
 CREATE TABLE telefone (cd_telefone INTEGER PRIMARY KEY, cd_pessoa INT NOT NULL, cd_tipo_telefone INT NOT NULL, nr_ddd INT NOT NULL, nr_ddi INT NOT NULL, ds_telefone VARCHAR(20));
@@ -121,7 +121,7 @@ INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 
 INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario)
     VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1);
 INSERT INTO cliente_executivo_conta VALUES (1, 1);
-INSERT INTO endereco VALUES (1, 1, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
+INSERT INTO endereco VALUES (1, 1, NULL, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
 INSERT INTO pessoa VALUES (1, 1, 'Marcos Compras', 'marcos@bompreco.example', '123456789', '52998224725', 1);
 INSERT INTO telefone VALUES (1, 1, 1, 11, 55, '33221100');
 
@@ -137,3 +137,17 @@ CREATE TABLE cadastro_contribuinte (nr_cnpj VARCHAR(14) NOT NULL, ds_uf VARCHAR(
     ds_bairro VARCHAR(100), ds_municipio VARCHAR(100), nr_cep VARCHAR(8), PRIMARY KEY (nr_cnpj, ds_uf));
 INSERT INTO cadastro_contribuinte VALUES ('11444777000161', 'SP', '110042490114', 'MERCADO BOM PRECO LTDA', 'NORMAL - REGIME PERIODICO DE APURACAO', '2010-03-15', 'PRACA DA SE', '100', 'LOJA 2', 'SE', 'SAO PAULO', '01001000'),
     ('45723174000110', 'SP', '635041247117', 'DISTRIBUIDORA EXEMPLO LTDA', 'SIMPLES NACIONAL', '2015-08-01', 'AVENIDA PAULISTA', '1000', NULL, 'BELA VISTA', 'SAO PAULO', '01310100');
+
+-- Suppliers (clsFornecedor); their addresses are rows of endereco with cd_fornecedor.
+CREATE TABLE fornecedor (cd_fornecedor INTEGER PRIMARY KEY, ds_razao_social VARCHAR(200) NOT NULL, ds_nome_fantasia VARCHAR(200), nr_cnpj VARCHAR(14),
+    nr_cpf VARCHAR(11), nr_inscricao_estadual VARCHAR(20), cd_tipo_fornecedor INT, cd_conta_contabil INT, cd_centro_custo INT, cd_condicao_faturamento INT,
+    dt_inicio_contrato DATETIME, dt_termino DATETIME, vlr_mensal_contrato DECIMAL(18,2), ind_status_fornecedor INT, fg_aceita_pix BIT NOT NULL DEFAULT 0,
+    cd_pais INT, nr_percentual_dolar DECIMAL(18,2), cd_usuario INT);
+
+-- Payables (clsContaPagar) and their instalments (clsContaPagarVencimento); dt_pagamento is set when paid.
+CREATE TABLE banco (cd_banco INTEGER PRIMARY KEY, ds_banco VARCHAR(100) NOT NULL);
+INSERT INTO banco VALUES (1, 'Banco do Brasil'), (237, 'Bradesco'), (341, 'Itaú');
+CREATE TABLE conta_pagar (cd_conta_pagar INTEGER PRIMARY KEY, cd_fornecedor INT NOT NULL, cd_conta_contabil INT, cd_tipo_documento INT, nr_documento VARCHAR(50) NOT NULL,
+    cd_centro_custo INT, dt_emissao DATETIME, dt_despesa DATETIME, vlr_total DECIMAL(18,2), ds_observacao TEXT, cd_usuario INT);
+CREATE TABLE conta_pagar_parcela (cd_conta_pagar_parcela INTEGER PRIMARY KEY, cd_conta_pagar INT NOT NULL, nr_parcela VARCHAR(10), cd_tipo_documento INT,
+    cd_banco INT, vlr_parcela DECIMAL(18,2) NOT NULL, dt_parcela DATETIME NOT NULL, dt_pagamento DATETIME);

@@ -12,7 +12,7 @@ namespace WebApi.Tests
         public ClienteTest()
         {
             new Contexto();
-            token = (string)Contexto.Chamar(HttpMethod.Post, "api/Acesso/login", new { Email = "admin@empresa1.example", Senha = "senha123" })["AdminInfo"]["Admin_usuario_token"];
+            token = Contexto.Token();
         }
 
         private static JObject Cliente(string cnpj = null, string cpf = null)

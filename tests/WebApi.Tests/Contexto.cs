@@ -43,6 +43,12 @@ namespace WebApi.Tests
                 sistema.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
         }
 
+        /// <summary>O token do login do administrador da empresa 1.</summary>
+        public static string Token()
+        {
+            return (string)Chamar(HttpMethod.Post, "api/Acesso/login", new { Email = "admin@empresa1.example", Senha = "senha123" })["AdminInfo"]["Admin_usuario_token"];
+        }
+
         /// <summary>Chama a API pelo pipeline do Web API (rotas, AuthFilter, validação), como o programa.</summary>
         public static JObject Chamar(HttpMethod metodo, string caminho, object corpo = null, string token = null)
         {

@@ -54,7 +54,7 @@ namespace WebApi.Services.ContasAPagar
                     pageNumber,
                     string.Empty,
                     false,
-                    Convert.ToString(filtros.Banco.CdBanco),
+                    Convert.ToString(filtros.Banco?.CdBanco),
                     string.Empty,
                     filtros.Observacao ?? string.Empty,
                     filtros.TipoDocumento?.CdTipoDocumento ?? int.MinValue,

@@ -36,6 +36,28 @@ namespace egestao.Negocio
                 "FROM endereco WHERE cd_cliente = @p0 ORDER BY cd_endereco", codigoCliente).Tables[0];
         }
 
+        /// <summary>Grava as pessoas do endereço e seus telefones: sem código são inseridos, os demais alterados.</summary>
+        internal void GravarPessoas()
+        {
+            foreach (clsPessoa p in Pessoas)
+            {
+                object[] pessoa = { Codigo, p.Nome, p.email, p.RG, p.CPF, p.Cargo, p.CodigoPessoa };
+                if (p.CodigoPessoa == int.MinValue)
+                    p.CodigoPessoa = Inserir(ConexaoEmpresa, "INSERT INTO pessoa (cd_endereco, ds_nome, ds_email, ds_rg, ds_cpf, cd_cargo) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", pessoa);
+                else
+                    Executar(ConexaoEmpresa, "UPDATE pessoa SET ds_nome = @p1, ds_email = @p2, ds_rg = @p3, ds_cpf = @p4, cd_cargo = @p5 WHERE cd_pessoa = @p6 AND cd_endereco = @p0", pessoa);
+
+                foreach (clsTelefone t in p.Telefones)
+                {
+                    object[] telefone = { p.CodigoPessoa, t.TipoTelefone, t.DDD, t.DDI, t.Telefone, t.CodigoTelefone };
+                    if (t.CodigoTelefone == int.MinValue)
+                        t.CodigoTelefone = Inserir(ConexaoEmpresa, "INSERT INTO telefone (cd_pessoa, cd_tipo_telefone, nr_ddd, nr_ddi, ds_telefone) VALUES (@p0, @p1, @p2, @p3, @p4)", telefone);
+                    else
+                        Executar(ConexaoEmpresa, "UPDATE telefone SET cd_tipo_telefone = @p1, nr_ddd = @p2, nr_ddi = @p3, ds_telefone = @p4 WHERE cd_telefone = @p5 AND cd_pessoa = @p0", telefone);
+                }
+            }
+        }
+
         public DataTable PesquisarMunicipios(int codigoUf)
         {
             return Consultar(ConexaoEmpresa, "SELECT cd_municipio, ds_municipio FROM municipio WHERE cd_uf = @p0 ORDER BY ds_municipio", codigoUf).Tables[0];
