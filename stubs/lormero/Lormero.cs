@@ -18,6 +18,11 @@ namespace lormero.Negocio
     }
 }
 
+namespace lormero.Negocio.Segmento.Terceirista
+{
+    public class clsProduto : egestao.Negocio.Segmento.Terceirista.clsProduto { }
+}
+
 namespace lormero.Paginas.Externo
 {
     public class lormeRoIntegracaoSystax : egestao.Negocio.eGestaoLog.eGestaoIntegracaoSystax { }

@@ -151,3 +151,20 @@ CREATE TABLE conta_pagar (cd_conta_pagar INTEGER PRIMARY KEY, cd_fornecedor INT 
     cd_centro_custo INT, dt_emissao DATETIME, dt_despesa DATETIME, vlr_total DECIMAL(18,2), ds_observacao TEXT, cd_usuario INT);
 CREATE TABLE conta_pagar_parcela (cd_conta_pagar_parcela INTEGER PRIMARY KEY, cd_conta_pagar INT NOT NULL, nr_parcela VARCHAR(10), cd_tipo_documento INT,
     cd_banco INT, vlr_parcela DECIMAL(18,2) NOT NULL, dt_parcela DATETIME NOT NULL, dt_pagamento DATETIME);
+
+-- Price tables by customer type (a customer's price for a product).
+CREATE TABLE tabela_preco (cd_tabela_preco INTEGER PRIMARY KEY, cd_tipo_cliente INT NOT NULL, cd_produto INT NOT NULL, vlr_preco DECIMAL(18,2) NOT NULL,
+    vlr_preco_anterior DECIMAL(18,2));
+
+-- Stock movements (clsWmsLancamento): signed quantities by product, lot and WMS address; ind_qualidade 1 released, 2 retained.
+CREATE TABLE wms_lancamento (cd_wms_lancamento INTEGER PRIMARY KEY, cd_produto INT NOT NULL, nr_lote VARCHAR(50), cd_endereco_wms INT, cd_inventario INT,
+    nr_quantidade DECIMAL(18,4) NOT NULL, ind_qualidade INT NOT NULL DEFAULT 1, dt_lancamento DATETIME NOT NULL, ds_historico VARCHAR(200));
+
+-- Sales orders (clsPedidoVenda) and their items; statuses 1-3 are open (their items are reserved stock).
+CREATE TABLE pedido_venda (cd_pedido_venda INTEGER PRIMARY KEY, cd_cliente INT, ind_status_pedido_venda INT NOT NULL, dt_inclusao DATETIME);
+CREATE TABLE pedido_venda_produto (cd_pedido_venda_produto INTEGER PRIMARY KEY, cd_pedido_venda INT NOT NULL, cd_produto INT NOT NULL,
+    nr_quantidade DECIMAL(18,4) NOT NULL, vlr_unitario DECIMAL(18,2));
+
+-- Purchase orders' items: what is still to be received counts as stock on order.
+CREATE TABLE pedido_compra_produto (cd_pedido_compra INT NOT NULL, cd_produto INT NOT NULL, nr_quantidade DECIMAL(18,4) NOT NULL,
+    nr_quantidade_recebida DECIMAL(18,4) NOT NULL DEFAULT 0);

@@ -52,13 +52,15 @@ namespace egestao.Negocio.Segmento.Terceirista
             int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int codigoMarca, int pageCount, int pageNumber,
             string ordem, int codigoProduto)
         {
+            // com um cliente, o preço é o da tabela de preço do tipo do cliente, quando o produto está nela
             return Consultar(ConexaoEmpresa,
-                "SELECT " + Campos + Juncoes + " WHERE (IFNULL(@p0, '') = '' OR p.nr_codigo_produto = @p0) AND (@p1 = 0 OR p.fg_aplicativo = 1) " +
+                "SELECT " + Campos.Replace("p.vlr_preco_venda,", "IFNULL((SELECT tp.vlr_preco FROM tabela_preco tp JOIN cliente c ON c.cd_tipo_cliente = tp.cd_tipo_cliente " +
+                    "WHERE c.cd_cliente = @p12 AND tp.cd_produto = p.cd_produto), p.vlr_preco_venda) AS vlr_preco_venda,") + Juncoes + " WHERE (IFNULL(@p0, '') = '' OR p.nr_codigo_produto = @p0) AND (@p1 = 0 OR p.fg_aplicativo = 1) " +
                 "AND (IFNULL(@p2, '') = '' OR p.ds_produto LIKE '%' || @p2 || '%') AND (@p3 = @p9 OR p.cd_categoria_produto = @p3) " +
                 "AND (@p4 = @p9 OR p.cd_benchmark = @p4) AND (@p5 = @p9 OR p.cd_tipo_produto = @p5) AND (@p6 = @p9 OR p.cd_marca = @p6) " +
                 "AND (@p7 = @p9 OR p.cd_produto = @p7) AND (@p8 = 0 OR p.fg_ativo = 1) ORDER BY p.ds_produto LIMIT @p10 OFFSET @p11",
                 numeroCodigo, somenteAplicativo, nome, codigoCategoria, codigoSubcategoria, codigoTipo, codigoMarca, codigoProduto, somenteAtivos,
-                int.MinValue, pageCount, (Math.Max(pageNumber, 1) - 1) * pageCount);
+                int.MinValue, pageCount, (Math.Max(pageNumber, 1) - 1) * pageCount, codigoCliente);
         }
 
         /// <summary>O código interno do produto pelo seu número de código, ou 0 quando não existe.</summary>
@@ -87,8 +89,9 @@ namespace egestao.Negocio.Segmento.Terceirista
             IndicePerda = Decimal(r["vlr_indice_perda"]);
             ValorVenda = Decimal(r["vlr_venda"]);
             ValorPrecoVenda = Decimal(r["vlr_preco_venda"]);
-            ValorCustoTotal = Decimal(r["vlr_custo_total"]);
-            ValorCustoMateriaPrima = Decimal(r["vlr_custo_materia_prima"]);
+            // custos sem composição cadastrada valem zero
+            ValorCustoTotal = r["vlr_custo_total"] == DBNull.Value ? 0 : (decimal)r["vlr_custo_total"];
+            ValorCustoMateriaPrima = r["vlr_custo_materia_prima"] == DBNull.Value ? 0 : (decimal)r["vlr_custo_materia_prima"];
             ValorIcms = Decimal(r["nr_icms"]);
             Ipi = Decimal(r["nr_ipi"]);
             ExcecaoIPI = (bool)r["fg_excecao_ipi"];
