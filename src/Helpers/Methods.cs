@@ -182,6 +182,31 @@ namespace WebApi.Helpers
         }
 
         /// <summary>
+        /// Envia o corpo como JSON com a autorização informada; devolve a resposta mesmo quando o status não é de sucesso
+        /// </summary>
+        public static HttpWebResponse SendHttpRequest(string url, string method, object body, string token, string tipoAutorizacao)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = method;
+            request.ContentType = "application/json";
+            if (!string.IsNullOrEmpty(token))
+                request.Headers[HttpRequestHeader.Authorization] = $"{tipoAutorizacao} {token}";
+
+            byte[] conteudo = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(body));
+            using (Stream stream = request.GetRequestStream())
+                stream.Write(conteudo, 0, conteudo.Length);
+
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse)
+            {
+                return (HttpWebResponse)ex.Response;
+            }
+        }
+
+        /// <summary>
         /// Faz a requisição HTTP e desserializa a resposta JSON quando o status é OK
         /// </summary>
         public static RespostaHttp<T> SendHttpRequest<T>(string url, string method)

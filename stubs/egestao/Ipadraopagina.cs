@@ -13,10 +13,18 @@ namespace egestao
     {
         public void EnvioEmail(string remetente, string assunto, string mensagem, string destinatario)
         {
+            EnvioEmail(remetente, assunto, mensagem, destinatario, null);
+        }
+
+        /// <summary>Destinatários separados por ponto e vírgula; o anexo vai junto quando informado.</summary>
+        public void EnvioEmail(string remetente, string assunto, string mensagem, string destinatario, Attachment anexo)
+        {
             var secao = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
             using (var smtp = new SmtpClient())
-            using (var email = new MailMessage(remetente, destinatario, assunto, mensagem))
+            using (var email = new MailMessage(remetente, destinatario.Replace(';', ','), assunto, mensagem))
             {
+                if (anexo != null)
+                    email.Attachments.Add(anexo);
                 // o SmtpClient do Mono não lê deliveryMethod da configuração
                 smtp.DeliveryMethod = secao.DeliveryMethod;
                 if (smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)

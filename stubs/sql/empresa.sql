@@ -7,7 +7,8 @@ CREATE TABLE configuracao_sistema (
     ds_pasta VARCHAR(100),
     ds_token_integracao VARCHAR(100),
     ds_chave_google_maps VARCHAR(100),
-    cd_banco INT
+    cd_banco INT,
+    fg_liberacao_automatica_pedido_venda BIT NOT NULL DEFAULT 0
 );
 
 CREATE TABLE usuario (
@@ -83,7 +84,7 @@ CREATE TABLE produto (
     nr_quantidade DECIMAL(18,4), vlr_peso_bruto DECIMAL(18,4), vlr_densidade DECIMAL(18,4), vlr_cubagem_altura DECIMAL(18,4),
     vlr_cubagem_largura DECIMAL(18,4), vlr_cubagem_comprimento DECIMAL(18,4), nr_estoque_minimo DECIMAL(18,4) NOT NULL DEFAULT 0,
     vlr_indice_perda DECIMAL(18,4), cd_icms_origem_mercadoria INT, cd_ncm INT, fg_ativo BIT NOT NULL DEFAULT 1, fg_aplicativo BIT NOT NULL DEFAULT 0,
-    cd_usuario_inclusao INT, cd_usuario_alteracao INT
+    fg_produto_kit BIT NOT NULL DEFAULT 0, cd_usuario_inclusao INT, cd_usuario_alteracao INT
 );
 CREATE TABLE produto_imagem (nr_codigo_produto VARCHAR(50) NOT NULL, fg_aplicativo BIT NOT NULL, ds_imagem_1 VARCHAR(300), ds_imagem_2 VARCHAR(300),
     ds_imagem_3 VARCHAR(300), ds_imagem_4 VARCHAR(300), ds_imagem_5 VARCHAR(300), PRIMARY KEY (nr_codigo_produto, fg_aplicativo));
@@ -111,16 +112,16 @@ CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(20
     nr_inscricao_estadual VARCHAR(20), ds_observacoes TEXT, cd_tipo_cliente INT, ind_tipo INT NOT NULL DEFAULT 0, ind_tipo_dolar INT NOT NULL DEFAULT 0,
     cd_condicao_faturamento INT, cd_regiao INT, cd_conta_contabil INT, cd_centro_custo INT, cd_usuario INT, fg_venda_consumo BIT NOT NULL DEFAULT 0,
     fg_nao_contribuinte_icms BIT NOT NULL DEFAULT 0, ind_apuracao_fiscal INT NOT NULL DEFAULT 0, cd_tipo_documento INT, cd_transportadora INT, fg_frete BIT,
-    fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1);
-CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, PRIMARY KEY (cd_cliente, cd_executivo_conta));
+    fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1, dt_inclusao DATETIME);
+CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, nr_perc_comissao DECIMAL(18,2), PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_fornecedor INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
     ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
 CREATE TABLE pessoa (cd_pessoa INTEGER PRIMARY KEY, cd_endereco INT, ds_nome VARCHAR(100), ds_email VARCHAR(200), ds_rg VARCHAR(20), ds_cpf VARCHAR(11), cd_cargo INT);
 CREATE TABLE telefone (cd_telefone INTEGER PRIMARY KEY, cd_pessoa INT NOT NULL, cd_tipo_telefone INT NOT NULL, nr_ddd INT NOT NULL, nr_ddi INT NOT NULL, ds_telefone VARCHAR(20));
 INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 3.00);
-INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario)
-    VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1);
-INSERT INTO cliente_executivo_conta VALUES (1, 1);
+INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario, dt_inclusao)
+    VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1, '2026-01-05 10:00:00');
+INSERT INTO cliente_executivo_conta VALUES (1, 1, NULL);
 INSERT INTO endereco VALUES (1, 1, NULL, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
 INSERT INTO pessoa VALUES (1, 1, 'Marcos Compras', 'marcos@bompreco.example', '123456789', '52998224725', 1);
 INSERT INTO telefone VALUES (1, 1, 1, 11, 55, '33221100');
@@ -160,10 +161,35 @@ CREATE TABLE tabela_preco (cd_tabela_preco INTEGER PRIMARY KEY, cd_tipo_cliente 
 CREATE TABLE wms_lancamento (cd_wms_lancamento INTEGER PRIMARY KEY, cd_produto INT NOT NULL, nr_lote VARCHAR(50), cd_endereco_wms INT, cd_inventario INT,
     nr_quantidade DECIMAL(18,4) NOT NULL, ind_qualidade INT NOT NULL DEFAULT 1, dt_lancamento DATETIME NOT NULL, ds_historico VARCHAR(200));
 
--- Sales orders (clsPedidoVenda) and their items; statuses 1-3 are open (their items are reserved stock).
-CREATE TABLE pedido_venda (cd_pedido_venda INTEGER PRIMARY KEY, cd_cliente INT, ind_status_pedido_venda INT NOT NULL, dt_inclusao DATETIME);
-CREATE TABLE pedido_venda_produto (cd_pedido_venda_produto INTEGER PRIMARY KEY, cd_pedido_venda INT NOT NULL, cd_produto INT NOT NULL,
-    nr_quantidade DECIMAL(18,4) NOT NULL, vlr_unitario DECIMAL(18,2));
+-- Sales orders (clsPedidoVenda) and their items; statuses 1-3 (awaiting approval, approved, released for
+-- billing) are open: their items are reserved stock.
+CREATE TABLE pedido_venda (cd_pedido_venda INTEGER PRIMARY KEY, cd_cliente INT, cd_endereco INT, cd_pessoa INT, cd_telefone INT, cd_condicao_faturamento INT,
+    cd_tipo_documento INT, cd_executivo_conta INT, cd_usuario INT, cd_centro_custo INT, ind_ecommerce INT NOT NULL DEFAULT 0, ind_status_pedido_venda INT NOT NULL,
+    ind_status_picking_wms INT NOT NULL DEFAULT 0, dt_inclusao DATETIME, dt_entrega DATETIME, fg_liberado BIT NOT NULL DEFAULT 0, fg_liberado_comercial BIT NOT NULL DEFAULT 0,
+    fg_liberado_financeiro BIT NOT NULL DEFAULT 0, fg_impresso BIT NOT NULL DEFAULT 0, fg_feira BIT NOT NULL DEFAULT 0, vlr_total DECIMAL(18,2) NOT NULL DEFAULT 0,
+    ds_observacao TEXT, nr_ordem_compra VARCHAR(50), nr_codigo_proposta VARCHAR(50));
+CREATE TABLE pedido_venda_produto (cd_pedido_venda_produto INTEGER PRIMARY KEY, cd_pedido_venda INT NOT NULL, cd_produto INT NOT NULL, cd_produto_kit INT,
+    nr_quantidade DECIMAL(18,4) NOT NULL, nr_quantidade_pre_picking DECIMAL(18,4), vlr_unitario DECIMAL(18,2) NOT NULL DEFAULT 0, vlr_produto DECIMAL(18,2) NOT NULL DEFAULT 0,
+    vlr_adicional DECIMAL(18,2) NOT NULL DEFAULT 0, nr_aliquota_icms DECIMAL(18,2) NOT NULL DEFAULT -1, nr_perc_desconto DECIMAL(18,4) NOT NULL DEFAULT -1,
+    nr_perc_desconto_cliente DECIMAL(18,4) NOT NULL DEFAULT -1, nr_perc_desconto_pedido DECIMAL(18,4) NOT NULL DEFAULT -1, nr_perc_comissao DECIMAL(18,4) NOT NULL DEFAULT -1,
+    fg_brinde BIT NOT NULL DEFAULT 0, ind_picking_wms INT NOT NULL DEFAULT 0, nr_quantidade_reserva_wms DECIMAL(18,4) NOT NULL DEFAULT 0);
+
+-- Invoices (NfeManager) with their items, and receivables (clsContaReceber) with their instalments.
+CREATE TABLE nota_fiscal (cd_nota_fiscal INTEGER PRIMARY KEY, ds_chave_acesso VARCHAR(44) NOT NULL, nr_nota_fiscal INT NOT NULL, nr_serie INT NOT NULL,
+    dt_emissao DATETIME, dt_saida_entrada DATETIME, nr_cnpj_emitente VARCHAR(14), ds_emitente VARCHAR(200), nr_documento_destinatario VARCHAR(14),
+    vlr_produtos DECIMAL(18,2), vlr_total DECIMAL(18,2), ds_xml TEXT, ds_xml_resposta TEXT, dt_inclusao DATETIME NOT NULL);
+CREATE TABLE nota_fiscal_item (cd_nota_fiscal INT NOT NULL, nr_item INT NOT NULL, nr_codigo_produto VARCHAR(60), ds_produto VARCHAR(200), nr_ncm VARCHAR(8),
+    nr_cfop VARCHAR(4), ds_unidade VARCHAR(6), nr_quantidade DECIMAL(18,4), vlr_unitario DECIMAL(18,4), vlr_total DECIMAL(18,2));
+CREATE TABLE conta_receber (cd_conta_receber INTEGER PRIMARY KEY, cd_cliente INT NOT NULL, cd_conta_contabil INT, cd_centro_custo INT, nr_documento VARCHAR(50),
+    dt_emissao DATETIME, dt_despesa DATETIME, vlr_total DECIMAL(18,2), ds_observacao TEXT, cd_pedido_venda INT, ds_codigo_autorizacao VARCHAR(50), ds_tid VARCHAR(50),
+    ds_nsu VARCHAR(50), cd_usuario INT);
+CREATE TABLE conta_receber_parcela (cd_conta_receber_parcela INTEGER PRIMARY KEY, cd_conta_receber INT NOT NULL, nr_parcela VARCHAR(10), dt_parcela DATETIME NOT NULL,
+    vlr_parcela DECIMAL(18,2) NOT NULL, fg_recebido BIT NOT NULL DEFAULT 0, fg_documento_recebido BIT NOT NULL DEFAULT 0, nr_sequencial_baixa INT, cd_banco INT,
+    cd_tipo_documento INT, dt_recebimento DATETIME);
+
+-- Boxes a product is packed in (clsRelatorios.RetornaCaixasProduto).
+CREATE TABLE produto_embalagem (cd_embalagem INTEGER PRIMARY KEY, cd_produto INT NOT NULL, ds_embalagem VARCHAR(100), nr_capacidade DECIMAL(18,2),
+    ds_codigo_barra_caixa VARCHAR(50));
 
 -- Purchase orders' items: what is still to be received counts as stock on order.
 CREATE TABLE pedido_compra_produto (cd_pedido_compra INT NOT NULL, cd_produto INT NOT NULL, nr_quantidade DECIMAL(18,4) NOT NULL,

@@ -91,7 +91,7 @@ namespace WebApi.Tests
 
             clsBase.Executar(conexao, "INSERT INTO wms_lancamento (cd_produto, nr_lote, cd_inventario, nr_quantidade, ind_qualidade, dt_lancamento) VALUES " +
                 "(1, 'L1', 1, 100, 1, '2026-12-10'), (1, 'L2', 1, 20, 2, '2026-12-11'), (1, 'L1', 1, -30, 1, '2026-12-12');" +
-                "INSERT INTO pedido_venda VALUES (1, 1, 1, '2026-12-12'), (2, 1, 4, '2026-12-01');" +
+                "INSERT INTO pedido_venda (cd_pedido_venda, cd_cliente, ind_status_pedido_venda, dt_inclusao) VALUES (1, 1, 1, '2026-12-12'), (2, 1, 4, '2026-12-01');" +
                 "INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, nr_quantidade) VALUES (1, 1, 15), (2, 1, 40);" +
                 "INSERT INTO pedido_compra_produto VALUES (1, 1, 200, 50)");
 

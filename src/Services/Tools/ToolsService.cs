@@ -10,9 +10,11 @@ using System.Reflection;
 using WebApi.Helpers;
 using WebApi.Helpers.Extensions;
 using WebApi.Models.Estoque;
+using WebApi.Models.PedidoVenda;
 using WebApi.Models.ResponseAPI;
 using WebApi.Models.Webhooks;
 using WebApi.Services.Estoque;
+using WebApi.Services.PedidoVenda;
 
 namespace WebApi.Services.Tools
 {

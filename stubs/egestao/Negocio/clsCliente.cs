@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
 
 namespace egestao.Negocio
 {
@@ -37,6 +38,33 @@ namespace egestao.Negocio
         public int CodigoTransportadora { get; set; } = int.MinValue;
         public bool TipoFrete { get; set; }
         public ArrayList Endereco { get; set; } = new ArrayList();
+        public string InscricaoMunicipal { get; set; }
+        public DateTime DataEmpresa { get; set; }
+        public int CodigoPais { get; set; } = int.MinValue;
+        public int TipoAtividade { get; set; }
+        public int Indexado { get; set; }
+        public bool Ativo { get; set; } = true;
+        public bool UtilizaEstoqueTerceirista { get; set; }
+        public bool GeraBoletoBancario { get; set; }
+        public bool PreFaturamento { get; set; }
+        public bool UtilizaControleB2B { get; set; }
+        public bool Bloqueado { get; set; }
+        public bool TomadorServico { get; set; }
+        public bool RetemISS { get; set; }
+        public bool NaoContribuinteICMSST { get; set; }
+        public bool Terceirista { get; set; }
+        public bool IsentoIPI { get; set; }
+        public bool IsentoICMS { get; set; }
+        public bool IsentoPisCofins { get; set; }
+        public bool CreditoVerificado { get; set; }
+        public bool CreditoAprovado { get; set; }
+        public bool Laudo { get; set; }
+        public bool Retencao { get; set; }
+        public bool Puxada { get; set; }
+        public bool FaturamentoMesSubsequente { get; set; }
+        public bool EfetuaDescontoSTeIPI { get; set; }
+        public bool EnviaProtesto { get; set; }
+        public bool ApresentaImpostoRecolhidoSubstituicaoNFe { get; set; }
 
         private const string CamposCliente =
             "c.*, tc.ds_tipo_cliente, r.ds_regiao, cf.ds_condicao_faturamento, cc.ds_centro_custo, ct.nr_conta_contabil, ct.ds_conta_contabil, td.ds_tipo_documento " +
@@ -81,14 +109,20 @@ namespace egestao.Negocio
                 paginar ? (Math.Max(pageNumber, 1) - 1) * pageCount : 0);
         }
 
+        /// <summary>Grava o cliente novo (integração) com seus endereços, pessoas, telefones e executivos; devolve o código.</summary>
+        public int Inserir()
+        {
+            return InserirBack();
+        }
+
         /// <summary>Grava o cliente novo com seus endereços, pessoas, telefones e executivos; devolve o código.</summary>
         public int InserirBack()
         {
             Codigo = Inserir(ConexaoEmpresa,
                 "INSERT INTO cliente (ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, nr_inscricao_estadual, ds_observacoes, cd_tipo_cliente, ind_tipo, " +
                 "ind_tipo_dolar, cd_condicao_faturamento, cd_regiao, cd_conta_contabil, cd_centro_custo, cd_usuario, fg_venda_consumo, fg_nao_contribuinte_icms, " +
-                "ind_apuracao_fiscal, cd_transportadora, fg_frete) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18)",
-                Valores());
+                "ind_apuracao_fiscal, cd_transportadora, fg_frete, fg_ativo, dt_inclusao) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20)",
+                Valores().Concat(new object[] { Ativo, DateTime.Now }).ToArray());
             GravarFilhos();
             return Codigo;
         }

@@ -1,6 +1,6 @@
 // Stand-in for the business layer's NF-e client (egestao.Negocio.clsNotaFiscalEletronica): the
 // SEFAZ taxpayer registry lookup (ConsCad) answers the retConsCad XML from the registry table
-// cadastro_contribuinte of the company's database.
+// cadastro_contribuinte of the company's database; an invoice's stored XML is loaded by Carregar.
 using System;
 using System.Data;
 using System.Xml.Linq;
@@ -9,6 +9,17 @@ namespace egestao.Negocio
 {
     public class clsNotaFiscalEletronica : clsBase
     {
+        public string Xml { get; set; }
+        public string XmlResposta { get; set; }
+
+        /// <summary>Carrega o XML da nota (e o do protocolo de autorização) guardados na empresa da sessão.</summary>
+        public void Carregar(int codigoEmpresa, int codigoNotaFiscal)
+        {
+            DataRow nota = Consultar(ConexaoEmpresa, "SELECT ds_xml, ds_xml_resposta FROM nota_fiscal WHERE cd_nota_fiscal = @p0", codigoNotaFiscal).Tables[0].Rows[0];
+            Xml = Convert.ToString(nota["ds_xml"]);
+            XmlResposta = Convert.ToString(nota["ds_xml_resposta"]);
+        }
+
         private static readonly XNamespace nfe = "http://www.portalfiscal.inf.br/nfe";
 
         public string ConsultaContribuinte(int codigoEmpresa, string inscricaoEstadual, string cnpj, string cpf, int ambiente, string uf)

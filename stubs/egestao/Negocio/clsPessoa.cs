@@ -45,5 +45,14 @@ namespace egestao.Negocio
                     Telefone = Convert.ToString(t["ds_telefone"])
                 });
         }
+
+        /// <summary>As pessoas dos endereços do cliente, do cargo informado quando há um.</summary>
+        public DataTable PesquisarPorCargo(int codigoCargo, int codigoCliente, int codigoEndereco)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT p.cd_pessoa, p.ds_nome, p.ds_email, p.cd_cargo FROM pessoa p JOIN endereco e ON e.cd_endereco = p.cd_endereco " +
+                "WHERE e.cd_cliente = @p1 AND (@p0 = @p3 OR p.cd_cargo = @p0) AND (@p2 = @p3 OR e.cd_endereco = @p2) ORDER BY p.cd_pessoa",
+                codigoCargo, codigoCliente, codigoEndereco, int.MinValue).Tables[0];
+        }
     }
 }

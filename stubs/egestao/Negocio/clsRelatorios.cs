@@ -1,6 +1,8 @@
 // Stand-in for the business layer's reports (egestao.Negocio.clsRelatorios), each computed from
 // the company's stored data.
+using System;
 using System.Data;
+using System.Linq;
 
 namespace egestao.Negocio
 {
@@ -28,6 +30,37 @@ namespace egestao.Negocio
                 "LEFT JOIN (SELECT cd_produto, SUM(nr_quantidade - nr_quantidade_recebida) AS comprado FROM pedido_compra_produto GROUP BY cd_produto) pc ON pc.cd_produto = p.cd_produto " +
                 "WHERE p.fg_ativo = 1 AND (@p0 = @p2 OR p.cd_produto = @p0) ORDER BY p.ds_produto",
                 codigoProduto, codigoInventario, int.MinValue);
+        }
+
+        /// <summary>
+        /// Executa um procedimento do banco pelo texto "nome arg1, arg2, ..."; o substituto conhece os procedimentos que o
+        /// código chama.
+        /// </summary>
+        public DataTable ExecutarComandoString(string comando)
+        {
+            string nome = comando.Split(' ')[0];
+            string[] argumentos = comando.Substring(nome.Length).Split(',').Select(a => a.Trim()).ToArray();
+            switch (nome)
+            {
+                case "pr_segmento_terceirista_relatorio_expedicao":
+                    // itens do pedido para a expedição, com os lotes com saldo do produto (mais antigos primeiro)
+                    return Consultar(ConexaoEmpresa,
+                        "SELECT i.cd_produto, i.cd_produto_kit, p.nr_codigo_produto, p.ds_produto, p.ds_codigo_barra, i.nr_quantidade, i.vlr_unitario, " +
+                        "i.ind_picking_wms, i.nr_quantidade_reserva_wms, (SELECT group_concat(nr_lote, ', ') FROM (SELECT nr_lote FROM wms_lancamento w " +
+                        "WHERE w.cd_produto = i.cd_produto AND nr_lote IS NOT NULL GROUP BY nr_lote HAVING SUM(nr_quantidade) > 0 ORDER BY MIN(dt_lancamento))) AS lotes_sugeridos " +
+                        "FROM pedido_venda_produto i JOIN produto p ON p.cd_produto = i.cd_produto WHERE i.cd_pedido_venda = @p0 ORDER BY i.cd_pedido_venda_produto",
+                        int.Parse(argumentos[0])).Tables[0];
+                default:
+                    throw new NotSupportedException("Procedimento não disponível: " + nome);
+            }
+        }
+
+        /// <summary>As embalagens (caixas) do produto.</summary>
+        public DataTable RetornaCaixasProduto(int codigoProduto)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT cd_embalagem, ds_embalagem, nr_capacidade, cd_produto, ds_codigo_barra_caixa FROM produto_embalagem WHERE cd_produto = @p0 ORDER BY nr_capacidade",
+                codigoProduto).Tables[0];
         }
     }
 }

@@ -34,6 +34,15 @@ namespace egestao.Negocio.Segmento.Terceirista
         public decimal PordentagemMarkup { get; set; } = decimal.MinValue;
         public int Ind_Tipo { get; set; }
         public decimal EstoqueMinimo { get; set; }
+        public bool Ativo { get; set; } = true;
+        public int CodigoTipoProduto { get; set; } = int.MinValue;
+        public string DescricaoTipoProduto { get; set; }
+        public bool FgTipoServico { get; set; }
+        public int CodigoCategoriaProduto { get; set; } = int.MinValue;
+        public string DescricaoCategoriaProduto { get; set; }
+        public int CodigoSubCategoria { get; set; } = int.MinValue;
+        public string DescricaoSubCategoria { get; set; }
+        public bool ProdutoKit { get; set; }
 
         private const string Campos =
             "p.cd_produto, p.nr_codigo_produto, p.ds_produto, p.ds_codigo_barra, p.cd_categoria_produto, c.ds_categoria_produto, " +
@@ -63,6 +72,22 @@ namespace egestao.Negocio.Segmento.Terceirista
                 int.MinValue, pageCount, (Math.Max(pageNumber, 1) - 1) * pageCount, codigoCliente);
         }
 
+        public DataSet Pesquisar(string numeroCodigo, string nome, string codigoBarras, decimal preco, int codigoCategoria, int codigoSubcategoria,
+            int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int pageCount, int pageNumber, string ordem,
+            int codigoProduto, int codigoMarca)
+        {
+            return Pesquisar(numeroCodigo, false, nome, preco, codigoCategoria, codigoSubcategoria, codigoTipo, codigoCliente, somenteAtivos, codigoFornecedor,
+                somenteKit, codigoMarca, pageCount, pageNumber, ordem, codigoProduto);
+        }
+
+        public DataSet Pesquisar(string numeroCodigo, string nome, string codigoBarras, decimal preco, int codigoCategoria, int codigoSubcategoria,
+            int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int pageCount, int pageNumber, string ordem,
+            int codigoProduto, string referencia, bool somenteEcommerce)
+        {
+            return Pesquisar(numeroCodigo, false, nome, preco, codigoCategoria, codigoSubcategoria, codigoTipo, codigoCliente, somenteAtivos, codigoFornecedor,
+                somenteKit, int.MinValue, pageCount, pageNumber, ordem, codigoProduto);
+        }
+
         /// <summary>O código interno do produto pelo seu número de código, ou 0 quando não existe.</summary>
         public int PesquisarCodigoProduto(string numeroCodigo)
         {
@@ -72,7 +97,7 @@ namespace egestao.Negocio.Segmento.Terceirista
 
         public void Carregar(int codigo)
         {
-            DataTable dt = Consultar(ConexaoEmpresa, "SELECT " + Campos + ", p.vlr_venda, p.nr_quantidade, p.vlr_markup_minimo" + Juncoes + " WHERE p.cd_produto = @p0", codigo).Tables[0];
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT " + Campos + ", p.vlr_venda, p.nr_quantidade, p.vlr_markup_minimo, p.fg_ativo, t.fg_tipo_servico, p.fg_produto_kit" + Juncoes + " WHERE p.cd_produto = @p0", codigo).Tables[0];
             if (dt.Rows.Count == 0)
                 return;
             DataRow r = dt.Rows[0];
@@ -104,6 +129,15 @@ namespace egestao.Negocio.Segmento.Terceirista
             PordentagemMarkup = Decimal(r["nr_perc_markup"]);
             Ind_Tipo = Inteiro(r["ind_tipo"]);
             EstoqueMinimo = Decimal(r["nr_estoque_minimo"]);
+            Ativo = (bool)r["fg_ativo"];
+            CodigoTipoProduto = Inteiro(r["cd_tipo_produto"]);
+            DescricaoTipoProduto = Convert.ToString(r["ds_tipo_produto"]);
+            FgTipoServico = r["fg_tipo_servico"] != DBNull.Value && (bool)r["fg_tipo_servico"];
+            CodigoCategoriaProduto = Inteiro(r["cd_categoria_produto"]);
+            DescricaoCategoriaProduto = Convert.ToString(r["ds_categoria_produto"]);
+            CodigoSubCategoria = Inteiro(r["cd_benchmark"]);
+            DescricaoSubCategoria = Convert.ToString(r["ds_benchmark"]);
+            ProdutoKit = (bool)r["fg_produto_kit"];
         }
 
         public void Inserir(int codigoUsuario)
