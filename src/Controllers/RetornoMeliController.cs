@@ -87,7 +87,7 @@ namespace WebApi.Controllers
 
         private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
         {
-            var client = new RestClient("https://api.mercadolibre.com" + r1.Resource);
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + r1.Resource);
             client.Timeout = -1;
             var request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", "Bearer " + token);
@@ -190,7 +190,7 @@ namespace WebApi.Controllers
             {
 
             
-                var client = new RestClient("https://api.mercadolibre.com/pictures/items/upload");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + "/pictures/items/upload");
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer "+ tokenMELI.ToString());

@@ -623,6 +623,7 @@ namespace WebApi.Controllers
             string strCaminho = string.Empty;
             try
             {
+                objConfiguracaoSistema.Carregar();
                 caminhoretorno = mIntegracao.IntegracaoPDF(@"PDF_SERVICE_KEY_PLACEHOLDER", codigopedido, codigoEmpresa, "usuario.integracao@empresa.example");
 
                 egestao.Negocio.clsUsuario objUsuario = new egestao.Negocio.clsUsuario();
@@ -843,7 +844,7 @@ namespace WebApi.Controllers
             return ListaRetorno;
         }
         [HttpGet]
-        [Route("Venda/{codigo}")]
+        [Route("Venda/{codigoPedido}")]
         public VendaModel ConsultarPedido(int codigoPedido, string CNPJ, string token, int codigoEmpresa)
         {
             VendaModel pedido = new VendaModel();
@@ -1016,7 +1017,7 @@ namespace WebApi.Controllers
                 versaoXmlGerado = objIteratorGerado.Current.GetAttribute("versao", "");
                 retornoXml = "<?xml version=\"1.0\" encoding=\"utf-8\" ?><nfeProc versao=\"" + versaoXmlGerado + "\" xmlns=\"http://www.portalfiscal.inf.br/nfe\" >" + nfe.Xml.Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", "") + "<protNFe versao=\"" + versaoXmlGerado + "\" xmlns=\"http://www.portalfiscal.inf.br/nfe\" >" + nfe.XmlResposta + "</protNFe></nfeProc>";
 
-                var rest_nfe = new RestClient("https://api.mercadolibre.com/shipments/" + ShippmentID + "/invoice_data/?siteId=MLB");
+                var rest_nfe = new RestClient(ConfigurationManager.AppSettings["url.mercadolivre"] + "/shipments/" + ShippmentID + "/invoice_data/?siteId=MLB");
                 rest_nfe.Timeout = -1;
 
                 var request_nfe = new RestRequest(Method.POST);
@@ -1685,7 +1686,7 @@ namespace WebApi.Controllers
                 }
                 try
                 {
-                    HttpWebRequest objRequestCep = (HttpWebRequest)HttpWebRequest.Create("http://viacep.com.br/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
+                    HttpWebRequest objRequestCep = (HttpWebRequest)HttpWebRequest.Create(ConfigurationManager.AppSettings["url.viacep"] + "/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
                     objRequestCep.Timeout = 4000;
                     using (var objCep = objRequestCep.GetResponse().GetResponseStream())
                     {
@@ -1694,7 +1695,7 @@ namespace WebApi.Controllers
                             Console.WriteLine(objReaderCep.ReadToEnd());
                         }
                     }
-                    objDsCep.ReadXml("http://viacep.com.br/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
+                    objDsCep.ReadXml(ConfigurationManager.AppSettings["url.viacep"] + "/ws/" + cliente.Cep.Replace("-", "").Trim() + "/xml/");
                     if (objDsCep != null && objDsCep.Tables[0].Rows.Count > 0)
                     {
                         if (string.IsNullOrEmpty(cliente.Uf))
@@ -1758,7 +1759,7 @@ namespace WebApi.Controllers
                     }
                     try
                     {
-                        HttpWebRequest objRequestCep = (HttpWebRequest)HttpWebRequest.Create("http://viacep.com.br/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
+                        HttpWebRequest objRequestCep = (HttpWebRequest)HttpWebRequest.Create(ConfigurationManager.AppSettings["url.viacep"] + "/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
                         objRequestCep.Timeout = 4000;
                         using (var objCep = objRequestCep.GetResponse().GetResponseStream())
                         {
@@ -1767,7 +1768,7 @@ namespace WebApi.Controllers
                                 Console.WriteLine(objReaderCep.ReadToEnd());
                             }
                         }
-                        objDsCep.ReadXml("http://viacep.com.br/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
+                        objDsCep.ReadXml(ConfigurationManager.AppSettings["url.viacep"] + "/ws/" + cliente.CepEntrega.Replace("-", "").Trim() + "/xml/");
                         if (objDsCep != null && objDsCep.Tables[0].Rows.Count > 0)
                         {
                             if (string.IsNullOrEmpty(cliente.UfEntrega))

@@ -11,13 +11,15 @@ namespace WebApi.Helpers
         private static readonly XNamespace nfe = "http://www.portalfiscal.inf.br/nfe";
 
         /// <summary>
-        /// Lê a NF-e assinada (chave, número, série, datas, emitente, destinatário, totais e itens) e a grava na empresa
-        /// da sessão; devolve o código da nota gravada. Com ShowNFeXML o XML também é guardado com a nota.
+        /// Lê a NF-e assinada (chave, número, série, datas, emitente, destinatário, totais e itens) e a grava, com o XML
+        /// da NFe e o do protocolo de autorização, na empresa da sessão; devolve o código da nota gravada.
         /// </summary>
         public static int? IncluirNotaFiscalEletronicaAssinada(int cdEmpresa, string xml, bool ShowNFeXML)
         {
-            XElement infNFe = XDocument.Parse(xml).Descendants(nfe + "infNFe").FirstOrDefault()
+            XDocument documento = XDocument.Parse(xml);
+            XElement infNFe = documento.Descendants(nfe + "infNFe").FirstOrDefault()
                 ?? throw new ArgumentException("O XML informado não contém uma NF-e (infNFe)");
+            XElement protocolo = documento.Descendants(nfe + "protNFe").FirstOrDefault();
 
             XElement ide = infNFe.Element(nfe + "ide");
             XElement total = infNFe.Element(nfe + "total")?.Element(nfe + "ICMSTot");
@@ -29,11 +31,11 @@ namespace WebApi.Helpers
             string conexao = clsBase.ConexaoEmpresa;
             int cdNota = clsBase.Inserir(conexao,
                 "INSERT INTO nota_fiscal (ds_chave_acesso, nr_nota_fiscal, nr_serie, dt_emissao, dt_saida_entrada, nr_cnpj_emitente, ds_emitente, " +
-                "nr_documento_destinatario, vlr_produtos, vlr_total, ds_xml, dt_inclusao) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)",
+                "nr_documento_destinatario, vlr_produtos, vlr_total, ds_xml, ds_xml_resposta, dt_inclusao) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
                 chave, (int)ide.Element(nfe + "nNF"), (int)ide.Element(nfe + "serie"), Data(ide, "dhEmi", "dEmi"), Data(ide, "dhSaiEnt", "dSaiEnt"),
                 (string)infNFe.Element(nfe + "emit")?.Element(nfe + "CNPJ"), (string)infNFe.Element(nfe + "emit")?.Element(nfe + "xNome"),
                 (string)dest?.Element(nfe + "CNPJ") ?? (string)dest?.Element(nfe + "CPF"), Valor(total, "vProd"), Valor(total, "vNF"),
-                ShowNFeXML ? xml : null, DateTime.Now);
+                infNFe.Parent.ToString(SaveOptions.DisableFormatting), string.Concat(protocolo?.Nodes() ?? Enumerable.Empty<XNode>()), DateTime.Now);
 
             foreach (XElement det in infNFe.Elements(nfe + "det"))
             {

@@ -1,4 +1,4 @@
-// Stand-in for the outside HTTP services the back end calls (ViaCEP), served on 127.0.0.1 for tests and runs.
+// Stand-in for the outside HTTP services the back end calls (ViaCEP here, Mercado Livre in MercadoLivre.cs), served on 127.0.0.1 for tests and runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,10 +15,11 @@ namespace Servicos
         static readonly Regex RotaCep = new Regex("^/ws/([^/]*)/(json|xml)/?$", RegexOptions.IgnoreCase);
         static readonly UTF8Encoding Utf8 = new UTF8Encoding(false);
         static Dictionary<string, string[]> ceps;
+        static int porta;
 
         public static int Main(string[] args)
         {
-            int porta = args.Length > 0 ? int.Parse(args[0]) : 9100;
+            porta = args.Length > 0 ? int.Parse(args[0]) : 9100;
             ceps = CarregarCeps(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ceps.csv"));
 
             var listener = new HttpListener();
@@ -49,10 +50,13 @@ namespace Servicos
         {
             int status = 200;
             string tipo = "text/plain", corpo = "";
+            byte[] bytes = null;
             try
             {
-                var m = RotaCep.Match(ctx.Request.Url.AbsolutePath);
-                if (!m.Success) { status = 404; corpo = "Not Found"; }
+                string caminho = ctx.Request.Url.AbsolutePath;
+                var m = RotaCep.Match(caminho);
+                if (!caminho.StartsWith("/ws/", StringComparison.OrdinalIgnoreCase)) (status, tipo, bytes) = MercadoLivre.Atender(ctx.Request, porta);
+                else if (!m.Success) { status = 404; corpo = "Not Found"; }
                 else if (ctx.Request.HttpMethod != "GET") { status = 405; corpo = "Method Not Allowed"; }
                 else if (!Regex.IsMatch(m.Groups[1].Value, "^[0-9]{8}$")) { status = 400; corpo = "Bad Request"; }
                 else
@@ -63,15 +67,15 @@ namespace Servicos
                     corpo = xml ? ComoXml(linha) : ComoJson(linha);
                 }
             }
-            catch (Exception e) { status = 500; tipo = "text/plain"; corpo = e.Message; }
+            catch (Exception e) { status = 500; tipo = "text/plain"; corpo = e.Message; bytes = null; }
+            if (bytes == null) { bytes = Utf8.GetBytes(corpo); tipo += "; charset=utf-8"; }
 
             Console.WriteLine($"{DateTime.Now:HH:mm:ss} {ctx.Request.HttpMethod} {ctx.Request.Url.PathAndQuery} -> {status}");
-            var bytes = Utf8.GetBytes(corpo);
             var resp = ctx.Response;
             try
             {
                 resp.StatusCode = status;
-                resp.ContentType = tipo + "; charset=utf-8";
+                resp.ContentType = tipo;
                 resp.ContentLength64 = bytes.Length;
                 resp.OutputStream.Write(bytes, 0, bytes.Length);
                 resp.Close();
@@ -101,7 +105,7 @@ namespace Servicos
             return sb.Append("</xmlcep>").ToString();
         }
 
-        static string Json(string s)
+        internal static string Json(string s)
         {
             var sb = new StringBuilder("\"");
             foreach (char c in s)

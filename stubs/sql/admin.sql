@@ -1,5 +1,6 @@
 -- Stand-in schema of the admin database (users, companies and their ds_banco, login tokens, logs).
 -- Seed: admin@empresa1.example (one company) and gestor@empresas.example (two companies),
+-- and company 438, the one Mercado Livre's notifications are for (RetornoMeliController);
 -- both with the password senha123 (stored as its SHA-256).
 CREATE TABLE usuario_admin (
     cd_usuario_admin INT PRIMARY KEY,
@@ -76,7 +77,8 @@ CREATE TABLE log_erro (
 
 INSERT INTO empresa_admin (cd_empresa_admin, ds_nome_empresa, ds_pasta, ds_segmento_pasta, ind_tipo_faturamento, fg_utiliza_nfe, fg_utiliza_bi, ds_banco)
 VALUES (1, 'Empresa Exemplo 1', 'empresa1', 'terceirista', 'N', 1, 1, 'Data Source=|DataDirectory|/empresa1.db'),
-       (2, 'Empresa Exemplo 2', 'empresa2', 'terceirista', 'N', 0, 0, 'Data Source=|DataDirectory|/empresa2.db');
+       (2, 'Empresa Exemplo 2', 'empresa2', 'terceirista', 'N', 0, 0, 'Data Source=|DataDirectory|/empresa2.db'),
+       (438, 'Loja Mercado Livre', 'loja438', 'terceirista', 'N', 1, 0, 'Data Source=|DataDirectory|/empresa438.db');
 
 INSERT INTO usuario_admin (cd_usuario_admin, ds_email, ds_senha, ds_lembrete_senha)
 VALUES (1, 'admin@empresa1.example', '55A5E9E78207B4DF8699D60886FA070079463547B095D1A05BC719BB4E6CD251', 'a senha de sempre'),

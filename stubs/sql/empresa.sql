@@ -165,6 +165,7 @@ CREATE TABLE wms_lancamento (cd_wms_lancamento INTEGER PRIMARY KEY, cd_produto I
 -- billing) are open: their items are reserved stock.
 CREATE TABLE pedido_venda (cd_pedido_venda INTEGER PRIMARY KEY, cd_cliente INT, cd_endereco INT, cd_pessoa INT, cd_telefone INT, cd_condicao_faturamento INT,
     cd_tipo_documento INT, cd_executivo_conta INT, cd_usuario INT, cd_centro_custo INT, ind_ecommerce INT NOT NULL DEFAULT 0, ind_status_pedido_venda INT NOT NULL,
+    ind_status_meli INT,
     ind_status_picking_wms INT NOT NULL DEFAULT 0, dt_inclusao DATETIME, dt_entrega DATETIME, fg_liberado BIT NOT NULL DEFAULT 0, fg_liberado_comercial BIT NOT NULL DEFAULT 0,
     fg_liberado_financeiro BIT NOT NULL DEFAULT 0, fg_impresso BIT NOT NULL DEFAULT 0, fg_feira BIT NOT NULL DEFAULT 0, vlr_total DECIMAL(18,2) NOT NULL DEFAULT 0,
     ds_observacao TEXT, nr_ordem_compra VARCHAR(50), nr_codigo_proposta VARCHAR(50));
@@ -194,3 +195,17 @@ CREATE TABLE produto_embalagem (cd_embalagem INTEGER PRIMARY KEY, cd_produto INT
 -- Purchase orders' items: what is still to be received counts as stock on order.
 CREATE TABLE pedido_compra_produto (cd_pedido_compra INT NOT NULL, cd_produto INT NOT NULL, nr_quantidade DECIMAL(18,4) NOT NULL,
     nr_quantidade_recebida DECIMAL(18,4) NOT NULL DEFAULT 0);
+
+-- E-commerce: the platform's access data (dados_integracao_ecommerce), the parameters naming the platform, the
+-- products in listings with their attributes and variations.
+CREATE TABLE parametros_ecommerce (cd_parametros_ecommerce INTEGER PRIMARY KEY, cd_plataforma_ecommerce INT NOT NULL);
+CREATE TABLE dados_integracao_ecommerce (cd_dados_integracao_ecommerce INTEGER PRIMARY KEY, cd_plataforma_ecommerce INT NOT NULL, ds_login_webservice VARCHAR(200),
+    ds_senha_webservice VARCHAR(200), ds_url_webservice VARCHAR(300));
+CREATE TABLE produto_dado_integracao_ecommerce (cd_produto_dado_integracao_ecommerce INTEGER PRIMARY KEY, cd_produto INT NOT NULL, cd_dados_integracao_ecommerce INT NOT NULL,
+    fg_habilitado BIT NOT NULL DEFAULT 1, cd_usuario INT);
+CREATE TABLE atributo_ecommerce (cd_atributo_ecommerce INTEGER PRIMARY KEY, cd_produto_dado_integracao_ecommerce INT NOT NULL, cd_produto INT, nr_atributo VARCHAR(100),
+    ds_atributo VARCHAR(200), ds_valor_atributo TEXT, fg_obrigatorio BIT NOT NULL DEFAULT 0, ind_tipo INT NOT NULL, cd_usuario INT);
+CREATE TABLE variacao_ecommerce (cd_variacao_ecommerce INTEGER PRIMARY KEY, cd_produto_dado_integracao_ecommerce INT NOT NULL, cd_produto INT, nr_quantidade DECIMAL(18,4),
+    cd_atributo_ecommerce INT, vlr_preco DECIMAL(18,2), ds_valor VARCHAR(200), cd_usuario INT);
+INSERT INTO parametros_ecommerce VALUES (1, 1);
+INSERT INTO dados_integracao_ecommerce (cd_dados_integracao_ecommerce, cd_plataforma_ecommerce, ds_login_webservice) VALUES (1, 1, 'token-mercado-livre-exemplo');

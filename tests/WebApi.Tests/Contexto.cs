@@ -57,14 +57,16 @@ namespace WebApi.Tests
             config.EnsureInitialized();
             var requisicao = new HttpRequestMessage(metodo, "http://localhost/" + caminho);
             if (corpo != null)
-                requisicao.Content = new StringContent(JObject.FromObject(corpo).ToString(), System.Text.Encoding.UTF8, "application/json");
+                requisicao.Content = new StringContent(JToken.FromObject(corpo).ToString(), System.Text.Encoding.UTF8, "application/json");
             if (token != null)
                 requisicao.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
             using (var servidor = new HttpServer(config))
             using (var invocador = new HttpMessageInvoker(servidor))
             {
                 HttpResponseMessage resposta = invocador.SendAsync(requisicao, System.Threading.CancellationToken.None).Result;
-                var json = JObject.Parse(resposta.Content.ReadAsStringAsync().Result);
+                // uma resposta em lista vem em Itens
+                var corpoResposta = JToken.Parse(resposta.Content.ReadAsStringAsync().Result);
+                var json = corpoResposta as JObject ?? new JObject { ["Itens"] = corpoResposta };
                 json["HttpStatus"] = (int)resposta.StatusCode;
                 return json;
             }

@@ -1,5 +1,5 @@
 // Stand-in for the business layer's e-commerce attributes (egestao.Negocio.clsAtributoEcommerce):
-// the product's picture files, one row with a column per picture.
+// the product's picture files (one row with a column per picture) and the attributes of its listings.
 using System.Data;
 
 namespace egestao.Negocio
@@ -14,6 +14,24 @@ namespace egestao.Negocio
         public DataTable SelecionaImagemProdutoApp(string numeroCodigoProduto)
         {
             return Imagens(numeroCodigoProduto, true);
+        }
+
+        /// <summary>Os atributos do produto na publicação, do tipo informado (0 geral, 1 dados, 4 imagens, 5 publicação).</summary>
+        public DataTable Seleciona(int codigoProdutoDadoIntegracaoEcommerce, int codigoProduto, int tipo)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT cd_atributo_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio FROM atributo_ecommerce " +
+                "WHERE cd_produto_dado_integracao_ecommerce = @p0 AND (@p1 = @p3 OR cd_produto = @p1) AND ind_tipo = @p2 ORDER BY cd_atributo_ecommerce",
+                codigoProdutoDadoIntegracaoEcommerce, codigoProduto, tipo, int.MinValue).Tables[0];
+        }
+
+        public int GravaAtributos(int codigoProdutoDadoIntegracaoEcommerce, int codigoProduto, string numeroAtributo, string descricaoAtributo, string valorAtributo,
+            bool obrigatorio, int codigoUsuario, int tipo, int codigoAtributo, string unidade)
+        {
+            return Inserir(ConexaoEmpresa,
+                "INSERT INTO atributo_ecommerce (cd_produto_dado_integracao_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio, ind_tipo, cd_usuario) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                codigoProdutoDadoIntegracaoEcommerce, codigoProduto, numeroAtributo, descricaoAtributo, valorAtributo, obrigatorio, tipo, codigoUsuario);
         }
 
         private DataTable Imagens(string numeroCodigoProduto, bool aplicativo)

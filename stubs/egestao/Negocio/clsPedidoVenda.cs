@@ -65,6 +65,7 @@ namespace egestao.Negocio
         public int StatusPickingWMS { get; set; }
         public decimal ValorTotal { get; set; }
         public ArrayList PedidoVendaProduto { get; set; } = new ArrayList();
+        public int StatusPedidoMELI { get; set; } = int.MinValue;
 
         private const string Consulta =
             "SELECT pv.*, pv.vlr_total AS valor_total, c.ds_razao_social AS ds_razao_social_cliente, c.ds_nome_fantasia AS ds_nome_fantasia_cliente, c.nr_cpf, c.nr_cnpj, " +
@@ -195,6 +196,12 @@ namespace egestao.Negocio
             Executar(ConexaoEmpresa, "DELETE FROM pedido_venda_produto WHERE cd_pedido_venda = @p0", CodigoPedidoVenda);
             GravarItens();
             return 0;
+        }
+
+        /// <summary>Grava o status do Mercado Livre nos pedidos daquela venda do Mercado Livre (código da proposta).</summary>
+        public void AlterarStatusMeli(string codigoPedidoMeli, int status, int codigoUsuario)
+        {
+            Executar(ConexaoEmpresa, "UPDATE pedido_venda SET ind_status_meli = @p1 WHERE nr_codigo_proposta = @p0", codigoPedidoMeli, status);
         }
 
         public void Excluir(int codigoPedido, int codigoUsuario)

@@ -1,5 +1,5 @@
 // Stand-in for the business layer's product (egestao.Negocio.Segmento.Terceirista.clsProduto):
-// products of the company's database.
+// products of the company's database (and clsProdutoEcommerce, a product in an e-commerce listing).
 using System;
 using System.Data;
 
@@ -180,5 +180,20 @@ namespace egestao.Negocio.Segmento.Terceirista
         private static object Nulo(decimal valor) => valor == decimal.MinValue ? null : (object)valor;
         private static int Inteiro(object valor) => valor == DBNull.Value ? int.MinValue : (int)valor;
         private static decimal Decimal(object valor) => valor == DBNull.Value ? decimal.MinValue : (decimal)valor;
+    }
+
+    /// <summary>O produto numa publicação de e-commerce da empresa.</summary>
+    public class clsProdutoEcommerce : clsBase
+    {
+        public int codigoProduto { get; set; } = int.MinValue;
+        public int codigoDadosIntegracaoEcommerce { get; set; } = int.MinValue;
+        public bool flagHabilitado { get; set; }
+
+        public int Gravar(int codigoUsuario)
+        {
+            return Inserir(ConexaoEmpresa,
+                "INSERT INTO produto_dado_integracao_ecommerce (cd_produto, cd_dados_integracao_ecommerce, fg_habilitado, cd_usuario) VALUES (@p0, @p1, @p2, @p3)",
+                codigoProduto, codigoDadosIntegracaoEcommerce, flagHabilitado, codigoUsuario);
+        }
     }
 }
