@@ -47,6 +47,15 @@ namespace WebApi.Helpers
         }
 
         /// <summary>
+        /// Confere o token de integração e o CNPJ (só os dígitos) com os da configuração da empresa
+        /// </summary>
+        public static bool ValidaTokenCNPJ(string token, string cnpj, clsConfiguracaoSistema configuracao)
+        {
+            string Digitos(string valor) => new string((valor ?? string.Empty).Where(char.IsDigit).ToArray());
+            return !string.IsNullOrEmpty(token) && configuracao.TokenIntegracaoAPIeGestao == token && Digitos(configuracao.NumeroCnpj) == Digitos(cnpj);
+        }
+
+        /// <summary>
         /// Registra no banco administrativo a falha ocorrida em um serviço
         /// </summary>
         public static void RegistraExecption(string servico, string mensagem, string metodo, Exception ex, int? cdEmpresa = null, string usuario = null)

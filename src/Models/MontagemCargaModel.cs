@@ -143,10 +143,10 @@ namespace WebApi.Models
 
         #endregion
         /// <summary>
-        /// Defaults to Pendente (0) when not set. This is separate from the inherited nullable
-        /// Situacao.
+        /// Null when not set, and the search then takes Pendente (0). This is separate from the
+        /// inherited nullable Situacao.
         /// </summary>
-        private eSituacaoMontagemCarga ind_situacao_montagem_carga;
+        private eSituacaoMontagemCarga? ind_situacao_montagem_carga;
         [JsonIgnore]
         public DateTime DataEntregaDe { get; set; }
         [JsonIgnore]
@@ -157,7 +157,7 @@ namespace WebApi.Models
         public DateTime DataInclusaoAte { get; set; }
         [JsonIgnore]
         public int CodigoPV { get; set; }
-        public eSituacaoMontagemCarga IndSituacao { get => ind_situacao_montagem_carga; set => ind_situacao_montagem_carga = value; }
+        public eSituacaoMontagemCarga? IndSituacao { get => ind_situacao_montagem_carga; set => ind_situacao_montagem_carga = value; }
         [JsonIgnore]
         public int CodigoTransportadora { get; set; }
     }

@@ -41,7 +41,7 @@ CREATE TABLE condicao_faturamento (cd_condicao_faturamento INTEGER PRIMARY KEY, 
 CREATE TABLE tipo_produto (cd_tipo_produto INTEGER PRIMARY KEY, ds_tipo_produto VARCHAR(100) NOT NULL, fg_nao_calcula_comissao_desconto BIT NOT NULL DEFAULT 0, fg_tipo_servico BIT NOT NULL DEFAULT 0);
 CREATE TABLE cargo (cd_cargo INTEGER PRIMARY KEY, ds_cargo VARCHAR(100) NOT NULL);
 CREATE TABLE pais (cd_pais INTEGER PRIMARY KEY, ds_pais VARCHAR(100) NOT NULL, fg_padrao BIT NOT NULL DEFAULT 0);
-CREATE TABLE inventario (cd_inventario INTEGER PRIMARY KEY, ds_inventario VARCHAR(100) NOT NULL, ind_tipo_inventario INT NOT NULL);
+CREATE TABLE inventario (cd_inventario INTEGER PRIMARY KEY, ds_inventario VARCHAR(100) NOT NULL, ind_tipo_inventario INT NOT NULL, cd_cliente INT);
 CREATE TABLE icms_origem_mercadoria (cd_icms_origem_mercadoria INTEGER PRIMARY KEY, ds_icms_origem_mercadoria VARCHAR(200) NOT NULL);
 CREATE TABLE marca (cd_marca INTEGER PRIMARY KEY, ds_marca VARCHAR(100) NOT NULL);
 
@@ -55,7 +55,8 @@ INSERT INTO condicao_faturamento VALUES (1, 'À vista', 0), (2, '30 dias', 1), (
 INSERT INTO tipo_produto (cd_tipo_produto, ds_tipo_produto, fg_tipo_servico) VALUES (1, 'Revenda', 0), (2, 'Serviço', 1);
 INSERT INTO cargo VALUES (1, 'Comprador'), (2, 'Financeiro'), (3, 'Diretor');
 INSERT INTO pais VALUES (1058, 'Brasil', 1), (5860, 'Paraguai', 0), (639, 'Argentina', 0);
-INSERT INTO inventario VALUES (1, 'Inventário geral', 1), (2, 'Inventário rotativo', 2);
+-- ind_tipo_inventario 1: property of a customer in my possession (linked to that customer)
+INSERT INTO inventario VALUES (1, 'Estoque próprio', 0, NULL), (2, 'Terceiros em minha posse - Mercado Bom Preço', 1, 1);
 INSERT INTO icms_origem_mercadoria VALUES (0, 'Nacional'), (1, 'Estrangeira - importação direta'), (2, 'Estrangeira - mercado interno');
 INSERT INTO marca VALUES (1, 'Marca Própria'), (2, 'Marca Parceira');
 
@@ -159,7 +160,8 @@ CREATE TABLE tabela_preco (cd_tabela_preco INTEGER PRIMARY KEY, cd_tipo_cliente 
 
 -- Stock movements (clsWmsLancamento): signed quantities by product, lot and WMS address; ind_qualidade 1 released, 2 retained.
 CREATE TABLE wms_lancamento (cd_wms_lancamento INTEGER PRIMARY KEY, cd_produto INT NOT NULL, nr_lote VARCHAR(50), cd_endereco_wms INT, cd_inventario INT,
-    nr_quantidade DECIMAL(18,4) NOT NULL, ind_qualidade INT NOT NULL DEFAULT 1, dt_lancamento DATETIME NOT NULL, ds_historico VARCHAR(200));
+    nr_quantidade DECIMAL(18,4) NOT NULL, ind_qualidade INT NOT NULL DEFAULT 1, dt_lancamento DATETIME NOT NULL, ds_historico VARCHAR(200), ds_tipo_movimentacao VARCHAR(50),
+    cd_pedido_venda INT, cd_usuario INT);
 
 -- Sales orders (clsPedidoVenda) and their items; statuses 1-3 (awaiting approval, approved, released for
 -- billing) are open: their items are reserved stock.
@@ -168,7 +170,8 @@ CREATE TABLE pedido_venda (cd_pedido_venda INTEGER PRIMARY KEY, cd_cliente INT, 
     ind_status_meli INT,
     ind_status_picking_wms INT NOT NULL DEFAULT 0, dt_inclusao DATETIME, dt_entrega DATETIME, fg_liberado BIT NOT NULL DEFAULT 0, fg_liberado_comercial BIT NOT NULL DEFAULT 0,
     fg_liberado_financeiro BIT NOT NULL DEFAULT 0, fg_impresso BIT NOT NULL DEFAULT 0, fg_feira BIT NOT NULL DEFAULT 0, vlr_total DECIMAL(18,2) NOT NULL DEFAULT 0,
-    ds_observacao TEXT, nr_ordem_compra VARCHAR(50), nr_codigo_proposta VARCHAR(50));
+    ds_observacao TEXT, nr_ordem_compra VARCHAR(50), nr_codigo_proposta VARCHAR(50), cd_inventario INT, ind_laudo INT NOT NULL DEFAULT 0, nr_volumes INT,
+    nr_quantidade_nf INT, cd_embalagem INT, cd_especie_nf INT, nr_peso_bruto_nf DECIMAL(18,3), ds_responsavel_picking VARCHAR(100));
 CREATE TABLE pedido_venda_produto (cd_pedido_venda_produto INTEGER PRIMARY KEY, cd_pedido_venda INT NOT NULL, cd_produto INT NOT NULL, cd_produto_kit INT,
     nr_quantidade DECIMAL(18,4) NOT NULL, nr_quantidade_pre_picking DECIMAL(18,4), vlr_unitario DECIMAL(18,2) NOT NULL DEFAULT 0, vlr_produto DECIMAL(18,2) NOT NULL DEFAULT 0,
     vlr_adicional DECIMAL(18,2) NOT NULL DEFAULT 0, nr_aliquota_icms DECIMAL(18,2) NOT NULL DEFAULT -1, nr_perc_desconto DECIMAL(18,4) NOT NULL DEFAULT -1,
@@ -194,7 +197,13 @@ CREATE TABLE produto_embalagem (cd_embalagem INTEGER PRIMARY KEY, cd_produto INT
 
 -- Purchase orders' items: what is still to be received counts as stock on order.
 CREATE TABLE pedido_compra_produto (cd_pedido_compra INT NOT NULL, cd_produto INT NOT NULL, nr_quantidade DECIMAL(18,4) NOT NULL,
-    nr_quantidade_recebida DECIMAL(18,4) NOT NULL DEFAULT 0);
+    nr_quantidade_recebida DECIMAL(18,4) NOT NULL DEFAULT 0, vlr_produto DECIMAL(18,4), cd_operacao_fiscal INT);
+CREATE TABLE pedido_compra (cd_pedido_compra INTEGER PRIMARY KEY, ind_tipo INT NOT NULL, cd_cliente INT, cd_endereco INT, cd_pessoa INT, cd_telefone INT,
+    cd_conta_contabil INT, dt_pedido DATETIME, cd_inventario_destino INT, cd_condicao_faturamento INT, vlr_dolar DECIMAL(18,4), ind_tipo_dolar INT, cd_usuario INT);
+CREATE TABLE pedido_compra_materia_prima (cd_pedido_compra INT NOT NULL, cd_materia_prima INT NOT NULL, nr_quantidade DECIMAL(18,4) NOT NULL,
+    vlr_materia_prima DECIMAL(18,4), cd_operacao_fiscal INT);
+CREATE TABLE operacao_fiscal (cd_operacao_fiscal INTEGER PRIMARY KEY, ds_codigo_operacao_fiscal VARCHAR(10), ds_operacao_fiscal VARCHAR(200));
+INSERT INTO operacao_fiscal VALUES (1, '1949', 'Outra entrada de mercadoria não especificada'), (2, '5102', 'Venda de mercadoria adquirida de terceiros');
 
 -- E-commerce: the platform's access data (dados_integracao_ecommerce), the parameters naming the platform, the
 -- products in listings with their attributes and variations.
@@ -209,3 +218,18 @@ CREATE TABLE variacao_ecommerce (cd_variacao_ecommerce INTEGER PRIMARY KEY, cd_p
     cd_atributo_ecommerce INT, vlr_preco DECIMAL(18,2), ds_valor VARCHAR(200), cd_usuario INT);
 INSERT INTO parametros_ecommerce VALUES (1, 1);
 INSERT INTO dados_integracao_ecommerce (cd_dados_integracao_ecommerce, cd_plataforma_ecommerce, ds_login_webservice) VALUES (1, 1, 'token-mercado-livre-exemplo');
+
+-- WMS addresses (street.building.floor; ind_tipo 1 fixed, 2 transitory, 3 movable), the picking reservations of the sales
+-- orders, and load assembly (montagem_carga) with its orders.
+CREATE TABLE wms_endereco (cd_wms_endereco INTEGER PRIMARY KEY, ds_endereco VARCHAR(100), ds_rua VARCHAR(10) NOT NULL, ds_predio VARCHAR(10) NOT NULL,
+    ds_andar VARCHAR(10) NOT NULL, ind_tipo INT NOT NULL);
+INSERT INTO wms_endereco VALUES (1, 'RECEBIMENTO', 'R', '00', '0', 2), (2, 'Porta-palete A1', 'A', '01', '1', 1), (3, 'Porta-palete A2', 'A', '01', '2', 1),
+    (4, 'PICKING', 'P', '00', '0', 3), (5, 'EXPEDICAO', 'E', '00', '0', 2);
+CREATE TABLE pedido_venda_reserva_wms (cd_pedido_venda INT NOT NULL, cd_produto INT NOT NULL, cd_produto_kit INT, nr_lote VARCHAR(50), cd_wms_endereco INT,
+    nr_quantidade DECIMAL(18,4) NOT NULL, cd_usuario INT, dt_inclusao DATETIME);
+CREATE TABLE montagem_carga (cd_montagem_carga INTEGER PRIMARY KEY, dt_inclusao DATETIME NOT NULL, dt_entrega DATETIME, cd_transportadora INT, ds_recebedor VARCHAR(100),
+    nr_hora_chegada VARCHAR(20), nr_hora_saida VARCHAR(20), nr_hora_total VARCHAR(20), nr_km_chegada DECIMAL(18,2), nr_km_rodado DECIMAL(18,2), nr_km_saida DECIMAL(18,2),
+    nr_peso_total DECIMAL(18,3), nr_cubagem_total DECIMAL(18,4), ind_situacao INT NOT NULL DEFAULT 0, ds_placa VARCHAR(10), ds_motorista VARCHAR(100), cd_usuario INT);
+CREATE TABLE montagem_carga_pedido (cd_montagem_carga INT NOT NULL, cd_pedido_venda INT NOT NULL, fg_entregue BIT, fg_reentrega BIT, ds_informacao TEXT, nr_sequencia INT,
+    nr_peso_bruto DECIMAL(18,3), cd_cliente INT, ds_endereco VARCHAR(300), ds_uf VARCHAR(2), ds_cliente VARCHAR(200), nr_cubagem DECIMAL(18,4), ds_situacao VARCHAR(50),
+    nr_localizacao_latitude VARCHAR(30), nr_localizacao_longitude VARCHAR(30));

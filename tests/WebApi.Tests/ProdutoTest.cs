@@ -93,7 +93,7 @@ namespace WebApi.Tests
                 "(1, 'L1', 1, 100, 1, '2026-12-10'), (1, 'L2', 1, 20, 2, '2026-12-11'), (1, 'L1', 1, -30, 1, '2026-12-12');" +
                 "INSERT INTO pedido_venda (cd_pedido_venda, cd_cliente, ind_status_pedido_venda, dt_inclusao) VALUES (1, 1, 1, '2026-12-12'), (2, 1, 4, '2026-12-01');" +
                 "INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, nr_quantidade) VALUES (1, 1, 15), (2, 1, 40);" +
-                "INSERT INTO pedido_compra_produto VALUES (1, 1, 200, 50)");
+                "INSERT INTO pedido_compra_produto (cd_pedido_compra, cd_produto, nr_quantidade, nr_quantidade_recebida) VALUES (1, 1, 200, 50)");
 
             var r = Chamar("Estoque/relatorioEstoqueLiquido?cdEmpresa=1", new { Produto = new { CdProduto = 1 } })["Relatorio"].Single();
             Assert.Equal(new[] { 90, 70, 20, 15, 75, 150 }, new[] { "QuantidadeAtual", "QuantidadeLiberadaQualidade", "QuantidadeRetidaQualidade",

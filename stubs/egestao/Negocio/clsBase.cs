@@ -83,13 +83,26 @@ namespace egestao.Negocio
             return ds;
         }
 
+        /// <summary>Dá às colunas calculadas (somas, que o SQLite devolve como inteiro ou real) o tipo decimal.</summary>
+        protected static DataTable Decimais(DataTable tabela, params string[] colunas)
+        {
+            foreach (string nome in colunas)
+                Converter(tabela, tabela.Columns[nome], typeof(decimal));
+            return tabela;
+        }
+
         private static void ParaInt32(DataTable tabela, DataColumn coluna)
         {
-            var nova = new DataColumn(coluna.ColumnName + "_int32", typeof(int));
+            Converter(tabela, coluna, typeof(int));
+        }
+
+        private static void Converter(DataTable tabela, DataColumn coluna, Type tipo)
+        {
+            var nova = new DataColumn(coluna.ColumnName + "_convertida", tipo);
             int posicao = coluna.Ordinal;
             tabela.Columns.Add(nova);
             foreach (DataRow linha in tabela.Rows)
-                linha[nova] = linha[coluna] == DBNull.Value ? (object)DBNull.Value : Convert.ToInt32(linha[coluna]);
+                linha[nova] = linha[coluna] == DBNull.Value ? DBNull.Value : Convert.ChangeType(linha[coluna], tipo);
             tabela.Columns.Remove(coluna);
             nova.ColumnName = coluna.ColumnName;
             nova.SetOrdinal(posicao);

@@ -65,6 +65,7 @@ namespace egestao.Negocio
         public bool EfetuaDescontoSTeIPI { get; set; }
         public bool EnviaProtesto { get; set; }
         public bool ApresentaImpostoRecolhidoSubstituicaoNFe { get; set; }
+        public bool RestricaoCaminhao { get; set; }
 
         private const string CamposCliente =
             "c.*, tc.ds_tipo_cliente, r.ds_regiao, cf.ds_condicao_faturamento, cc.ds_centro_custo, ct.nr_conta_contabil, ct.ds_conta_contabil, td.ds_tipo_documento " +
@@ -107,6 +108,22 @@ namespace egestao.Negocio
                 "ORDER BY c.ds_razao_social LIMIT @p7 OFFSET @p9",
                 razaoSocial, nomeFantasia, cpf, cnpj, codigoInterno, somenteAtivos, codigoExecutivo, paginar ? pageCount : -1, int.MinValue,
                 paginar ? (Math.Max(pageNumber, 1) - 1) * pageCount : 0);
+        }
+
+        /// <summary>Carrega os dados do cliente usados na montagem de carga.</summary>
+        public void carregar(int codigo)
+        {
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, fg_restricao_caminhao FROM cliente WHERE cd_cliente = @p0",
+                codigo).Tables[0];
+            if (dt.Rows.Count == 0)
+                return;
+            DataRow r = dt.Rows[0];
+            Codigo = codigo;
+            RazaoSocial = r["ds_razao_social"] as string;
+            NomeFantasia = r["ds_nome_fantasia"] as string;
+            CNPJ = r["nr_cnpj"] as string;
+            CPF = r["nr_cpf"] as string;
+            RestricaoCaminhao = r["fg_restricao_caminhao"] != DBNull.Value && (bool)r["fg_restricao_caminhao"];
         }
 
         /// <summary>Grava o cliente novo (integração) com seus endereços, pessoas, telefones e executivos; devolve o código.</summary>

@@ -21,7 +21,8 @@ namespace egestao.Negocio
             tbPais = 10,
             Inventarios = 11,
             Origem_Tributaria = 12,
-            Marca = 13
+            Marca = 13,
+            Inventario = 14
         }
 
         private static readonly Dictionary<Tipodominio, string> tabelas = new Dictionary<Tipodominio, string>
@@ -38,7 +39,8 @@ namespace egestao.Negocio
             { Tipodominio.tbPais, "pais" },
             { Tipodominio.Inventarios, "inventario" },
             { Tipodominio.Origem_Tributaria, "icms_origem_mercadoria" },
-            { Tipodominio.Marca, "marca" }
+            { Tipodominio.Marca, "marca" },
+            { Tipodominio.Inventario, "inventario" }
         };
 
         private readonly Tipodominio tipo;
@@ -52,6 +54,13 @@ namespace egestao.Negocio
         public DataSet Pesquisar()
         {
             return Consultar(ConexaoEmpresa, "SELECT * FROM " + tabelas[tipo] + " ORDER BY 1");
+        }
+
+        /// <summary>Os inventários do tipo informado, com o cliente a que cada um pertence.</summary>
+        public DataSet PesquisaInventarioEspecifico(int tipoInventario)
+        {
+            return Consultar(ConexaoEmpresa, "SELECT cd_inventario, ds_inventario, ind_tipo_inventario, cd_cliente FROM inventario WHERE ind_tipo_inventario = @p0 ORDER BY 1",
+                tipoInventario);
         }
     }
 }

@@ -29,6 +29,23 @@ namespace egestao.Negocio
                 Codigo);
         }
 
+        public void Carregar(int codigo)
+        {
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT * FROM endereco WHERE cd_endereco = @p0", codigo).Tables[0];
+            if (dt.Rows.Count == 0)
+                return;
+            DataRow r = dt.Rows[0];
+            Codigo = (int)r["cd_endereco"];
+            TipoEndereco = r["cd_tipo_endereco"] == System.DBNull.Value ? int.MinValue : (int)r["cd_tipo_endereco"];
+            Endereco = r["ds_endereco"] as string;
+            Numero = r["nr_numero"] as string;
+            Bairro = r["ds_bairro"] as string;
+            Complemento = r["ds_complemento"] as string;
+            CEP = r["nr_cep"] as string;
+            UF = r["ds_uf"] as string;
+            Cidade = r["ds_cidade"] as string;
+        }
+
         /// <summary>Os endereços do cliente.</summary>
         public DataTable Pesquisar(int codigoCliente)
         {

@@ -32,6 +32,11 @@ namespace egestao.Negocio
         {
         }
 
+        public enum ePedidoVendaLaudo
+        {
+            Regular = 0
+        }
+
         public int CodigoPedidoVenda { get; set; } = int.MinValue;
         public int CodigoCliente { get; set; } = int.MinValue;
         public string RazaoSocialCliente { get; set; }
@@ -66,6 +71,13 @@ namespace egestao.Negocio
         public decimal ValorTotal { get; set; }
         public ArrayList PedidoVendaProduto { get; set; } = new ArrayList();
         public int StatusPedidoMELI { get; set; } = int.MinValue;
+        public int CodigoInventario { get; set; } = int.MinValue;
+        public ePedidoVendaLaudo Laudo { get; set; }
+        public int QtdeVolumes { get; set; } = int.MinValue;
+        public int QuantidadeNotaFiscal { get; set; } = int.MinValue;
+        public int CodigoEmbalagem { get; set; } = int.MinValue;
+        public int CodigoEspecieNotaFiscal { get; set; } = int.MinValue;
+        public decimal PesoBrutoNotaFiscal { get; set; } = -1;
 
         private const string Consulta =
             "SELECT pv.*, pv.vlr_total AS valor_total, c.ds_razao_social AS ds_razao_social_cliente, c.ds_nome_fantasia AS ds_nome_fantasia_cliente, c.nr_cpf, c.nr_cnpj, " +
@@ -134,6 +146,13 @@ namespace egestao.Negocio
             StatusPedidoVenda = (eStatusPedidoVenda)(int)r["ind_status_pedido_venda"];
             StatusPickingWMS = (int)r["ind_status_picking_wms"];
             ValorTotal = (decimal)r["vlr_total"];
+            CodigoInventario = Inteiro(r["cd_inventario"]);
+            Laudo = (ePedidoVendaLaudo)(int)r["ind_laudo"];
+            QtdeVolumes = Inteiro(r["nr_volumes"]);
+            QuantidadeNotaFiscal = Inteiro(r["nr_quantidade_nf"]);
+            CodigoEmbalagem = Inteiro(r["cd_embalagem"]);
+            CodigoEspecieNotaFiscal = Inteiro(r["cd_especie_nf"]);
+            PesoBrutoNotaFiscal = r["nr_peso_bruto_nf"] == DBNull.Value ? -1 : (decimal)r["nr_peso_bruto_nf"];
 
             PedidoVendaProduto = new ArrayList();
             foreach (DataRow i in ds.Tables[1].Rows)
@@ -171,8 +190,9 @@ namespace egestao.Negocio
             CodigoPedidoVenda = Inserir(ConexaoEmpresa,
                 "INSERT INTO pedido_venda (cd_cliente, cd_endereco, cd_pessoa, cd_telefone, cd_condicao_faturamento, cd_tipo_documento, cd_executivo_conta, " +
                 "cd_usuario, cd_centro_custo, ind_ecommerce, ind_status_pedido_venda, ind_status_picking_wms, dt_inclusao, dt_entrega, fg_liberado, fg_liberado_comercial, " +
-                "fg_liberado_financeiro, fg_impresso, fg_feira, vlr_total, ds_observacao, nr_ordem_compra, nr_codigo_proposta) " +
-                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22)",
+                "fg_liberado_financeiro, fg_impresso, fg_feira, vlr_total, ds_observacao, nr_ordem_compra, nr_codigo_proposta, cd_inventario, ind_laudo, nr_volumes, " +
+                "nr_quantidade_nf, cd_embalagem, cd_especie_nf, nr_peso_bruto_nf) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, " +
+                "@p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22, @p23, @p24, @p25, @p26, @p27, @p28, @p29)",
                 Valores());
             GravarItens();
             return CodigoPedidoVenda;
@@ -190,7 +210,8 @@ namespace egestao.Negocio
                 "UPDATE pedido_venda SET cd_cliente = @p0, cd_endereco = @p1, cd_pessoa = @p2, cd_telefone = @p3, cd_condicao_faturamento = @p4, cd_tipo_documento = @p5, " +
                 "cd_executivo_conta = @p6, cd_usuario = @p7, cd_centro_custo = @p8, ind_ecommerce = @p9, ind_status_pedido_venda = @p10, ind_status_picking_wms = @p11, " +
                 "dt_entrega = @p13, fg_liberado = @p14, fg_liberado_comercial = @p15, fg_liberado_financeiro = @p16, fg_impresso = @p17, fg_feira = @p18, " +
-                "vlr_total = @p19, ds_observacao = @p20, nr_ordem_compra = @p21, nr_codigo_proposta = @p22 WHERE cd_pedido_venda = @p23", valores);
+                "vlr_total = @p19, ds_observacao = @p20, nr_ordem_compra = @p21, nr_codigo_proposta = @p22, cd_inventario = @p23, ind_laudo = @p24, nr_volumes = @p25, " +
+                "nr_quantidade_nf = @p26, cd_embalagem = @p27, cd_especie_nf = @p28, nr_peso_bruto_nf = @p29 WHERE cd_pedido_venda = @p30", valores);
             if (linhas == 0)
                 return 1;
             Executar(ConexaoEmpresa, "DELETE FROM pedido_venda_produto WHERE cd_pedido_venda = @p0", CodigoPedidoVenda);
@@ -202,6 +223,47 @@ namespace egestao.Negocio
         public void AlterarStatusMeli(string codigoPedidoMeli, int status, int codigoUsuario)
         {
             Executar(ConexaoEmpresa, "UPDATE pedido_venda SET ind_status_meli = @p1 WHERE nr_codigo_proposta = @p0", codigoPedidoMeli, status);
+        }
+
+        /// <summary>Reserva para o pedido a quantidade separada do produto e lote no endereço (picking).</summary>
+        public void IncluiReservaPickingWMS(int codigoPedidoVenda, int codigoProduto, decimal quantidade, string lote, int codigoEndereco, int codigoUsuario, int codigoProdutoKit)
+        {
+            Reservar(codigoPedidoVenda, codigoProduto, quantidade, lote, codigoEndereco, codigoUsuario, codigoProdutoKit);
+        }
+
+        /// <summary>Reserva para o pedido a quantidade do produto e lote, sem endereço.</summary>
+        public void IncluiReservaPickingWMSSemEndereco(int codigoPedidoVenda, int codigoProduto, decimal quantidade, string lote, int codigoUsuario, int codigoProdutoKit)
+        {
+            Reservar(codigoPedidoVenda, codigoProduto, quantidade, lote, null, codigoUsuario, codigoProdutoKit);
+        }
+
+        private void Reservar(int codigoPedidoVenda, int codigoProduto, decimal quantidade, string lote, int? codigoEndereco, int codigoUsuario, int codigoProdutoKit)
+        {
+            if (Executar(ConexaoEmpresa, "UPDATE pedido_venda_produto SET nr_quantidade_reserva_wms = nr_quantidade_reserva_wms + @p2 " +
+                "WHERE cd_pedido_venda = @p0 AND (cd_produto = @p1 OR cd_produto_kit = @p1)", codigoPedidoVenda, codigoProdutoKit, quantidade) == 0)
+                throw new Exception($"O produto {codigoProdutoKit} não faz parte do pedido {codigoPedidoVenda}");
+            Executar(ConexaoEmpresa, "INSERT INTO pedido_venda_reserva_wms (cd_pedido_venda, cd_produto, cd_produto_kit, nr_lote, cd_wms_endereco, nr_quantidade, cd_usuario, dt_inclusao) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", codigoPedidoVenda, codigoProduto, codigoProdutoKit, lote, codigoEndereco, quantidade, codigoUsuario, DateTime.Now);
+        }
+
+        public void IncluirResponsavelPickingApp(string responsavel, int codigoPedidoVenda, int codigoUsuario)
+        {
+            Executar(ConexaoEmpresa, "UPDATE pedido_venda SET ds_responsavel_picking = @p1 WHERE cd_pedido_venda = @p0", codigoPedidoVenda, responsavel);
+        }
+
+        /// <summary>
+        /// Os pedidos aguardando transporte (liberados, fora de montagens de carga), faturados ou não, com o endereço do cliente,
+        /// o peso bruto da nota e a restrição de caminhão do cliente.
+        /// </summary>
+        public DataTable PesquisaPedidosAguardandoTransporte(int faturado, int codigoTransportadora, int pageNumber, int pageSize, string ordem)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT pv.cd_pedido_venda, pv.dt_inclusao, pv.vlr_total, pv.cd_cliente, c.ds_razao_social AS ds_razao_social_cliente, e.ds_endereco AS ds_endereco_cliente, " +
+                "e.ds_uf AS ds_uf_cliente, e.nr_cep, e.ds_cidade, IFNULL(pv.nr_peso_bruto_nf, 0) AS nr_peso_bruto, IFNULL(c.fg_restricao_caminhao, 0) AS fg_restricao_caminhao " +
+                "FROM pedido_venda pv JOIN cliente c ON c.cd_cliente = pv.cd_cliente LEFT JOIN endereco e ON e.cd_endereco = pv.cd_endereco " +
+                "WHERE pv.fg_liberado = 1 AND (pv.ind_status_pedido_venda = @p0) AND NOT EXISTS (SELECT 1 FROM montagem_carga_pedido mp WHERE mp.cd_pedido_venda = pv.cd_pedido_venda) " +
+                "ORDER BY pv.cd_pedido_venda LIMIT @p1 OFFSET @p2",
+                faturado == 1 ? (int)eStatusPedidoVenda.Faturado : (int)eStatusPedidoVenda.FaturadoLiberadoFaturamento, pageSize, (Math.Max(pageNumber, 1) - 1) * pageSize).Tables[0];
         }
 
         public void Excluir(int codigoPedido, int codigoUsuario)
@@ -226,7 +288,8 @@ namespace egestao.Negocio
                 CodigoCliente, Nulo(CodigoEnderecoCliente), Nulo(CodigoPessoa), Nulo(CodigoTelefone), Nulo(CodigoCondicaoFaturamento), Nulo(CodigoTipoDocumento),
                 Nulo(CodigoExecutivoConta), Nulo(CodigoUsuario), Nulo(CodigoCentroCustoPdv), (int)Ecommerce, (int)StatusPedidoVenda, StatusPickingWMS, DataInclusao,
                 DataEntrega == DateTime.MinValue ? null : (object)DataEntrega, Liberado, LiberadoComercial, LiberadoFinanceiro, Impresso, Feira, ValorTotal,
-                ObservacaoComercial, OrdemCompra, CodigoPropostaFornecedor
+                ObservacaoComercial, OrdemCompra, CodigoPropostaFornecedor, Nulo(CodigoInventario), (int)Laudo, Nulo(QtdeVolumes), Nulo(QuantidadeNotaFiscal),
+                Nulo(CodigoEmbalagem), Nulo(CodigoEspecieNotaFiscal), PesoBrutoNotaFiscal < 0 ? null : (object)PesoBrutoNotaFiscal
             };
         }
 
@@ -235,10 +298,11 @@ namespace egestao.Negocio
             foreach (clsPedidoVendaProduto i in PedidoVendaProduto)
                 Executar(ConexaoEmpresa,
                     "INSERT INTO pedido_venda_produto (cd_pedido_venda, cd_produto, cd_produto_kit, nr_quantidade, vlr_unitario, vlr_produto, vlr_adicional, " +
-                    "nr_aliquota_icms, nr_perc_desconto, nr_perc_desconto_cliente, nr_perc_desconto_pedido, nr_perc_comissao, fg_brinde) " +
-                    "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
+                    "nr_aliquota_icms, nr_perc_desconto, nr_perc_desconto_cliente, nr_perc_desconto_pedido, nr_perc_comissao, fg_brinde, ind_picking_wms, nr_quantidade_reserva_wms, " +
+                    "nr_quantidade_pre_picking) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15)",
                     CodigoPedidoVenda, i.Produto.CodigoProduto, Nulo(i.CodigoProdutoKit), i.Quantidade, i.ValorUnitario, i.ValorProduto, i.ValorAdicional,
-                    i.AliquotaIcms, i.PercentualDesconto, i.PercentualDescontoCliente, i.PercentualDescontoPedido, i.PercentualComissao, i.Brinde);
+                    i.AliquotaIcms, i.PercentualDesconto, i.PercentualDescontoCliente, i.PercentualDescontoPedido, i.PercentualComissao, i.Brinde,
+                    i.StatusPickingWMS, i.QuantidadeReservadaPickingWMS, i.QuantidadePrePicking < 0 ? null : (object)i.QuantidadePrePicking);
         }
 
         private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
