@@ -113,7 +113,8 @@ CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(20
     nr_inscricao_estadual VARCHAR(20), ds_observacoes TEXT, cd_tipo_cliente INT, ind_tipo INT NOT NULL DEFAULT 0, ind_tipo_dolar INT NOT NULL DEFAULT 0,
     cd_condicao_faturamento INT, cd_regiao INT, cd_conta_contabil INT, cd_centro_custo INT, cd_usuario INT, fg_venda_consumo BIT NOT NULL DEFAULT 0,
     fg_nao_contribuinte_icms BIT NOT NULL DEFAULT 0, ind_apuracao_fiscal INT NOT NULL DEFAULT 0, cd_tipo_documento INT, cd_transportadora INT, fg_frete BIT,
-    fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1, dt_inclusao DATETIME);
+    fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1, dt_inclusao DATETIME, vlr_credito DECIMAL(18,2),
+    dt_verificacao_credito DATETIME, fg_credito_verificado BIT NOT NULL DEFAULT 0, fg_credito_aprovado BIT NOT NULL DEFAULT 0);
 CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, nr_perc_comissao DECIMAL(18,2), PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_fornecedor INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
     ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
@@ -147,8 +148,8 @@ CREATE TABLE fornecedor (cd_fornecedor INTEGER PRIMARY KEY, ds_razao_social VARC
     cd_pais INT, nr_percentual_dolar DECIMAL(18,2), cd_usuario INT);
 
 -- Payables (clsContaPagar) and their instalments (clsContaPagarVencimento); dt_pagamento is set when paid.
-CREATE TABLE banco (cd_banco INTEGER PRIMARY KEY, ds_banco VARCHAR(100) NOT NULL);
-INSERT INTO banco VALUES (1, 'Banco do Brasil'), (237, 'Bradesco'), (341, 'Itaú');
+CREATE TABLE banco (cd_banco INTEGER PRIMARY KEY, ds_banco VARCHAR(100) NOT NULL, ds_carteira VARCHAR(10), nr_ultimo_nosso_numero INT NOT NULL DEFAULT 0);
+INSERT INTO banco (cd_banco, ds_banco, ds_carteira) VALUES (1, 'Banco do Brasil', '17'), (10, 'Banco de cobrança', '109'), (237, 'Bradesco', '09'), (341, 'Itaú', '109');
 CREATE TABLE conta_pagar (cd_conta_pagar INTEGER PRIMARY KEY, cd_fornecedor INT NOT NULL, cd_conta_contabil INT, cd_tipo_documento INT, nr_documento VARCHAR(50) NOT NULL,
     cd_centro_custo INT, dt_emissao DATETIME, dt_despesa DATETIME, vlr_total DECIMAL(18,2), ds_observacao TEXT, cd_usuario INT);
 CREATE TABLE conta_pagar_parcela (cd_conta_pagar_parcela INTEGER PRIMARY KEY, cd_conta_pagar INT NOT NULL, nr_parcela VARCHAR(10), cd_tipo_documento INT,
@@ -189,7 +190,9 @@ CREATE TABLE conta_receber (cd_conta_receber INTEGER PRIMARY KEY, cd_cliente INT
     ds_nsu VARCHAR(50), cd_usuario INT);
 CREATE TABLE conta_receber_parcela (cd_conta_receber_parcela INTEGER PRIMARY KEY, cd_conta_receber INT NOT NULL, nr_parcela VARCHAR(10), dt_parcela DATETIME NOT NULL,
     vlr_parcela DECIMAL(18,2) NOT NULL, fg_recebido BIT NOT NULL DEFAULT 0, fg_documento_recebido BIT NOT NULL DEFAULT 0, nr_sequencial_baixa INT, cd_banco INT,
-    cd_tipo_documento INT, dt_recebimento DATETIME);
+    cd_tipo_documento INT, dt_recebimento DATETIME, nr_nosso_numero VARCHAR(20), ds_carteira VARCHAR(10), cd_endereco_cobranca INT,
+    fg_baixa_solicitada BIT NOT NULL DEFAULT 0);
+CREATE TABLE conta_receber_anexo (cd_conta_receber INT NOT NULL, ds_nome VARCHAR(200) NOT NULL);
 
 -- Boxes a product is packed in (clsRelatorios.RetornaCaixasProduto).
 CREATE TABLE produto_embalagem (cd_embalagem INTEGER PRIMARY KEY, cd_produto INT NOT NULL, ds_embalagem VARCHAR(100), nr_capacidade DECIMAL(18,2),

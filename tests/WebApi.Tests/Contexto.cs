@@ -31,7 +31,9 @@ namespace WebApi.Tests
         /// <summary>Nova requisição com uma sessão vazia.</summary>
         public void NovaRequisicao()
         {
-            var ctx = new HttpContext(new SimpleWorkerRequest("/", Pasta, "default.aspx", "", new StringWriter()));
+            // o Page do Mono lê a configuração pelo caminho da requisição: a aplicação na raiz, mapeada para a pasta
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            var ctx = new HttpContext(new Requisicao(Pasta));
             SessionStateUtility.AddHttpSessionStateToContext(ctx, new HttpSessionStateContainer(Guid.NewGuid().ToString("N"),
                 new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies,
                 SessionStateMode.InProc, false));
@@ -99,6 +101,13 @@ namespace WebApi.Tests
             {
                 return false;
             }
+        }
+
+        private class Requisicao : SimpleWorkerRequest
+        {
+            private readonly string pasta;
+            public Requisicao(string pasta) : base("/", pasta, "default.aspx", "", new StringWriter()) { this.pasta = pasta; }
+            public override string MapPath(string caminho) { return Path.Combine(pasta, caminho.TrimStart('/')); }
         }
 
         private class Parada : IDisposable

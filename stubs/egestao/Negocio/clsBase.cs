@@ -86,8 +86,14 @@ namespace egestao.Negocio
         /// <summary>Dá às colunas calculadas (somas, que o SQLite devolve como inteiro ou real) o tipo decimal.</summary>
         protected static DataTable Decimais(DataTable tabela, params string[] colunas)
         {
+            return Tipo(tabela, typeof(decimal), colunas);
+        }
+
+        /// <summary>Dá às colunas calculadas o tipo informado (o SQLite devolve expressões como inteiro, real ou texto).</summary>
+        protected static DataTable Tipo(DataTable tabela, Type tipo, params string[] colunas)
+        {
             foreach (string nome in colunas)
-                Converter(tabela, tabela.Columns[nome], typeof(decimal));
+                Converter(tabela, tabela.Columns[nome], tipo);
             return tabela;
         }
 

@@ -66,6 +66,8 @@ namespace egestao.Negocio
         public bool EnviaProtesto { get; set; }
         public bool ApresentaImpostoRecolhidoSubstituicaoNFe { get; set; }
         public bool RestricaoCaminhao { get; set; }
+        public decimal ValorCredito { get; set; } = decimal.MinValue;
+        public DateTime DataVerificaoCredito { get; set; }
 
         private const string CamposCliente =
             "c.*, tc.ds_tipo_cliente, r.ds_regiao, cf.ds_condicao_faturamento, cc.ds_centro_custo, ct.nr_conta_contabil, ct.ds_conta_contabil, td.ds_tipo_documento " +
@@ -113,8 +115,8 @@ namespace egestao.Negocio
         /// <summary>Carrega os dados do cliente usados na montagem de carga.</summary>
         public void carregar(int codigo)
         {
-            DataTable dt = Consultar(ConexaoEmpresa, "SELECT cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, fg_restricao_caminhao FROM cliente WHERE cd_cliente = @p0",
-                codigo).Tables[0];
+            DataTable dt = Consultar(ConexaoEmpresa, "SELECT cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_cpf, fg_restricao_caminhao, vlr_credito, " +
+                "dt_verificacao_credito, fg_credito_verificado, fg_credito_aprovado FROM cliente WHERE cd_cliente = @p0", codigo).Tables[0];
             if (dt.Rows.Count == 0)
                 return;
             DataRow r = dt.Rows[0];
@@ -124,6 +126,21 @@ namespace egestao.Negocio
             CNPJ = r["nr_cnpj"] as string;
             CPF = r["nr_cpf"] as string;
             RestricaoCaminhao = r["fg_restricao_caminhao"] != DBNull.Value && (bool)r["fg_restricao_caminhao"];
+            ValorCredito = r["vlr_credito"] == DBNull.Value ? decimal.MinValue : (decimal)r["vlr_credito"];
+            DataVerificaoCredito = r["dt_verificacao_credito"] == DBNull.Value ? DateTime.MinValue : (DateTime)r["dt_verificacao_credito"];
+            CreditoVerificado = (bool)r["fg_credito_verificado"];
+            CreditoAprovado = (bool)r["fg_credito_aprovado"];
+        }
+
+        /// <summary>O valor em aberto do cliente e se ele tem parcela vencida sem recebimento.</summary>
+        public DataTable VerificaFinanceiro(int codigo)
+        {
+            DataTable dt = Consultar(ConexaoEmpresa,
+                "SELECT IFNULL(SUM(p.vlr_parcela), 0) AS vlr_aberto, MAX(date(p.dt_parcela) < date('now', 'localtime')) AS fg_inadimplente FROM conta_receber_parcela p " +
+                "JOIN conta_receber cr ON cr.cd_conta_receber = p.cd_conta_receber WHERE cr.cd_cliente = @p0 AND p.fg_recebido = 0", codigo).Tables[0];
+            if (dt.Rows[0]["fg_inadimplente"] == DBNull.Value)
+                dt.Rows[0]["fg_inadimplente"] = 0;
+            return Tipo(Decimais(dt, "vlr_aberto"), typeof(bool), "fg_inadimplente");
         }
 
         /// <summary>Grava o cliente novo (integração) com seus endereços, pessoas, telefones e executivos; devolve o código.</summary>

@@ -21,5 +21,31 @@ namespace egestao.Negocio
         {
             return Consultar(ConexaoAdmin, "SELECT cd_empresa_admin, ds_nome_empresa, ds_banco FROM empresa_admin WHERE cd_empresa_admin = @p0", codigoEmpresa).Tables[0];
         }
+
+        /// <summary>Todas as empresas do banco administrativo, com a conexão de cada uma.</summary>
+        public DataTable PesquisaTodasEmpresas()
+        {
+            return Consultar(ConexaoAdmin, "SELECT cd_empresa_admin, ds_nome_empresa, ds_banco, ds_banco AS ds_banco_oledb FROM empresa_admin ORDER BY cd_empresa_admin").Tables[0];
+        }
+
+        /// <summary>
+        /// A situação financeira de cada cliente com contas a receber em aberto (tipo 1: uma linha por cliente): títulos abertos,
+        /// vencidos e a vencer, dias de atraso, crédito e saldo, com os nomes que a integração lê.
+        /// </summary>
+        public DataSet RetornoContaReceberWebservice(int tipo)
+        {
+            DataSet ds = Consultar(ConexaoEmpresa,
+                "SELECT c.cd_cliente AS CodigoAluno, IFNULL(c.nr_cnpj, c.nr_cpf) AS Documento, " +
+                "CAST(IFNULL(MAX(CASE WHEN date(p.dt_parcela) < date('now', 'localtime') THEN julianday(date('now', 'localtime')) - julianday(date(p.dt_parcela)) END), 0) AS INT) AS TotalDiasAtraso, " +
+                "SUM(p.vlr_parcela) AS ValorTitulosAberto, COUNT(*) AS QuantidadeTitulosAberto, " +
+                "SUM(CASE WHEN date(p.dt_parcela) < date('now', 'localtime') THEN 1 ELSE 0 END) AS TotalTituloVencido, " +
+                "SUM(CASE WHEN date(p.dt_parcela) >= date('now', 'localtime') THEN p.vlr_parcela ELSE 0 END) AS ValorTotalTituloAVencer, " +
+                "SUM(CASE WHEN date(p.dt_parcela) >= date('now', 'localtime') THEN 1 ELSE 0 END) AS QuantidadeTotalTituloAVencer, " +
+                "IFNULL(c.vlr_credito, 0) - SUM(p.vlr_parcela) AS ValorSaldo, " +
+                "group_concat(p.nr_parcela || ' ' || date(p.dt_parcela) || ' ' || p.vlr_parcela, '; ') AS Informacoes " +
+                "FROM conta_receber_parcela p JOIN conta_receber cr ON cr.cd_conta_receber = p.cd_conta_receber JOIN cliente c ON c.cd_cliente = cr.cd_cliente " +
+                "WHERE p.fg_recebido = 0 GROUP BY c.cd_cliente ORDER BY c.cd_cliente");
+            return ds;
+        }
     }
 }

@@ -10,3 +10,4 @@ namespace egestao.Paginas.webcontrol { internal static class Namespace { } }
 namespace egestao.Paginas.WebService { internal static class Namespace { } }
 namespace egestao.Paginas.Negocio { internal static class Namespace { } }
 namespace egestao.Paginas.Estoque { internal static class Namespace { } }
+namespace egestao.negocio { internal static class Namespace { } }
