@@ -158,6 +158,11 @@ namespace WebApi.Helpers
                             preenchido = true;
                         }
                     }
+                    else if (niveis > 0 && campo.FieldType.IsGenericType && campo.FieldType.GetGenericTypeDefinition() == typeof(List<>) && campo.GetValue(objeto) == null)
+                    {
+                        // as listas do objeto nascem vazias, para quem lê a tabela acrescentar os itens
+                        campo.SetValue(objeto, Activator.CreateInstance(campo.FieldType));
+                    }
                     else if (niveis > 0 && EhModelo(campo.FieldType))
                     {
                         object aninhado = Activator.CreateInstance(campo.FieldType);

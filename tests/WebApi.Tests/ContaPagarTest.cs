@@ -19,7 +19,7 @@ namespace WebApi.Tests
             Contexto.Chamar(HttpMethod.Post, "Api/Fornecedor/InserirFornecedor?cdempresa=1", FornecedorTest.Fornecedor(cnpj: "60701190000104"), token);
         }
 
-        private static JObject Conta(string documento = "NF-1001", decimal total = 300)
+        internal static JObject Conta(string documento = "NF-1001", decimal total = 300)
         {
             var parcela = new { TipoDocumento = new { CdTipoDocumento = 1 }, Banco = new { CdBanco = 237 }, ValorParcela = 150m, Vencimento = "2027-01-10" };
             return JObject.FromObject(new

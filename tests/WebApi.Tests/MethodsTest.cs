@@ -37,7 +37,7 @@ namespace WebApi.Tests
             var t = Methods.DataTableToList<TransportadoraModel>(Tabela(), true)[0];
 
             Assert.Equal(2.5m, t.Cubagem.Altura);
-            Assert.Null(t.Placas);
+            Assert.Empty(t.Placas);
         }
 
         [Fact]

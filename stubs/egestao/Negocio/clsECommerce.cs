@@ -16,6 +16,21 @@ namespace egestao.Negocio
                 "WHERE @p0 = @p1 OR cd_plataforma_ecommerce = @p0 ORDER BY cd_dados_integracao_ecommerce", plataforma, int.MinValue).Tables[0];
         }
 
+        /// <summary>
+        /// As publicações do produto nas plataformas (da plataforma e da publicação quando informadas), com o estoque atual do
+        /// produto.
+        /// </summary>
+        public DataTable SelecionaPublicacoes(int codigoProduto, int plataforma, int codigoPublicacao)
+        {
+            return Consultar(ConexaoEmpresa,
+                "SELECT pd.cd_produto_dado_integracao_ecommerce, pd.cd_produto, p.nr_codigo_produto, pd.cd_dados_integracao_ecommerce, d.cd_plataforma_ecommerce, " +
+                "pd.fg_habilitado, (SELECT IFNULL(SUM(nr_quantidade), 0) FROM wms_lancamento WHERE cd_produto = pd.cd_produto) AS nr_estoque " +
+                "FROM produto_dado_integracao_ecommerce pd JOIN produto p ON p.cd_produto = pd.cd_produto " +
+                "JOIN dados_integracao_ecommerce d ON d.cd_dados_integracao_ecommerce = pd.cd_dados_integracao_ecommerce " +
+                "WHERE pd.cd_produto = @p0 AND (@p1 = @p3 OR d.cd_plataforma_ecommerce = @p1) AND (@p2 = @p3 OR pd.cd_produto_dado_integracao_ecommerce = @p2) " +
+                "ORDER BY pd.cd_produto_dado_integracao_ecommerce", codigoProduto, plataforma, codigoPublicacao, int.MinValue).Tables[0];
+        }
+
         /// <summary>A linha da empresa no banco administrativo, com o ds_banco dela (vazia quando a empresa não existe).</summary>
         public DataTable PesquisarStringConexao(int codigoEmpresa)
         {
