@@ -163,15 +163,15 @@ namespace WebApi.Controllers
 
                     if (dtArquivo.Rows.Count == 0)
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "\\");
-                        string filePath = path + codigoEmpresa.ToString() + "\\" + empresa + ".png";
+                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
+                        string filePath = path + codigoEmpresa.ToString() + "/" + empresa + ".png";
 
                         while (true)
                         {
                             FileInfo excelFile = new FileInfo(filePath);
                             if ((excelFile.Exists))
                             {
-                                filePath = path + codigoEmpresa.ToString() + "\\" + empresa + "-" + idx.ToString() + ".png";
+                                filePath = path + codigoEmpresa.ToString() + "/" + empresa + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
                             }
                             else
@@ -180,7 +180,7 @@ namespace WebApi.Controllers
                             }
                         }
 
-                        VerificarCaminho(path + codigoEmpresa.ToString() + "\\", filePath);
+                        VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
                         FileInfo newFile = new FileInfo(filePath);
                         FileStream fileStream = new FileStream(filePath, FileMode.CreateNew);
@@ -195,18 +195,18 @@ namespace WebApi.Controllers
                     }
                     else
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "\\");
+                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
 
                         String nomeArquivo = nr_codigo_produto + "-" + count.ToString() + ".png";
 
-                        string filePath = path + codigoEmpresa.ToString() + "\\" + nomeArquivo;
+                        string filePath = path + codigoEmpresa.ToString() + "/" + nomeArquivo;
 
                         while (true)
                         {
                             FileInfo excelFile = new FileInfo(filePath);
                             if ((excelFile.Exists))
                             {
-                                filePath = path + codigoEmpresa.ToString() + "\\" + nomeArquivo + nomeArquivo;
+                                filePath = path + codigoEmpresa.ToString() + "/" + nomeArquivo + nomeArquivo;
                                 idx = idx + 1;
                             }
                             else
@@ -215,7 +215,7 @@ namespace WebApi.Controllers
                             }
                         }
 
-                        VerificarCaminho(path + codigoEmpresa.ToString() + "\\", filePath);
+                        VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
                         FileInfo newFile = new FileInfo(filePath);
                         FileStream fileStream = new FileStream(filePath, FileMode.CreateNew);

@@ -68,7 +68,7 @@ namespace WebApi.Controllers
             try {
  
 
-                var client = new RestClient("https://api.pipefy.com/graphql");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.pipefy"] + "/graphql");
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + tokenPipefy);
@@ -169,7 +169,7 @@ namespace WebApi.Controllers
 
             string strRetorno;
             try {
-                var client = new RestClient("https://api.pipefy.com/graphql");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.pipefy"] + "/graphql");
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + tokenPipefy);
@@ -254,7 +254,7 @@ namespace WebApi.Controllers
             string strRetorno;
             try
             {
-                var client = new RestClient("https://api.pipefy.com/graphql");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.pipefy"] + "/graphql");
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Authorization", "Bearer " + tokenPipefy);

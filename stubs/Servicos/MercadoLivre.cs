@@ -83,7 +83,7 @@ namespace Servicos
 
         static byte[] Utf8(string s) => new UTF8Encoding(false).GetBytes(s);
 
-        static byte[] Ler(HttpListenerRequest req)
+        internal static byte[] Ler(HttpListenerRequest req)
         {
             if (!req.HasEntityBody) return new byte[0];
             using (var ms = new MemoryStream())

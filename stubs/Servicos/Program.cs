@@ -1,4 +1,4 @@
-// Stand-in for the outside HTTP services the back end calls (ViaCEP here, Mercado Livre in MercadoLivre.cs), served on 127.0.0.1 for tests and runs.
+// Stand-in for the outside HTTP services the back end calls (ViaCEP here, Mercado Livre in MercadoLivre.cs, Pipefy in Pipefy.cs), served on 127.0.0.1 for tests and runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +21,7 @@ namespace Servicos
         {
             porta = args.Length > 0 ? int.Parse(args[0]) : 9100;
             ceps = CarregarCeps(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ceps.csv"));
+            Pipefy.Carregar(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pipefy.csv"));
 
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{porta}/");
@@ -55,7 +56,8 @@ namespace Servicos
             {
                 string caminho = ctx.Request.Url.AbsolutePath;
                 var m = RotaCep.Match(caminho);
-                if (!caminho.StartsWith("/ws/", StringComparison.OrdinalIgnoreCase)) (status, tipo, bytes) = MercadoLivre.Atender(ctx.Request, porta);
+                if (caminho.StartsWith("/pipefy/", StringComparison.OrdinalIgnoreCase)) (status, tipo, bytes) = Pipefy.Atender(ctx.Request, MercadoLivre.Ler(ctx.Request));
+                else if (!caminho.StartsWith("/ws/", StringComparison.OrdinalIgnoreCase)) (status, tipo, bytes) = MercadoLivre.Atender(ctx.Request, porta);
                 else if (!m.Success) { status = 404; corpo = "Not Found"; }
                 else if (ctx.Request.HttpMethod != "GET") { status = 405; corpo = "Method Not Allowed"; }
                 else if (!Regex.IsMatch(m.Groups[1].Value, "^[0-9]{8}$")) { status = 400; corpo = "Bad Request"; }

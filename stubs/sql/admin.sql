@@ -87,3 +87,7 @@ VALUES (1, 'admin@empresa1.example', '55A5E9E78207B4DF8699D60886FA070079463547B0
 INSERT INTO usuario_admin_empresa (cd_usuario_admin, cd_empresa_admin) VALUES (1, 1), (2, 1), (2, 2);
 
 INSERT INTO versao_app (nr_forca_venda, nr_fair, nr_dashboard, nr_wms) VALUES (1, 1, 1, 1);
+
+-- File kinds each company takes through the file integration (ind_tipo 2: product pictures), active when ind_situacao = 1.
+CREATE TABLE arquivo_empresa (cd_empresa_admin INT NOT NULL, ind_tipo INT NOT NULL, ind_situacao INT NOT NULL, ds_nome VARCHAR(200) NOT NULL DEFAULT '');
+INSERT INTO arquivo_empresa VALUES (1, 2, 1, '');

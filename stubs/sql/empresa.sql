@@ -88,7 +88,8 @@ CREATE TABLE produto (
     fg_produto_kit BIT NOT NULL DEFAULT 0, cd_usuario_inclusao INT, cd_usuario_alteracao INT
 );
 CREATE TABLE produto_imagem (nr_codigo_produto VARCHAR(50) NOT NULL, fg_aplicativo BIT NOT NULL, ds_imagem_1 VARCHAR(300), ds_imagem_2 VARCHAR(300),
-    ds_imagem_3 VARCHAR(300), ds_imagem_4 VARCHAR(300), ds_imagem_5 VARCHAR(300), PRIMARY KEY (nr_codigo_produto, fg_aplicativo));
+    ds_imagem_3 VARCHAR(300), ds_imagem_4 VARCHAR(300), ds_imagem_5 VARCHAR(300), ds_imagem_6 VARCHAR(300), ds_imagem_7 VARCHAR(300),
+    ds_imagem_8 VARCHAR(300), ds_imagem_9 VARCHAR(300), ds_imagem_10 VARCHAR(300), PRIMARY KEY (nr_codigo_produto, fg_aplicativo));
 
 CREATE TABLE municipio (cd_municipio INTEGER PRIMARY KEY, ds_municipio VARCHAR(100) NOT NULL, cd_uf INT NOT NULL);
 INSERT INTO municipio VALUES (3550308, 'São Paulo', 35), (3509502, 'Campinas', 35), (3304557, 'Rio de Janeiro', 33), (3106200, 'Belo Horizonte', 31),
@@ -212,7 +213,11 @@ INSERT INTO operacao_fiscal VALUES (1, '1949', 'Outra entrada de mercadoria não
 -- products in listings with their attributes and variations.
 CREATE TABLE parametros_ecommerce (cd_parametros_ecommerce INTEGER PRIMARY KEY, cd_plataforma_ecommerce INT NOT NULL);
 CREATE TABLE dados_integracao_ecommerce (cd_dados_integracao_ecommerce INTEGER PRIMARY KEY, cd_plataforma_ecommerce INT NOT NULL, ds_login_webservice VARCHAR(200),
-    ds_senha_webservice VARCHAR(200), ds_url_webservice VARCHAR(300));
+    ds_senha_webservice VARCHAR(200), ds_url_webservice VARCHAR(300), ds_chave_webservice VARCHAR(300), ds_indentificador_webservice VARCHAR(100),
+    ds_refresh_token VARCHAR(300), cd_centro_custo INT NOT NULL DEFAULT 1, cd_usuario INT);
+-- The platforms with the partner credentials the company holds for each (Shopee's partner id and key).
+CREATE TABLE plataforma_ecommerce (cd_plataforma_ecommerce INTEGER PRIMARY KEY, ds_plataforma VARCHAR(100) NOT NULL, ds_parceiro_id VARCHAR(50), ds_parceiro_code VARCHAR(200));
+INSERT INTO plataforma_ecommerce VALUES (1, 'Mercado Livre', NULL, NULL), (2, 'Shopee', '2001234', 'chave-parceiro-shopee-exemplo');
 CREATE TABLE produto_dado_integracao_ecommerce (cd_produto_dado_integracao_ecommerce INTEGER PRIMARY KEY, cd_produto INT NOT NULL, cd_dados_integracao_ecommerce INT NOT NULL,
     fg_habilitado BIT NOT NULL DEFAULT 1, cd_usuario INT);
 CREATE TABLE atributo_ecommerce (cd_atributo_ecommerce INTEGER PRIMARY KEY, cd_produto_dado_integracao_ecommerce INT NOT NULL, cd_produto INT, nr_atributo VARCHAR(100),

@@ -67,7 +67,7 @@ namespace WebApi.Tests
             {
                 HttpResponseMessage resposta = invocador.SendAsync(requisicao, System.Threading.CancellationToken.None).Result;
                 // uma resposta em lista vem em Itens
-                var corpoResposta = JToken.Parse(resposta.Content.ReadAsStringAsync().Result);
+                var corpoResposta = resposta.Content == null ? JValue.CreateNull() : JToken.Parse(resposta.Content.ReadAsStringAsync().Result);
                 var json = corpoResposta as JObject ?? new JObject { ["Itens"] = corpoResposta };
                 json["HttpStatus"] = (int)resposta.StatusCode;
                 return json;

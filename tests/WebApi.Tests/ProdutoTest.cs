@@ -42,7 +42,7 @@ namespace WebApi.Tests
         [Fact]
         public void InserirEBuscarProduto()
         {
-            clsBase.Executar(conexao, "INSERT INTO produto_imagem VALUES ('ARZ-5', 0, 'frente.jpg', 'verso.jpg', NULL, NULL, NULL)");
+            clsBase.Executar(conexao, "INSERT INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1, ds_imagem_2) VALUES ('ARZ-5', 0, 'frente.jpg', 'verso.jpg')");
 
             var p = Chamar("Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5")["Data"];
             Assert.Equal("Arroz tipo 1 5kg", (string)p["Nome"]);
@@ -63,7 +63,7 @@ namespace WebApi.Tests
         [Fact]
         public void BuscarProdutosPaginado_FiltrosImagensDoAppEPrecoDoCliente()
         {
-            clsBase.Executar(conexao, "INSERT INTO produto_imagem VALUES ('ARZ-5', 1, 'app.png', NULL, NULL, NULL, NULL); UPDATE produto SET fg_aplicativo = 1 WHERE cd_produto = 1;" +
+            clsBase.Executar(conexao, "INSERT INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1) VALUES ('ARZ-5', 1, 'app.png'); UPDATE produto SET fg_aplicativo = 1 WHERE cd_produto = 1;" +
                 "INSERT INTO tabela_preco (cd_tipo_cliente, cd_produto, vlr_preco) VALUES (2, 1, 22.50)");
 
             Assert.Equal(2, Pagina("", new { }).Count());

@@ -37,7 +37,10 @@ namespace egestao.Negocio
         private DataTable Imagens(string numeroCodigoProduto, bool aplicativo)
         {
             return Consultar(ConexaoEmpresa,
-                "SELECT ds_imagem_1, ds_imagem_2, ds_imagem_3, ds_imagem_4, ds_imagem_5 FROM produto_imagem WHERE nr_codigo_produto = @p0 AND fg_aplicativo = @p1",
+                "SELECT i.ds_imagem_1 AS ds_caminho_arquivo, i.ds_imagem_2 AS ds_caminho_arquivo2, i.ds_imagem_3 AS ds_caminho_arquivo3, i.ds_imagem_4 AS ds_caminho_arquivo4, " +
+                "i.ds_imagem_5 AS ds_caminho_arquivo5, i.ds_imagem_6 AS ds_caminho_arquivo6, i.ds_imagem_7 AS ds_caminho_arquivo7, i.ds_imagem_8 AS ds_caminho_arquivo8, " +
+                "i.ds_imagem_9 AS ds_caminho_arquivo9, i.ds_imagem_10 AS ds_caminho_arquivo10 FROM produto p " +
+                "LEFT JOIN produto_imagem i ON i.nr_codigo_produto = p.nr_codigo_produto AND i.fg_aplicativo = @p1 WHERE p.nr_codigo_produto = @p0",
                 numeroCodigoProduto, aplicativo).Tables[0];
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the business layer's e-commerce settings (egestao.Negocio.clsECommerce): finds a
 // company's database in the admin database, and the company's e-commerce platform access data.
+using System;
 using System.Data;
 
 namespace egestao.Negocio
@@ -7,13 +8,49 @@ namespace egestao.Negocio
     public class clsECommerce : clsBase
     {
         public DataTable DadosWebService { get; set; } = new DataTable();
+        public DataTable PlataformasEcommerce { get; set; } = new DataTable();
 
         /// <summary>Os dados de acesso ao serviço da plataforma (todas as plataformas quando não informada).</summary>
         public void CarregaDadosWebService(int plataforma)
         {
             DadosWebService = Consultar(ConexaoEmpresa,
-                "SELECT cd_dados_integracao_ecommerce, cd_plataforma_ecommerce, ds_login_webservice, ds_senha_webservice, ds_url_webservice FROM dados_integracao_ecommerce " +
+                "SELECT cd_dados_integracao_ecommerce, cd_plataforma_ecommerce, ds_login_webservice, ds_senha_webservice, ds_url_webservice, ds_chave_webservice, " +
+                "ds_indentificador_webservice, ds_refresh_token, cd_centro_custo FROM dados_integracao_ecommerce " +
                 "WHERE @p0 = @p1 OR cd_plataforma_ecommerce = @p0 ORDER BY cd_dados_integracao_ecommerce", plataforma, int.MinValue).Tables[0];
+        }
+
+        /// <summary>As plataformas de e-commerce, com as credenciais de parceiro da empresa em cada uma.</summary>
+        public void CarregaPlataformas()
+        {
+            PlataformasEcommerce = Consultar(ConexaoEmpresa,
+                "SELECT cd_plataforma_ecommerce, ds_plataforma, ds_parceiro_id, ds_parceiro_code FROM plataforma_ecommerce ORDER BY cd_plataforma_ecommerce").Tables[0];
+        }
+
+        /// <summary>
+        /// Grava os dados de acesso de cada linha (cd_dados_integracao_ecommerce 0 inclui, outro altera a linha) com as colunas
+        /// de dados_integracao_ecommerce que a tabela traz.
+        /// </summary>
+        public static void Incluir(DataTable dados, int codigoUsuario)
+        {
+            foreach (DataRow r in dados.Rows)
+            {
+                object[] valores = { r["ds_url_webservice"], r["ds_login_webservice"], r["ds_chave_webservice"], Convert.ToString(r["ds_indentificador_webservice"]),
+                    r["ds_refresh_token"], r["cd_plataforma_ecommerce"], r["cd_centro_custo"], codigoUsuario, r["cd_dados_integracao_ecommerce"] };
+                if (Convert.ToInt32(r["cd_dados_integracao_ecommerce"]) == 0)
+                    Inserir(ConexaoEmpresa, "INSERT INTO dados_integracao_ecommerce (ds_url_webservice, ds_login_webservice, ds_chave_webservice, " +
+                        "ds_indentificador_webservice, ds_refresh_token, cd_plataforma_ecommerce, cd_centro_custo, cd_usuario) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", valores);
+                else
+                    Executar(ConexaoEmpresa, "UPDATE dados_integracao_ecommerce SET ds_url_webservice = @p0, ds_login_webservice = @p1, ds_chave_webservice = @p2, " +
+                        "ds_indentificador_webservice = @p3, ds_refresh_token = @p4, cd_plataforma_ecommerce = @p5, cd_centro_custo = @p6, cd_usuario = @p7 " +
+                        "WHERE cd_dados_integracao_ecommerce = @p8", valores);
+            }
+        }
+
+        /// <summary>Os arquivos do tipo e situação que a empresa recebe pela integração (do nome, quando informado).</summary>
+        public DataTable ExisteArquivo(int codigoEmpresa, int tipo, int situacao, string nome)
+        {
+            return Consultar(ConexaoAdmin, "SELECT cd_empresa_admin, ind_tipo, ind_situacao, ds_nome FROM arquivo_empresa " +
+                "WHERE cd_empresa_admin = @p0 AND ind_tipo = @p1 AND ind_situacao = @p2 AND (IFNULL(@p3, '') = '' OR ds_nome = @p3)", codigoEmpresa, tipo, situacao, nome).Tables[0];
         }
 
         /// <summary>

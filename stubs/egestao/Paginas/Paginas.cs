@@ -11,3 +11,4 @@ namespace egestao.Paginas.WebService { internal static class Namespace { } }
 namespace egestao.Paginas.Negocio { internal static class Namespace { } }
 namespace egestao.Paginas.Estoque { internal static class Namespace { } }
 namespace egestao.negocio { internal static class Namespace { } }
+namespace egestao.integracoes.Pipefy { internal static class Namespace { } }

@@ -7,6 +7,12 @@ namespace egestao.Negocio.eGestaoLog
     public class eGestaoIntegracaoSystax : clsBase
     {
         public void RegistroLogServico(string token, int codigoEmpresaAdmin, string nomeServico, int tipo, DateTime dataOcorrencia,
+            string tituloLog, string codigoRetorno, string descricaoRetorno, string descricaoDetalhada)
+        {
+            RegistroLogServico(token, codigoEmpresaAdmin, nomeServico, tipo, dataOcorrencia, tituloLog, codigoRetorno, descricaoRetorno, descricaoDetalhada, string.Empty);
+        }
+
+        public void RegistroLogServico(string token, int codigoEmpresaAdmin, string nomeServico, int tipo, DateTime dataOcorrencia,
             string tituloLog, string codigoRetorno, string descricaoRetorno, string descricaoDetalhada, string codigoItem)
         {
             Executar(ConexaoAdmin,

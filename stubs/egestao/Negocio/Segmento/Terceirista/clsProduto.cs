@@ -73,6 +73,13 @@ namespace egestao.Negocio.Segmento.Terceirista
         }
 
         public DataSet Pesquisar(string numeroCodigo, string nome, string codigoBarras, decimal preco, int codigoCategoria, int codigoSubcategoria,
+            int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int pageCount, int pageNumber, string ordem)
+        {
+            return Pesquisar(numeroCodigo, false, nome, preco, codigoCategoria, codigoSubcategoria, codigoTipo, codigoCliente, somenteAtivos, codigoFornecedor,
+                somenteKit, int.MinValue, pageCount, pageNumber, ordem, int.MinValue);
+        }
+
+        public DataSet Pesquisar(string numeroCodigo, string nome, string codigoBarras, decimal preco, int codigoCategoria, int codigoSubcategoria,
             int codigoTipo, int codigoCliente, bool somenteAtivos, int codigoFornecedor, bool somenteKit, int pageCount, int pageNumber, string ordem,
             int codigoProduto, int codigoMarca)
         {
@@ -138,6 +145,26 @@ namespace egestao.Negocio.Segmento.Terceirista
             CodigoSubCategoria = Inteiro(r["cd_benchmark"]);
             DescricaoSubCategoria = Convert.ToString(r["ds_benchmark"]);
             ProdutoKit = (bool)r["fg_produto_kit"];
+        }
+
+        public string NomeArquivoImagem1 { get; set; }
+        public string NomeArquivoImagem2 { get; set; }
+        public string NomeArquivoImagem3 { get; set; }
+        public string NomeArquivoImagem4 { get; set; }
+        public string NomeArquivoImagem5 { get; set; }
+        public string NomeArquivoImagem6 { get; set; }
+        public string NomeArquivoImagem7 { get; set; }
+        public string NomeArquivoImagem8 { get; set; }
+        public string NomeArquivoImagem9 { get; set; }
+        public string NomeArquivoImagem10 { get; set; }
+
+        /// <summary>Grava os arquivos das imagens do produto (as da loja, não as do aplicativo).</summary>
+        public void AlterarImagem(int codigoUsuario)
+        {
+            Executar(ConexaoEmpresa, "INSERT OR REPLACE INTO produto_imagem (nr_codigo_produto, fg_aplicativo, ds_imagem_1, ds_imagem_2, ds_imagem_3, ds_imagem_4, " +
+                "ds_imagem_5, ds_imagem_6, ds_imagem_7, ds_imagem_8, ds_imagem_9, ds_imagem_10) VALUES (@p0, 0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",
+                NumeroCodigoProduto, NomeArquivoImagem1, NomeArquivoImagem2, NomeArquivoImagem3, NomeArquivoImagem4, NomeArquivoImagem5, NomeArquivoImagem6,
+                NomeArquivoImagem7, NomeArquivoImagem8, NomeArquivoImagem9, NomeArquivoImagem10);
         }
 
         public void Inserir(int codigoUsuario)
