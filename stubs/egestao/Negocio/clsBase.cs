@@ -83,6 +83,14 @@ namespace egestao.Negocio
             return ds;
         }
 
+        /// <summary>O valor para o banco: nulo quando é o MinValue que marca "não informado".</summary>
+        protected static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
+        protected static object Nulo(decimal valor) => valor == decimal.MinValue ? null : (object)valor;
+        protected static object Vazio(string valor) => string.IsNullOrWhiteSpace(valor) ? null : valor;
+        /// <summary>O valor lido do banco: o MinValue que marca "não informado" quando é nulo.</summary>
+        protected static int Inteiro(object valor) => valor == DBNull.Value ? int.MinValue : (int)valor;
+        protected static decimal Decimal(object valor) => valor == DBNull.Value ? decimal.MinValue : (decimal)valor;
+
         /// <summary>Dá às colunas calculadas (somas, que o SQLite devolve como inteiro ou real) o tipo decimal.</summary>
         protected static DataTable Decimais(DataTable tabela, params string[] colunas)
         {

@@ -206,8 +206,5 @@ namespace egestao.Negocio
             foreach (DataRow executivo in ExecutivosConta.Rows)
                 Executar(ConexaoEmpresa, "INSERT OR IGNORE INTO cliente_executivo_conta (cd_cliente, cd_executivo_conta) VALUES (@p0, @p1)", Codigo, Convert.ToInt32(executivo["cd_executivo_conta"]));
         }
-
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
-        private static object Vazio(string valor) => string.IsNullOrWhiteSpace(valor) ? null : valor;
     }
 }

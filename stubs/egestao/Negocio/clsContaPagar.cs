@@ -121,7 +121,6 @@ namespace egestao.Negocio
             }
         }
 
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
     }
 
     public class clsContaPagarVencimento : clsBase

@@ -113,7 +113,6 @@ namespace egestao.Negocio
                 throw new Exception("Boleto não encontrado: " + nossoNumero);
         }
 
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
     }
 
     public class clsContaReceberVencimento : clsBase

@@ -94,8 +94,5 @@ namespace egestao.Negocio
                 e.GravarPessoas();
             }
         }
-
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
-        private static object Vazio(string valor) => string.IsNullOrWhiteSpace(valor) ? null : valor;
     }
 }

@@ -117,7 +117,5 @@ namespace egestao.Negocio
         }
 
         private static object Coluna(DataRow linha, string nome) => linha.Table.Columns.Contains(nome) ? linha[nome] : null;
-        private static object Nulo(decimal valor) => valor == decimal.MinValue ? null : (object)valor;
-        private static decimal Decimal(object valor) => valor == DBNull.Value ? decimal.MinValue : (decimal)valor;
     }
 }

@@ -56,7 +56,6 @@ namespace egestao.Negocio
         }
 
         private static object Coluna(DataRow linha, string nome) => linha.Table.Columns.Contains(nome) ? linha[nome] : null;
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
     }
 
     /// <summary>As operações fiscais (CFOP) da empresa.</summary>

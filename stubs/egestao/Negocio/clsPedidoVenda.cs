@@ -305,8 +305,6 @@ namespace egestao.Negocio
                     i.StatusPickingWMS, i.QuantidadeReservadaPickingWMS, i.QuantidadePrePicking < 0 ? null : (object)i.QuantidadePrePicking);
         }
 
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
-        private static int Inteiro(object valor) => valor == DBNull.Value ? int.MinValue : (int)valor;
     }
 }
 

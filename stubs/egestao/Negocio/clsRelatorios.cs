@@ -265,7 +265,7 @@ namespace egestao.Negocio
         // filtros dos relatórios do BI: sem valor quando nulos ou com o valor que marca "não informado"
         private static string Digitos(string valor) => new string((valor ?? string.Empty).Where(char.IsDigit).ToArray());
         private static object Data(DateTime? data) => data == null || data == DateTime.MinValue ? null : (object)data.Value;
-        private static object Codigo(int? codigo) => codigo == null || codigo == int.MinValue ? null : (object)codigo.Value;
+        private static object Codigo(int? codigo) => codigo == null ? null : Nulo(codigo.Value);
         // página informada: LIMIT da quantidade a partir da página; senão tudo (LIMIT -1)
         private static int Limite(int pagina, int quantidade) => pagina > 0 && quantidade > 0 ? quantidade : -1;
         private static int Inicio(int pagina, int quantidade) => pagina > 0 && quantidade > 0 ? (pagina - 1) * quantidade : 0;

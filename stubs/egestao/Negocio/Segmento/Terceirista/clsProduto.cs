@@ -203,10 +203,6 @@ namespace egestao.Negocio.Segmento.Terceirista
             };
         }
 
-        private static object Nulo(int valor) => valor == int.MinValue ? null : (object)valor;
-        private static object Nulo(decimal valor) => valor == decimal.MinValue ? null : (object)valor;
-        private static int Inteiro(object valor) => valor == DBNull.Value ? int.MinValue : (int)valor;
-        private static decimal Decimal(object valor) => valor == DBNull.Value ? decimal.MinValue : (decimal)valor;
     }
 
     /// <summary>O produto numa publicação de e-commerce da empresa.</summary>
