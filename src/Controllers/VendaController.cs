@@ -560,7 +560,7 @@ namespace WebApi.Controllers
                 System.Configuration.AppSettingsReader objSettingsReader = new AppSettingsReader();
                 string strCaminhoDaAplicaca = objSettingsReader.GetValue("ApplicationPath", typeof(string)).ToString();
                 string strCaminhoFisico = objSettingsReader.GetValue("egestao.caminho.fisico", typeof(string)).ToString();
-                caminhoCompleto = strCaminhoDaAplicaca.ToLower().Replace("integracao", "") + "dados/sistema/empresas/" + caminhoretorno.ToLower().Replace(strCaminhoFisico.ToLower(), "").Replace("\\", "/").Replace(@"c:/inetpub/wwwroot/e-gestao/dados/sistema", "").Replace(@"c:\inetpub\wwwroot\e-gestao\dados\sistema", "");
+                caminhoCompleto = strCaminhoDaAplicaca.ToLower().Replace("integracao", "") + "dados/sistema" + caminhoretorno.ToLower().Replace(strCaminhoFisico.ToLower(), "").Replace("\\", "/").Replace(@"c:/inetpub/wwwroot/e-gestao/dados/sistema", "").Replace(@"c:\inetpub\wwwroot\e-gestao\dados\sistema", "");
 
             }
             catch (Exception ex)

@@ -206,7 +206,7 @@ namespace WebApi.Controllers
                             FileInfo excelFile = new FileInfo(filePath);
                             if ((excelFile.Exists))
                             {
-                                filePath = path + codigoEmpresa.ToString() + "/" + nomeArquivo + nomeArquivo;
+                                filePath = path + codigoEmpresa.ToString() + "/" + nr_codigo_produto + "-" + count.ToString() + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
                             }
                             else

@@ -18,7 +18,7 @@ namespace WebApi.Helpers
             {
                 string dataTimeAgora = DateTime.Now.ToString();
                 string fileName = $"{m.CdPedidoVenda}_{Regex.Replace(dataTimeAgora, "[^0-9a-zA-Z ]", "-").Replace(" ", "_H")}.{m.ExtensaoArquivo.ToString()}";
-                string caminho = ConfigurationManager.AppSettings["egestao.sistema.caminho.fisico"] + "EMPRESAS\\" + pastaEmpresa.ToUpper() + "\\ETIQUETAS";
+                string caminho = ConfigurationManager.AppSettings["egestao.sistema.caminho.fisico"] + "EMPRESAS/" + pastaEmpresa.ToUpper() + "/ETIQUETAS";
                 Response pastaEmpresaRetorno = CheckDirectory(caminho, true);
                 if (pastaEmpresaRetorno.Status)
                     DeleteFile(caminho, $"{m.CdPedidoVenda}_*");
@@ -49,7 +49,7 @@ namespace WebApi.Helpers
             Response retorno = new Response();
             try
             {
-                File.WriteAllBytes(path + "\\" + fileName, Convert.FromBase64String(base64File));
+                File.WriteAllBytes(path + "/" + fileName, Convert.FromBase64String(base64File));
                 retorno.Status = true;
                 retorno.Message = "Arquivo salvo";
             }
@@ -73,7 +73,7 @@ namespace WebApi.Helpers
             {
                 using (var client = new WebClient())
                 {
-                    client.DownloadFile(downloadURL, path + "\\" + fileName);
+                    client.DownloadFile(downloadURL, path + "/" + fileName);
                 }
                 retorno.Status = true;
                 retorno.Message = "Arquivo baixado";

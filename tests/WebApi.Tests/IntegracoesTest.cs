@@ -60,6 +60,10 @@ namespace WebApi.Tests
             var r = Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=2&empresa={base64}");
             Assert.Equal("Arquivo|Salvo com sucesso!|N/A", (string)r["Itens"]);
             Assert.Equal(imagem, File.ReadAllBytes(Path.Combine(contexto.Pasta, "Arquivo", "1", "ARZ-5-2.png")));
+            // a mesma posição de novo: cada repetição ganha um nome novo
+            for (int i = 0; i < 2; i++)
+                Assert.Equal("Arquivo|Salvo com sucesso!|N/A", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=2&empresa={base64}")["Itens"]);
+            Assert.Equal(imagem, File.ReadAllBytes(Path.Combine(contexto.Pasta, "Arquivo", "1", "ARZ-5-2-2.png")));
             Assert.Equal("ARZ-5-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
 
             Assert.Equal("Produto não foi encontrado ", (string)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{Credenciais}&nr_codigo_produto=XYZ")["MensagemRetorno"]);

@@ -183,7 +183,7 @@ namespace WebApi.Tests
 
             var r = Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 1, EtiquetaBase64 = Convert.ToBase64String(new byte[] { 1, 2, 3 }) });
             Assert.True((bool)r["Status"], r.ToString());
-            Assert.Contains(Directory.GetFiles(".", "*ETIQUETAS*"), f => f.EndsWith(".png") && Path.GetFileName(f).Contains($"\\{codigo}_"));
+            Assert.Single(Directory.GetFiles("./EMPRESAS/EMPRESA/ETIQUETAS", $"{codigo}_*.png"));
             Assert.Equal("O valor do campo ExtensaoArquivo é inválido",
                 (string)Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 9, EtiquetaBase64 = "AQID" })["Message"]);
         }

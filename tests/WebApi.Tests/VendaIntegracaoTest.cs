@@ -124,9 +124,10 @@ namespace WebApi.Tests
             int codigo = (int)Post("Venda?" + Credenciais, Venda())["ValorRetorno"];
 
             Assert.Equal("2. - e-mail enviado com sucesso.", (string)Post($"EnvioPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["MensagemRetorno"]);
-            Assert.EndsWith($"pedidos/pedido_venda_{codigo}.pdf", (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["ValorRetorno"]);
-            Assert.EndsWith($"pedidos/pedido_venda_{codigo}.pdf", (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1")["ValorRetorno"]);
-            Assert.StartsWith("%PDF", File.ReadAllText($"./EMPRESAS/EMPRESA/PEDIDOS/pedido_venda_{codigo}.pdf"));
+            string link = $"http://127.0.0.1:8080/dados/sistema/empresas/empresa/pedidos/pedido_venda_{codigo}.pdf";
+            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["ValorRetorno"]);
+            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1")["ValorRetorno"]);
+            Assert.StartsWith("%PDF", File.ReadAllText($"./dados/sistema/empresas/empresa/pedidos/pedido_venda_{codigo}.pdf"));
         }
     }
 }

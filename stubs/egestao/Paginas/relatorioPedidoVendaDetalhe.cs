@@ -12,7 +12,7 @@ namespace egestao.Paginas.Relatorios
 {
     public class relatorioPedidoVendaDetalhe
     {
-        /// <summary>Gera o PDF do pedido da empresa da sessão na pasta da empresa (sob egestao.sistema.caminho.fisico) e devolve o caminho do arquivo.</summary>
+        /// <summary>Gera o PDF do pedido da empresa da sessão na pasta da empresa (sob egestao.caminho.fisico, em minúsculas como o link a lê) e devolve o caminho do arquivo.</summary>
         public string geraPedidoVenda(int codigoPedido, int codigoEmpresa, string pastaEmpresa, string segmento, bool gerarArquivo)
         {
             var pedido = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
@@ -29,7 +29,7 @@ namespace egestao.Paginas.Relatorios
                     Texto(item.Produto.NumeroCodigoProduto), Texto(item.Produto.NomeProduto), item.Quantidade, item.ValorUnitario, item.ValorProduto);
             html.AppendFormat("</table><p>Total: {0:0.00}</p></body></html>", pedido.ValorTotal);
 
-            string pasta = Path.Combine(ConfigurationManager.AppSettings["egestao.sistema.caminho.fisico"], "EMPRESAS", pastaEmpresa.ToUpper(), "PEDIDOS");
+            string pasta = Path.Combine(ConfigurationManager.AppSettings["egestao.caminho.fisico"], "empresas", pastaEmpresa.ToLower(), "pedidos");
             Directory.CreateDirectory(pasta);
             string caminho = Path.Combine(pasta, $"pedido_venda_{codigoPedido}.pdf");
             new HtmlToPdfConverter().GeneratePdf(html.ToString(), null, caminho);
