@@ -672,7 +672,11 @@ namespace WebApi.Controllers
         [Route("Venda")]
         public ClasseRetorno CadastrarPedido(VendaModel pedido, string CNPJ, string token, int codigoEmpresa)
         {
-
+            // cada pedido (também os do lote) começa sem o pedido, a conta e o cliente do anterior
+            objPedido = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
+            objContaReceber = new clsContaReceber();
+            codigoClientExistente = Int32.MinValue;
+            NomeExistente = string.Empty;
 
 
             ClasseRetorno classeretorno = new ClasseRetorno();
@@ -911,6 +915,17 @@ namespace WebApi.Controllers
             {
                 egestao.Negocio.Segmento.Terceirista.clsPedidoVenda objPedidoVenda = new egestao.Negocio.Segmento.Terceirista.clsPedidoVenda();
                 objPedidoVenda.Carregar(codigoPedido);
+                pedido.CodigoPedido = objPedidoVenda.CodigoPedidoVenda;
+                pedido.DadosCliente = new ClienteModel { CodigoCliente = objPedidoVenda.CodigoCliente, Nome = objPedidoVenda.RazaoSocialCliente, Cpf = objPedidoVenda.CpfPv, CNPJ = objPedidoVenda.CnpjPv };
+                pedido.DataEmissao = objPedidoVenda.DataInclusao;
+                pedido.DataPrevistaEntrega = objPedidoVenda.DataEntrega;
+                pedido.DadosPagamento = new List<PagamentoModel> { new PagamentoModel { ValorTotal = objPedidoVenda.ValorTotal } };
+                pedido.DadosProduto = new List<ProdutosModel>();
+                foreach (egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto objPedidoDetalhe in objPedidoVenda.PedidoVendaProduto)
+                {
+                    pedido.DadosProduto.Add(new ProdutosModel(objPedidoDetalhe.Produto.NumeroCodigoProduto, objPedidoDetalhe.Produto.NomeProduto, objPedidoDetalhe.Quantidade, objPedidoDetalhe.ValorUnitario, Math.Abs(objPedidoDetalhe.ValorAdicional), objPedidoDetalhe.Brinde));
+                }
+                pedido.CodigoRetorno = 1;
                 objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", codigoEmpresa, "INTEGRACAO", 0, DateTime.Now, "Consulta de Pedido por Código.", string.Empty, string.Empty, string.Empty, codigoPedido.ToString());
                 return pedido;
             }

@@ -68,7 +68,7 @@ CREATE TABLE conta_contabil (cd_conta_contabil INTEGER PRIMARY KEY, nr_conta_con
     cd_tipo_conta_contabil INT NOT NULL, nr_conta_reduzida INT, cd_conta_contabil_pai INT);
 INSERT INTO tipo_conta_contabil VALUES (1, 'Ativo'), (2, 'Passivo'), (3, 'Resultado');
 INSERT INTO conta_contabil VALUES (1, '1', 'Ativo', 1, 1, NULL), (2, '1.1', 'Ativo circulante', 1, 2, 1), (3, '1.1.01', 'Clientes', 1, 3, 2),
-    (4, '2', 'Passivo', 2, 4, NULL), (5, '2.1.01', 'Fornecedores', 2, 5, 4);
+    (4, '2', 'Passivo', 2, 4, NULL), (5, '2.1.01', 'Fornecedores', 2, 5, 4), (9243, '1.1.02', 'Clientes da integração', 1, 9243, 2);
 
 CREATE TABLE categoria_produto (cd_categoria_produto INTEGER PRIMARY KEY, ds_categoria_produto VARCHAR(100) NOT NULL, vlr_markup_inicial DECIMAL(18,2),
     vlr_markup_minimo DECIMAL(18,2), nr_ordem INT, cd_categoria_mercado_livre INT);
@@ -115,15 +115,15 @@ CREATE TABLE cliente (cd_cliente INTEGER PRIMARY KEY, ds_razao_social VARCHAR(20
     cd_condicao_faturamento INT, cd_regiao INT, cd_conta_contabil INT, cd_centro_custo INT, cd_usuario INT, fg_venda_consumo BIT NOT NULL DEFAULT 0,
     fg_nao_contribuinte_icms BIT NOT NULL DEFAULT 0, ind_apuracao_fiscal INT NOT NULL DEFAULT 0, cd_tipo_documento INT, cd_transportadora INT, fg_frete BIT,
     fg_restricao_caminhao BIT, nr_perc_desconto DECIMAL(18,2), fg_ativo BIT NOT NULL DEFAULT 1, dt_inclusao DATETIME, vlr_credito DECIMAL(18,2),
-    dt_verificacao_credito DATETIME, fg_credito_verificado BIT NOT NULL DEFAULT 0, fg_credito_aprovado BIT NOT NULL DEFAULT 0);
+    dt_verificacao_credito DATETIME, fg_credito_verificado BIT NOT NULL DEFAULT 0, fg_credito_aprovado BIT NOT NULL DEFAULT 0, nr_registro VARCHAR(20));
 CREATE TABLE cliente_executivo_conta (cd_cliente INT NOT NULL, cd_executivo_conta INT NOT NULL, nr_perc_comissao DECIMAL(18,2), PRIMARY KEY (cd_cliente, cd_executivo_conta));
 CREATE TABLE endereco (cd_endereco INTEGER PRIMARY KEY, cd_cliente INT, cd_fornecedor INT, cd_tipo_endereco INT, ds_endereco VARCHAR(200), nr_numero VARCHAR(20),
     ds_bairro VARCHAR(100), ds_complemento VARCHAR(100), nr_cep VARCHAR(8), ds_uf VARCHAR(2), ds_cidade VARCHAR(100));
 CREATE TABLE pessoa (cd_pessoa INTEGER PRIMARY KEY, cd_endereco INT, ds_nome VARCHAR(100), ds_email VARCHAR(200), ds_rg VARCHAR(20), ds_cpf VARCHAR(11), cd_cargo INT);
 CREATE TABLE telefone (cd_telefone INTEGER PRIMARY KEY, cd_pessoa INT NOT NULL, cd_tipo_telefone INT NOT NULL, nr_ddd INT NOT NULL, nr_ddi INT NOT NULL, ds_telefone VARCHAR(20));
-INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 3.00);
-INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario, dt_inclusao)
-    VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1, '2026-01-05 10:00:00');
+INSERT INTO executivo_conta VALUES (1, 'Paula Vendas', 'paula@empresa.example', 3.00), (19, 'Ana Souza', 'ana@empresa.example', 0);
+INSERT INTO cliente (cd_cliente, ds_razao_social, ds_nome_fantasia, nr_cnpj, nr_inscricao_estadual, cd_tipo_cliente, cd_condicao_faturamento, cd_regiao, cd_usuario, dt_inclusao, nr_registro)
+    VALUES (1, 'Mercado Bom Preço Ltda', 'Bom Preço', '11444777000161', '110042490114', 2, 2, 1, 1, '2026-01-05 10:00:00', 'RA2026001');
 INSERT INTO cliente_executivo_conta VALUES (1, 1, NULL);
 INSERT INTO endereco VALUES (1, 1, NULL, 1, 'Praça da Sé', '100', 'Sé', 'Loja 2', '01001000', 'SP', 'São Paulo');
 INSERT INTO pessoa VALUES (1, 1, 'Marcos Compras', 'marcos@bompreco.example', '123456789', '52998224725', 1);

@@ -22,6 +22,7 @@ namespace WebApi.Tests
                 Cnpj = cnpj,
                 Cpf = cpf,
                 RazaoSocial = "Distribuidora Exemplo Ltda",
+                NomeFantasia = "Exemplo",
                 InscricaoEstadual = "635041247117",
                 Tipo = new { CdTipoCliente = 3 },
                 Regiao = new { CdRegiao = 1 },
@@ -120,6 +121,7 @@ namespace WebApi.Tests
             Assert.True((bool)Chamar(HttpMethod.Put, "alterar?cdempresa=1", c)["Status"]);
             var alterado = Selecionar($"cdCliente={codigo}&Documento=")["returnObj"];
             Assert.Equal("José da Silva ME", (string)alterado["RazaoSocial"]);
+            Assert.Equal("Exemplo", (string)alterado["NomeFantasia"]);
             Assert.Equal(3, (int)alterado["CondicaoFaturamento"]["CdCondicaoFaturamento"]);
             Assert.Equal("55", (string)alterado["Enderecos"].Single()["Numero"]);
         }

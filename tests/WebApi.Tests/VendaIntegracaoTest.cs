@@ -90,12 +90,17 @@ namespace WebApi.Tests
         }
 
         [Fact]
-        public void VendaLote_UmaRespostaPorPedido()
+        public void VendaLote_CadaPedidoComSeuClienteESuasParcelas()
         {
-            var lote = new JArray(Venda(), Venda(cpf: "12345678900"));
+            Post("Venda?" + Credenciais, Venda());
+            // o cliente do primeiro já existe, o do segundo é novo
+            var lote = new JArray(Venda(), Venda(cpf: "52998224725"), Venda(cpf: "12345678900"));
 
             var r = Post("Venda/Lote?" + Credenciais, lote);
-            Assert.Equal(new[] { 1, 0 }, r["Itens"].Select(x => (int)x["CodigoRetorno"]));
+            Assert.Equal(new[] { 1, 1, 0 }, r["Itens"].Select(x => (int)x["CodigoRetorno"]));
+            Assert.Equal("52998224725", (string)Contexto.Chamar(HttpMethod.Get, $"Api/Venda/Venda/{r["Itens"][1]["ValorRetorno"]}?" + Credenciais)["DadosCliente"]["Cpf"]);
+            var parcelas = clsBase.Consultar(conexao, "SELECT COUNT(*) FROM conta_receber_parcela p JOIN conta_receber c ON c.cd_conta_receber = p.cd_conta_receber GROUP BY c.cd_pedido_venda").Tables[0];
+            Assert.Equal(new long[] { 2, 2, 2 }, parcelas.Rows.Cast<System.Data.DataRow>().Select(l => Convert.ToInt64(l[0])));
         }
 
         [Fact]
@@ -103,8 +108,12 @@ namespace WebApi.Tests
         {
             int codigo = (int)Post("Venda?" + Credenciais, Venda())["ValorRetorno"];
 
-            Assert.Null((string)Contexto.Chamar(HttpMethod.Get, $"Api/Venda/Venda/{codigo}?" + Credenciais)["MensagemRetorno"]);
-            Assert.Equal("There is no row at position 0.", (string)Contexto.Chamar(HttpMethod.Get, "Api/Venda/Venda/99?" + Credenciais)["MensagemRetorno"]);
+            var pedido = Contexto.Chamar(HttpMethod.Get, $"Api/Venda/Venda/{codigo}?" + Credenciais);
+            Assert.Equal(1, (int)pedido["CodigoRetorno"]);
+            Assert.Equal(codigo, (int)pedido["CodigoPedido"]);
+            Assert.Equal("Ana Cliente", (string)pedido["DadosCliente"]["Nome"]);
+            Assert.Equal(new[] { "ARZ-5 2", "DET-1 6" }, pedido["DadosProduto"].Select(p => $"{p["CodigoProduto"]} {(decimal)p["Quantidade"]:0.##}"));
+            Assert.Equal(0, (int)Contexto.Chamar(HttpMethod.Get, "Api/Venda/Venda/99?" + Credenciais)["CodigoRetorno"]);
         }
 
         [Fact]

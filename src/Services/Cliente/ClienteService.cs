@@ -521,6 +521,7 @@ namespace WebApi.Services.Cliente
                 CNPJ = cliente.Cnpj,
                 CPF = cliente.Cpf,
                 RazaoSocial = cliente.RazaoSocial,
+                NomeFantasia = cliente.NomeFantasia,
                 InscricaoEstadual = cliente.InscricaoEstadual,
                 CodigoRegiao = cliente.Regiao.CdRegiao.Value,
                 TipoCliente = (cliente.Tipo?.CdTipoCliente).Value,

@@ -81,7 +81,8 @@ namespace egestao.Negocio
         public DataSet Pesquisar(int codigo, string razaoSocial, string nomeFantasia, string inscricaoEstadual, string cpf, string cnpj,
             int codigoExecutivo, bool somenteAtivos, string registro = null)
         {
-            string filtro = codigo != int.MinValue ? "c.cd_cliente = @p0"
+            string filtro = !string.IsNullOrEmpty(registro) ? "c.nr_registro = @p3"
+                : codigo != int.MinValue ? "c.cd_cliente = @p0"
                 : !string.IsNullOrEmpty(cpf) ? "c.nr_cpf = @p1"
                 : !string.IsNullOrEmpty(cnpj) ? "c.nr_cnpj = @p2" : "0 = 1";
             return Consultar(ConexaoEmpresa,
@@ -90,7 +91,7 @@ namespace egestao.Negocio
                 "SELECT e.cd_endereco FROM endereco e JOIN cliente c ON c.cd_cliente = e.cd_cliente WHERE " + filtro + " ORDER BY e.cd_endereco;" +
                 "SELECT x.cd_executivo_conta, x.ds_nome, x.ds_email, x.nr_perc_comissao FROM executivo_conta x " +
                 "JOIN cliente_executivo_conta ce ON ce.cd_executivo_conta = x.cd_executivo_conta JOIN cliente c ON c.cd_cliente = ce.cd_cliente WHERE " + filtro,
-                codigo, cpf, cnpj);
+                codigo, cpf, cnpj, registro);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace egestao.Negocio
             return Consultar(ConexaoEmpresa,
                 "SELECT p.cd_conta_receber_parcela, p.cd_conta_receber, c.cd_cliente, c.cd_pedido_venda, c.nr_documento, p.nr_parcela, p.dt_parcela, p.vlr_parcela, " +
                 "p.nr_nosso_numero, p.ds_carteira, p.cd_banco, p.fg_recebido FROM conta_receber_parcela p JOIN conta_receber c ON c.cd_conta_receber = p.cd_conta_receber " +
-                "WHERE (@p0 = @p3 OR c.cd_cliente = @p0) AND (@p1 = @p3 OR c.cd_pedido_venda = @p1) AND (IFNULL(@p2, '') = '' OR p.nr_nosso_numero = @p2) " +
+                "WHERE (@p0 = @p3 OR c.cd_cliente = @p0) AND (@p1 = @p3 OR c.cd_pedido_venda = @p1) AND (IFNULL(@p2, '') = '' OR CAST(p.nr_nosso_numero AS INTEGER) = CAST(@p2 AS INTEGER)) " +
                 "AND p.fg_baixa_solicitada = 0 ORDER BY " + (ordem?.Trim() == "nr_nosso_numero" ? "p.nr_nosso_numero, " : "") + "p.cd_conta_receber_parcela LIMIT @p4 OFFSET @p5",
                 codigoCliente, codigoPedidoVenda, nossoNumero, int.MinValue, pageCount, (Math.Max(pageNumber, 1) - 1) * pageCount);
         }
