@@ -19,12 +19,14 @@ namespace WebApi.Helpers
     public static class Methods
     {
         /// <summary>
-        /// String de conexão (ds_banco) da empresa no banco administrativo; nula quando a empresa não existe
+        /// String de conexão (ds_banco) da empresa no banco administrativo
         /// </summary>
         public static string GetConnectionStringEmpresa(int cdEmpresa)
         {
-            DataTable dt = clsBase.Consultar(clsBase.ConexaoAdmin, "SELECT ds_banco FROM empresa_admin WHERE cd_empresa_admin = @p0", cdEmpresa).Tables[0];
-            return dt.Rows.Count > 0 ? dt.Rows[0]["ds_banco"].ToString() : null;
+            DataTable dt = new clsECommerce().PesquisarStringConexao(cdEmpresa);
+            if (dt.Rows.Count == 0)
+                throw new Exception("Não existe empresa para o código");
+            return Convert.ToString(dt.Rows[0]["ds_banco"]);
         }
 
         /// <summary>
@@ -32,9 +34,7 @@ namespace WebApi.Helpers
         /// </summary>
         public static CondicaoFaturamentoModel BuscarCondicaoFaturamentoPadrao(int cdEmpresa)
         {
-            DataTable dt = clsBase.Consultar(GetConnectionStringEmpresa(cdEmpresa),
-                "SELECT cd_condicao_faturamento, ds_condicao_faturamento FROM condicao_faturamento WHERE fg_padrao = 1").Tables[0];
-            return dt.DataTableToSingleObject<CondicaoFaturamentoModel>(false) ?? new CondicaoFaturamentoModel();
+            return Padrao<CondicaoFaturamentoModel>(cdEmpresa, clsDominioBase.Tipodominio.CondicaoFaturamento);
         }
 
         /// <summary>
@@ -42,8 +42,13 @@ namespace WebApi.Helpers
         /// </summary>
         public static PaisModel BuscarTipoPadrao(int cdEmpresa)
         {
-            DataTable dt = clsBase.Consultar(GetConnectionStringEmpresa(cdEmpresa), "SELECT cd_pais, ds_pais FROM pais WHERE fg_padrao = 1").Tables[0];
-            return dt.DataTableToSingleObject<PaisModel>(false) ?? new PaisModel();
+            return Padrao<PaisModel>(cdEmpresa, clsDominioBase.Tipodominio.tbPais);
+        }
+
+        private static T Padrao<T>(int cdEmpresa, clsDominioBase.Tipodominio tipo) where T : new()
+        {
+            System.Web.HttpContext.Current.Session["v_connectionstring"] = GetConnectionStringEmpresa(cdEmpresa);
+            return new clsDominioBase(tipo).PesquisarPadrao().Tables[0].DataTableToSingleObject<T>(false) ?? new T();
         }
 
         /// <summary>
@@ -62,9 +67,7 @@ namespace WebApi.Helpers
         {
             try
             {
-                clsBase.Executar(clsBase.ConexaoAdmin,
-                    "INSERT INTO log_erro (ds_servico, ds_mensagem, ds_metodo, ds_excecao, cd_empresa, ds_usuario, dt_ocorrencia) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
-                    servico, mensagem, metodo, ex?.ToString(), cdEmpresa, usuario, DateTime.Now);
+                new eGestaoIntegracaoSystax().RegistroLogErro(servico, mensagem, metodo, ex?.ToString(), cdEmpresa, usuario);
             }
             catch (Exception)
             {

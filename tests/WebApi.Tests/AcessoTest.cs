@@ -85,7 +85,7 @@ namespace WebApi.Tests
 
             r = Contexto.Chamar(HttpMethod.Post, "api/Acesso/loginEmpresa", new { Email = "gestor@empresas.example", CdEmpresa = 99 }, token);
             Assert.False((bool)r["Status"]);
-            Assert.Contains("Empresa não encontrada", (string)r["Message"]);
+            Assert.Contains("Não existe empresa para o código", (string)r["Message"]);
         }
 
         [Fact]

@@ -56,6 +56,12 @@ namespace egestao.Negocio
             return Consultar(ConexaoEmpresa, "SELECT * FROM " + tabelas[tipo] + " ORDER BY 1");
         }
 
+        /// <summary>A linha padrão (fg_padrao) do domínio, nos que a têm (condição de faturamento, país).</summary>
+        public DataSet PesquisarPadrao()
+        {
+            return Consultar(ConexaoEmpresa, "SELECT * FROM " + tabelas[tipo] + " WHERE fg_padrao = 1");
+        }
+
         /// <summary>Os inventários do tipo informado, com o cliente a que cada um pertence.</summary>
         public DataSet PesquisaInventarioEspecifico(int tipoInventario)
         {
