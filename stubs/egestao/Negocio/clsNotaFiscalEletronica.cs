@@ -1,8 +1,11 @@
 // Stand-in for the business layer's NF-e client (egestao.Negocio.clsNotaFiscalEletronica): the
 // SEFAZ taxpayer registry lookup (ConsCad) answers the retConsCad XML from the registry table
-// cadastro_contribuinte of the company's database; an invoice's stored XML is loaded by Carregar.
+// cadastro_contribuinte of the company's database; an invoice's stored XML is loaded by Carregar,
+// a signed invoice with its items is stored by IncluirNotaFiscal.
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace egestao.Negocio
@@ -18,6 +21,25 @@ namespace egestao.Negocio
             DataRow nota = Consultar(ConexaoEmpresa, "SELECT ds_xml, ds_xml_resposta FROM nota_fiscal WHERE cd_nota_fiscal = @p0", codigoNotaFiscal).Tables[0].Rows[0];
             Xml = Convert.ToString(nota["ds_xml"]);
             XmlResposta = Convert.ToString(nota["ds_xml_resposta"]);
+        }
+
+        /// <summary>
+        /// Grava na empresa da sessão a nota (chave, número, série, emissão, saída/entrada, CNPJ e nome do emitente, documento do
+        /// destinatário, total dos produtos, total da nota, XML da NF-e e do protocolo) e seus itens (número, código e descrição do
+        /// produto, NCM, CFOP, unidade, quantidade, valor unitário e total); devolve o código da nota.
+        /// </summary>
+        public int IncluirNotaFiscal(object[] nota, IEnumerable<object[]> itens)
+        {
+            int codigo = Inserir(ConexaoEmpresa,
+                "INSERT INTO nota_fiscal (ds_chave_acesso, nr_nota_fiscal, nr_serie, dt_emissao, dt_saida_entrada, nr_cnpj_emitente, ds_emitente, " +
+                "nr_documento_destinatario, vlr_produtos, vlr_total, ds_xml, ds_xml_resposta, dt_inclusao) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
+                nota.Concat(new object[] { DateTime.Now }).ToArray());
+            foreach (object[] item in itens)
+                Executar(ConexaoEmpresa,
+                    "INSERT INTO nota_fiscal_item (nr_item, nr_codigo_produto, ds_produto, nr_ncm, nr_cfop, ds_unidade, nr_quantidade, vlr_unitario, vlr_total, cd_nota_fiscal) " +
+                    "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9)",
+                    item.Concat(new object[] { codigo }).ToArray());
+            return codigo;
         }
 
         private static readonly XNamespace nfe = "http://www.portalfiscal.inf.br/nfe";
