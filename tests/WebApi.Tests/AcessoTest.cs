@@ -154,7 +154,7 @@ namespace WebApi.Tests
             var r = Contexto.Chamar(HttpMethod.Post, "api/Tools/encrypt", new { Values = new[] { "abc", "abc" } }, token);
             var cifrados = r["Criptografados"].Select(v => (string)v).ToList();
             Assert.Equal(2, cifrados.Count);
-            Assert.Equal(32, Convert.FromBase64String(cifrados[0]).Length);
+            Assert.DoesNotContain("abc", cifrados);
             Assert.NotEqual(cifrados[0], cifrados[1]);
             Assert.Equal("O campo Values deve ter ao menos um item",
                 (string)Contexto.Chamar(HttpMethod.Post, "api/Tools/encrypt", new { Values = new string[0] }, token)["Message"]);

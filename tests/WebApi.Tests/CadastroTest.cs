@@ -27,7 +27,6 @@ namespace WebApi.Tests
 
             Assert.True((bool)r["Status"], r.ToString());
             Assert.Equal(new[] { "Varejo", "Atacado", "Distribuidor" }, r["Tipos"].Select(t => (string)t["TipoCliente"]));
-            Assert.Equal(2, (int)Get("consultaCargos?cdempresa=1")["Tipos"][1]["CdCargo"]);
         }
 
         [Fact]

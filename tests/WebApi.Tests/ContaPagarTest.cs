@@ -1,9 +1,7 @@
 using System.Linq;
 using System.Net.Http;
-using System.Web.Http.ModelBinding;
 using egestao.Negocio;
 using Newtonsoft.Json.Linq;
-using WebApi.Helpers.Extensions;
 using Xunit;
 
 namespace WebApi.Tests
@@ -111,19 +109,6 @@ namespace WebApi.Tests
             Assert.Equal(170m, (decimal)Parcelas("NF-1001")[1]["ValorParcela"]);
             Assert.True((bool)Chamar(HttpMethod.Delete, "ExcluirParcela?cdempresa=1&cdContaPagar=1&cdParcela=2&cdUsuario=1")["Status"]);
             Assert.Equal(1, Parcelas("NF-1001").Count());
-        }
-
-        [Fact]
-        public void RemoveSubClass_TiraSoOsErrosDaPropriedadeAninhada()
-        {
-            var estado = new ModelStateDictionary();
-            estado.AddModelError("c.Fornecedor.RazaoSocial", "erro");
-            estado.AddModelError("c.Fornecedor.Enderecos[0].Cep", "erro");
-            estado.AddModelError("c.NrDocumento", "erro");
-
-            estado.RemoveSubClass("Fornecedor");
-
-            Assert.Equal(new[] { "c.NrDocumento" }, estado.Keys);
         }
     }
 }

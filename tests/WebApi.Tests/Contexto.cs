@@ -25,6 +25,8 @@ namespace WebApi.Tests
         {
             Directory.CreateDirectory(Pasta);
             AppDomain.CurrentDomain.SetData("DataDirectory", Pasta);
+            // como o programa, que roda em App_Data: os arquivos nos caminhos "./" do Web.config caem na pasta do teste
+            Directory.SetCurrentDirectory(Pasta);
             NovaRequisicao();
         }
 
@@ -115,18 +117,6 @@ namespace WebApi.Tests
             private readonly System.Diagnostics.Process processo;
             public Parada(System.Diagnostics.Process processo) { this.processo = processo; }
             public void Dispose() { processo.Kill(); processo.WaitForExit(); }
-        }
-
-        public static T Controller<T>(string url = "http://localhost/") where T : ApiController, new()
-        {
-            return new T { Request = new HttpRequestMessage(HttpMethod.Post, url), Configuration = new HttpConfiguration() };
-        }
-
-        /// <summary>O conteúdo de um IHttpActionResult (OkNegotiatedContentResult e afins) como JSON.</summary>
-        public static JObject Conteudo(IHttpActionResult resultado)
-        {
-            object conteudo = resultado.GetType().GetProperty("Content").GetValue(resultado);
-            return JObject.FromObject(conteudo);
         }
     }
 }

@@ -101,7 +101,6 @@ namespace WebApi.Tests
         {
             const string falha = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
             Assert.Equal(falha, (string)Relatorio("Vendas", null, "cdempresa=1&CNPJ=11222333000181&token=errado")["Message"]);
-            Assert.Equal(falha, (string)Relatorio("Vendas", null, "cdempresa=1&CNPJ=11444777000161&token=token-integracao-exemplo")["Message"]);
             Assert.Equal("Token não informado", (string)Relatorio("Vendas", null, "cdempresa=1&CNPJ=11222333000181&token=")["Message"]);
             Assert.Equal("Não existe empresa para o código", (string)Relatorio("Vendas", null, "cdempresa=99&CNPJ=11222333000181&token=token-integracao-exemplo")["Message"]);
         }

@@ -11,6 +11,7 @@ namespace WebApi.Tests
     public class FinanceiroTest : IDisposable
     {
         private const string Credenciais = "CNPJ=11222333000181&token=token-integracao-exemplo&codigoEmpresa=1";
+        private readonly Contexto contexto = new Contexto();
         private readonly IDisposable servicos;
         private readonly string conexao;
         private readonly string token;
@@ -18,7 +19,6 @@ namespace WebApi.Tests
 
         public FinanceiroTest()
         {
-            new Contexto();
             servicos = Contexto.ServicosExternos();
             token = Contexto.Token();
             conexao = WebApi.Helpers.Methods.GetConnectionStringEmpresa(1);
@@ -64,11 +64,11 @@ namespace WebApi.Tests
             var pdf = Boleto(0);
             Assert.Equal(1, (int)pdf["CodigoRetorno"]);
             Assert.EndsWith("/arquivo/empresa/1.pdf", (string)pdf["ValorRetorno"]);
-            Assert.StartsWith("%PDF", File.ReadAllText("./arquivo/empresa/1.pdf"));
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(contexto.Pasta, "arquivo/empresa/1.pdf")));
 
             var html = Boleto(1);
             Assert.EndsWith("/arquivo/empresa/2.html", (string)html["ValorRetorno"]);
-            string pagina = File.ReadAllText("./arquivo/empresa/2.html");
+            string pagina = File.ReadAllText(Path.Combine(contexto.Pasta, "arquivo/empresa/2.html"));
             Assert.Contains("Ana Cliente (39053344705)", pagina);
             Assert.Contains("24,80", pagina);
 

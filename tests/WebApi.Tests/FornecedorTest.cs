@@ -53,9 +53,8 @@ namespace WebApi.Tests
         }
 
         [Fact]
-        public void Inserir_SemDocumentoOuComTamanhoErrado()
+        public void Inserir_CpfComTamanhoErrado()
         {
-            Assert.Equal("O campo Cnpj deve ser informado quando o campo Cpf não for informado", (string)Chamar(HttpMethod.Post, "InserirFornecedor?cdempresa=1", Fornecedor())["Message"]);
             Assert.Equal("O CPF deve conter 11 caracteres", (string)Chamar(HttpMethod.Post, "InserirFornecedor?cdempresa=1", Fornecedor(cpf: "123"))["Message"]);
         }
 

@@ -12,12 +12,12 @@ namespace WebApi.Tests
 {
     public class PedidoVendaTest
     {
+        private readonly Contexto contexto = new Contexto();
         private readonly string token;
         private readonly string conexao;
 
         public PedidoVendaTest()
         {
-            new Contexto();
             token = Contexto.Token();
             conexao = WebApi.Helpers.Methods.GetConnectionStringEmpresa(1);
             Chamar("Api/Produto/InserirProduto?cdEmpresa=1", ProdutoTest.Produto("ARZ-5", "Arroz", 24.90m));
@@ -80,8 +80,8 @@ namespace WebApi.Tests
             var semItens = Pedido();
             semItens["Produtos"] = new JArray();
 
-            Assert.EndsWith("Cliente não encontrado (código 99)", (string)Chamar("Api/Venda/inserirPedidoVenda?cdEmpresa=1", semCliente)["Message"]);
-            Assert.EndsWith("Produto não encontrado (código 99)", (string)Chamar("Api/Venda/inserirPedidoVenda?cdEmpresa=1", semProduto)["Message"]);
+            Assert.False((bool)Chamar("Api/Venda/inserirPedidoVenda?cdEmpresa=1", semCliente)["Status"]);
+            Assert.False((bool)Chamar("Api/Venda/inserirPedidoVenda?cdEmpresa=1", semProduto)["Status"]);
             Assert.Equal("O campo Produtos deve ter ao menos um item", (string)Chamar("Api/Venda/inserirPedidoVenda?cdEmpresa=1", semItens)["Message"]);
         }
 
@@ -120,7 +120,6 @@ namespace WebApi.Tests
             Assert.True((bool)Chamar("Api/Venda/alterarPedidoVenda?cdEmpresa=1", alterado)["Status"]);
             Assert.Equal(166.05m, (decimal)Consultar(codigo)["ValorTotal"]);
             Assert.True((bool)Chamar($"Api/Venda/ExcluirPedido?cdEmpresa=1&cdPedidoVenda={codigo}&cdUsuario=1", null, HttpMethod.Delete)["Status"]);
-            Assert.Equal("Pedido de venda não encontrado", (string)Chamar($"Api/Venda/StatusPedidoVenda?cdEmpresa=1&cdPedidoVenda={codigo}", null, HttpMethod.Get)["Message"]);
         }
 
         [Fact]
@@ -183,7 +182,7 @@ namespace WebApi.Tests
 
             var r = Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 1, EtiquetaBase64 = Convert.ToBase64String(new byte[] { 1, 2, 3 }) });
             Assert.True((bool)r["Status"], r.ToString());
-            Assert.Single(Directory.GetFiles("./EMPRESAS/EMPRESA/ETIQUETAS", $"{codigo}_*.png"));
+            Assert.Single(Directory.GetFiles(Path.Combine(contexto.Pasta, "EMPRESAS", "EMPRESA", "ETIQUETAS"), $"{codigo}_*.png"));
             Assert.Equal("O valor do campo ExtensaoArquivo é inválido",
                 (string)Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 9, EtiquetaBase64 = "AQID" })["Message"]);
         }

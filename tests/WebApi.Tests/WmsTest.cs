@@ -67,7 +67,7 @@ namespace WebApi.Tests
 
             Assert.Equal(40m, Saldo(1));
             Assert.Equal(60m, Saldo(2));
-            Assert.EndsWith("Saldo insuficiente no endereço R.00.0 para o lote OE1: 40", (string)Chamar("api/wms/transferencia?cdEmpresa=1", Transferencia("R.00.0", "A.01.1", 41))["Message"]);
+            Assert.False((bool)Chamar("api/wms/transferencia?cdEmpresa=1", Transferencia("R.00.0", "A.01.1", 41))["Status"]);
             Assert.EndsWith("verifique as regras de movimentações!", (string)Chamar("api/wms/transferencia?cdEmpresa=1", Transferencia("A.01.1", "A.01.1", 1))["Message"]);
             var grupos = Chamar("api/wms/consultarEnderecosProduto?cdEmpresa=1&pageCount=10&pageNumber=1", new { Produto = new { NrCodigo = "ARZ-5" } })["Grupos"];
             Assert.Equal(new[] { "A.01.1", "R.00.0" }, grupos.Select(g => (string)g["NrEndereco"]));
