@@ -1,4 +1,4 @@
-// Stand-in for the Mercado Livre API (api.mercadolibre.com): resource store, picture upload and NF-e invoice_data.
+// Stand-in for the Mercado Livre API (api.mercadolibre.com): resource store, picture upload (id and size) and NF-e invoice_data.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -16,10 +16,8 @@ namespace Servicos
         const string Json = "application/json; charset=utf-8";
         const string NsNfe = "http://www.portalfiscal.inf.br/nfe";
         static readonly Regex RotaUpload = new Regex("^/pictures/items/upload$", RegexOptions.IgnoreCase);
-        static readonly Regex RotaFoto = new Regex("^/pictures/([^/]+)$");
         static readonly Regex RotaNota = new Regex("^/shipments/([^/]+)/invoice_data$");
         static readonly ConcurrentDictionary<string, byte[]> recursos = new ConcurrentDictionary<string, byte[]>();
-        static readonly ConcurrentDictionary<string, (byte[] dados, string tipo)> fotos = new ConcurrentDictionary<string, (byte[], string)>();
         static readonly ConcurrentDictionary<string, byte[]> notas = new ConcurrentDictionary<string, byte[]>();
 
         public static (int status, string tipo, byte[] corpo) Atender(HttpListenerRequest req, int porta)
@@ -33,8 +31,6 @@ namespace Servicos
             if (metodo == "POST" && (m = RotaNota.Match(caminho)).Success) return ReceberNota(req, corpo, m.Groups[1].Value);
             if (metodo == "GET" && (m = RotaNota.Match(caminho)).Success)
                 return notas.TryGetValue(m.Groups[1].Value, out var xml) ? (200, "application/xml; charset=utf-8", xml) : NaoEncontrado();
-            if (metodo == "GET" && (m = RotaFoto.Match(caminho)).Success && fotos.TryGetValue(m.Groups[1].Value, out var foto))
-                return (200, foto.tipo, foto.dados);
             if (metodo == "PUT")
             {
                 if (!JsonValido(corpo)) return Erro(400, "body is not valid json");
@@ -49,15 +45,12 @@ namespace Servicos
         static (int, string, byte[]) Upload(HttpListenerRequest req, byte[] corpo, int porta)
         {
             if (!Autorizado(req)) return Erro(401, "invalid access token");
-            var arquivo = ParteArquivo(req.ContentType, corpo, out string tipoParte);
+            var arquivo = ParteArquivo(req.ContentType, corpo);
             if (arquivo == null || arquivo.Length == 0) return Erro(400, "file is required");
 
             string id;
             using (var sha1 = SHA1.Create())
                 id = BitConverter.ToString(sha1.ComputeHash(arquivo)).Replace("-", "").Substring(0, 16).ToLowerInvariant() + "-F";
-            string tipo = TipoImagem(arquivo) ?? tipoParte ?? "application/octet-stream";
-            fotos[id] = (arquivo, tipo);
-
             string tamanho = Dimensoes(arquivo) ?? arquivo.Length.ToString();
             string url = $"http://127.0.0.1:{porta}/pictures/{id}";
             return (201, Json, Utf8($"{{\"id\":{Program.Json(id)},\"max_size\":{Program.Json(tamanho)},\"variations\":[{{\"size\":{Program.Json(tamanho)},\"url\":{Program.Json(url)}}}]}}"));
@@ -121,10 +114,9 @@ namespace Servicos
             catch (XmlException) { return null; }
         }
 
-        // Bytes of the multipart part named "file" (and its Content-Type), or null.
-        static byte[] ParteArquivo(string contentType, byte[] corpo, out string tipo)
+        // Bytes of the multipart part named "file", or null.
+        static byte[] ParteArquivo(string contentType, byte[] corpo)
         {
-            tipo = null;
             var mb = Regex.Match(contentType ?? "", "^\\s*multipart/form-data\\s*;.*boundary=(?:\"([^\"]+)\"|([^;\\s]+))", RegexOptions.IgnoreCase);
             if (!mb.Success) return null;
             string limite = "--" + (mb.Groups[1].Success ? mb.Groups[1].Value : mb.Groups[2].Value);
@@ -142,8 +134,6 @@ namespace Servicos
                 string cabecalhos = Encoding.UTF8.GetString(corpo, inicio, cab - inicio);
                 if (Regex.IsMatch(cabecalhos, "^Content-Disposition:.*;\\s*name=\"?file\"?\\s*(;|$)", RegexOptions.IgnoreCase | RegexOptions.Multiline))
                 {
-                    var mt = Regex.Match(cabecalhos, "^Content-Type:\\s*([^;\\s]+)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-                    if (mt.Success) tipo = mt.Groups[1].Value;
                     var dados = new byte[fim - (cab + 4)];
                     Buffer.BlockCopy(corpo, cab + 4, dados, 0, dados.Length);
                     return dados;
@@ -166,7 +156,6 @@ namespace Servicos
 
         static bool EhPng(byte[] b) => b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G' && b[12] == 'I' && b[13] == 'H' && b[14] == 'D' && b[15] == 'R';
         static bool EhJpeg(byte[] b) => b.Length >= 4 && b[0] == 0xFF && b[1] == 0xD8;
-        static string TipoImagem(byte[] b) => EhPng(b) ? "image/png" : EhJpeg(b) ? "image/jpeg" : null;
 
         // "<width>x<height>" read from the PNG IHDR chunk or the JPEG SOFn segment, or null.
         static string Dimensoes(byte[] b)

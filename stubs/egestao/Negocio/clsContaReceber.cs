@@ -12,7 +12,6 @@ namespace egestao.Negocio
 {
     public class clsContaReceber : clsBase
     {
-        public int CodigoContaReceber { get; set; } = int.MinValue;
         public int CodigoCliente { get; set; } = int.MinValue;
         public int CodigoContaContabil { get; set; } = int.MinValue;
         public int CentroCusto { get; set; } = int.MinValue;
@@ -30,7 +29,7 @@ namespace egestao.Negocio
         /// <summary>Grava a conta e suas parcelas; devolve o código da conta.</summary>
         public int Inserir(int codigoUsuario)
         {
-            CodigoContaReceber = Inserir(ConexaoEmpresa,
+            int codigoContaReceber = Inserir(ConexaoEmpresa,
                 "INSERT INTO conta_receber (cd_cliente, cd_conta_contabil, cd_centro_custo, nr_documento, dt_emissao, dt_despesa, vlr_total, ds_observacao, " +
                 "cd_pedido_venda, ds_codigo_autorizacao, ds_tid, ds_nsu, cd_usuario) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)",
                 CodigoCliente, Nulo(CodigoContaContabil), Nulo(CentroCusto), NumeroDocumento, DataEmissao, DataDespesa, ValorTotal, Observacao,
@@ -39,9 +38,9 @@ namespace egestao.Negocio
                 Executar(ConexaoEmpresa,
                     "INSERT INTO conta_receber_parcela (cd_conta_receber, nr_parcela, dt_parcela, vlr_parcela, fg_recebido, fg_documento_recebido, nr_sequencial_baixa, " +
                     "cd_banco, cd_tipo_documento) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
-                    CodigoContaReceber, v.NumeroParcela, v.DataParcela, v.ValorParcela, v.Recebido, v.DocumentoRecebido, v.SequencialBaixaTitulo,
+                    codigoContaReceber, v.NumeroParcela, v.DataParcela, v.ValorParcela, v.Recebido, v.DocumentoRecebido, v.SequencialBaixaTitulo,
                     Nulo(v.CodigoBanco), Nulo(v.CodigoTipoDocumento));
-            return CodigoContaReceber;
+            return codigoContaReceber;
         }
 
         /// <summary>
