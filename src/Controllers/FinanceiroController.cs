@@ -809,7 +809,7 @@ namespace WebApi.Controllers
                     System.IO.Directory.CreateDirectory(pastaArquivo + objConf.PastaEmpresa);
                 }
                 string identificadorBanco;
-                objCR.VisualizarBoleto(10, Convert.ToInt32(ds.Tables[0].Rows[0]["cd_cliente"]), Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), Convert.ToDecimal(ds.Tables[0].Rows[0]["vlr_parcela"]), ds.Tables[0].Rows[0]["nr_nosso_numero"].ToString(), ds.Tables[0].Rows[0]["ds_carteira"].ToString(), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), true, new decimal(-1), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConf.PastaEmpresa, "empresas/" + objConf.PastaEmpresa + "/images/logo.jpg", "https://app.example/sistema/", -1, pastaArquivo, int.MinValue, string.Empty, out strHTML, out identificadorBanco);
+                objCR.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), Convert.ToDecimal(ds.Tables[0].Rows[0]["vlr_parcela"]), ds.Tables[0].Rows[0]["nr_nosso_numero"].ToString(), ds.Tables[0].Rows[0]["ds_carteira"].ToString(), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), true, new decimal(-1), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConf.PastaEmpresa, "empresas/" + objConf.PastaEmpresa + "/images/logo.jpg", "https://app.example/sistema/", -1, pastaArquivo, int.MinValue, string.Empty, out strHTML, out identificadorBanco);
                 using (System.IO.StreamWriter outputFile = new System.IO.StreamWriter(pastaArquivo + objConf.PastaEmpresa + "/" + nossoNumero + ".html"))
                 {
                     outputFile.WriteLine(strHTML);
