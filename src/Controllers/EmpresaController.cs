@@ -1,8 +1,10 @@
 using System;
 using System.Data;
+using System.Net;
 using System.Web.Http;
 using egestao.Negocio;
 using egestao.Paginas.Externo;
+using WebApi.Helpers;
 using WebApi.Models;
 
 namespace WebApi.Controllers
@@ -53,6 +55,11 @@ namespace WebApi.Controllers
 
                 throw new Exception("Erro a Procurar a Empresa");
             }
+
+            clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+            configSistema.Carregar();
+            if (!Methods.ValidaTokenCNPJ(token, configSistema.NumeroCnpj, configSistema))
+                throw new HttpResponseException(HttpStatusCode.Unauthorized);
 
             dtTokens = new DataTable();
             objEcommerce.CarregaDadosWebService(int.MinValue);

@@ -110,10 +110,11 @@ namespace WebApi.Tests
         {
             clsBase.Executar(WebApi.Helpers.Methods.GetConnectionStringEmpresa(1), "INSERT INTO produto_dado_integracao_ecommerce VALUES (1, 1, 1, 1, 1)");
 
-            var r = Contexto.Chamar(HttpMethod.Get, "api/Empresa/AtualizaEstoqueFilialeCommerce?token=x&codigoEmpresa=1&codigoProduto=1");
+            var r = Contexto.Chamar(HttpMethod.Get, "api/Empresa/AtualizaEstoqueFilialeCommerce?token=token-integracao-exemplo&codigoEmpresa=1&codigoProduto=1");
             Assert.Equal("token-mercado-livre-exemplo", (string)r["Table"].Single()["ds_login_webservice"]);
             Assert.Equal("ARZ-5 1", $"{r["Table1"].Single()["nr_codigo_produto"]} {r["Table1"].Single()["cd_plataforma_ecommerce"]}");
-            Assert.Empty(Contexto.Chamar(HttpMethod.Get, "api/Empresa/AtualizaEstoqueFilialeCommerce?token=x&codigoEmpresa=1&codigoProduto=2")["Table1"]);
+            Assert.Empty(Contexto.Chamar(HttpMethod.Get, "api/Empresa/AtualizaEstoqueFilialeCommerce?token=token-integracao-exemplo&codigoEmpresa=1&codigoProduto=2")["Table1"]);
+            Assert.Equal(401, (int)Contexto.Chamar(HttpMethod.Get, "api/Empresa/AtualizaEstoqueFilialeCommerce?token=x&codigoEmpresa=1&codigoProduto=1")["HttpStatus"]);
         }
     }
 }
