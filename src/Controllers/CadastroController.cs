@@ -52,6 +52,7 @@ namespace WebApi.Controllers
         /// <returns></returns>
         [Route("consultaTransportadoras")]
         [HttpGet]
+        [HttpPost]
         public IHttpActionResult ConsultarTransportadoras([FromUri] int cdempresa, int pageCount, int pageNumber, [FromBody] TransportadoraModel transportadora)
         {
             // Paging values come from the query string in the same order as for sales routes, with

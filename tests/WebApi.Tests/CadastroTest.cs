@@ -85,6 +85,8 @@ namespace WebApi.Tests
 
             var filtradas = Get("consultaTransportadoras?cdempresa=1&pageCount=10&pageNumber=1", new { RazaoSocial = "Expressas" });
             Assert.Equal(2, (int)filtradas["Transportadora"].Single()["CodigoTransportadora"]);
+            var porPost = Contexto.Chamar(HttpMethod.Post, "api/cadastro/consultaTransportadoras?cdempresa=1&pageCount=10&pageNumber=1", new { RazaoSocial = "Expressas" }, token);
+            Assert.Equal(2, (int)porPost["Transportadora"].Single()["CodigoTransportadora"]);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace WebApi.Services.Transportadora
                     Transportadora.Add(BindTransportadora(int.Parse(item["cd_transportadora"].ToString()))); 
                 }
 
-                response.Status = Transportadora != null;
+                response.Status = Transportadora.Count > 0;
                 response.Message = response.Status ? "Busca realizada" : "Transportadoras não encontrados";
 
                 return new
