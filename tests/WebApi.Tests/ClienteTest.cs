@@ -149,10 +149,12 @@ namespace WebApi.Tests
             Assert.Equal("635041247117", (string)achado["InscricaoEstadual"]);
             Assert.Equal("AVENIDA PAULISTA", (string)achado["Endereco"]["Endereco"]);
             Assert.Equal(2, (int)achado["RegimeApuracaoFiscal"]);
+            Assert.Equal("SP", (string)achado["Endereco"]["NomeUF"]);
+            Assert.NotEqual((string)achado["NomeFantasia"], egestao.Negocio.clsStaticConfiguracaoSistema.objConfig.RazaoSocialEmpresa);
 
-            var ausente = Chamar(HttpMethod.Get, "ConsultaSintegra?cdempresa=1&CNPJ=99888777000166&UF=SP")["sintegra"];
-            Assert.Null((string)ausente["Cnpj"]);
-            Assert.Equal(JTokenType.Null, ausente["Endereco"].Type);
+            var ausente = Chamar(HttpMethod.Get, "ConsultaSintegra?cdempresa=1&CNPJ=99888777000166&UF=SP");
+            Assert.False((bool)ausente["Status"]);
+            Assert.EndsWith("CNPJ da consulta não cadastrado como contribuinte na UF", (string)ausente["Message"]);
         }
     }
 }

@@ -111,10 +111,9 @@ namespace WebApi.Services.Cliente
 
             Response response = new Response();
 
-            // This only throws when both values are null, so a call with just one of them
-            // proceeds. The throw happens outside any try, so it reaches the caller instead of
-            // becoming a Response.
-            if (UF == null && CNPJ == null)
+            // This throws when either value is null. The throw happens outside any try, so it
+            // reaches the caller instead of becoming a Response.
+            if (UF == null || CNPJ == null)
             {
                 throw new ArgumentException("O CNPJ e a UF para pesquisa devem ser informados");
             }
@@ -166,8 +165,6 @@ namespace WebApi.Services.Cliente
             XmlDocument docResultado = new XmlDocument();
             string vlRetorno = string.Empty;
 
-            egestao.Negocio.clsConfiguracaoSistema config = egestao.Negocio.clsStaticConfiguracaoSistema.objConfig;
-
             docResultado.LoadXml(strRetornoConsCad);
 
             // Create navigator to navigate inside XML (strRetornoConsCad)
@@ -201,10 +198,7 @@ namespace WebApi.Services.Cliente
                 // Name
                 ret = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:xNome", nsmgr);
                 ret.MoveNext();
-                // This assignment also writes the name into the shared static configuration object
-                // returned by clsStaticConfiguracaoSistema.objConfig, so it changes state beyond
-                // the returned model.
-                config.RazaoSocialEmpresa = cons.NomeFantasia = ret.Current.Value;
+                cons.NomeFantasia = ret.Current.Value;
 
                 // Check if there is data 'nfe:dIniAtiv'
                 if (nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:dIniAtiv", nsmgr).Count > 0)
@@ -265,6 +259,7 @@ namespace WebApi.Services.Cliente
 
                     ret = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:UF", nsmgr);
                     ret.MoveNext();
+                    cons.Endereco.UF = (UF)Enum.Parse(typeof(UF), ret.Current.Value, true);
 
                     // City
                     ret = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:infCad/nfe:ender/nfe:xMun", nsmgr);
@@ -277,9 +272,9 @@ namespace WebApi.Services.Cliente
             {
                 ret = nav.Select("/nfe:retConsCad/nfe:infCons/nfe:xMotivo", nsmgr);
                 ret.MoveNext();
-                // Any status other than 111 returns a model with no data and no address.
-                // BuscaSintegra still reports this as a successful query.
-                return cons;
+                // Any status other than 111 throws with the registry's reason, and BuscaSintegra
+                // reports it as a failed query.
+                throw new Exception(ret.Current.Value);
             }
 
         }
@@ -303,10 +298,9 @@ namespace WebApi.Services.Cliente
 
                 if (documento != null)
                 {
-                    // The length is checked after trimming, but the untrimmed value is passed on.
-                    // A value with 14 characters becomes a CNPJ and one with 11 becomes a CPF. A
-                    // formatted CPF such as "123.456.789-01" has 14 characters, so it is treated
-                    // as a CNPJ.
+                    // Only the digits are searched, so spaces and a CPF or CNPJ mask are dropped.
+                    // A value with 14 digits becomes a CNPJ and one with 11 becomes a CPF.
+                    documento = new string(documento.Where(char.IsDigit).ToArray());
                     if (documento?.Trim().Length == 14)
                         cnpj = documento;
                     else if (documento?.Trim().Length == 11)
