@@ -56,6 +56,7 @@ namespace WebApi.Tests
         public void Inserir_CpfComTamanhoErrado()
         {
             Assert.Equal("O CPF deve conter 11 caracteres", (string)Chamar(HttpMethod.Post, "InserirFornecedor?cdempresa=1", Fornecedor(cpf: "123"))["Message"]);
+            Assert.Equal("Fornecedor cadastrado!", (string)Chamar(HttpMethod.Post, "InserirFornecedor?cdempresa=1", Fornecedor(cpf: "1114447773 "))["Message"]);
         }
 
         [Fact]

@@ -91,9 +91,8 @@ namespace WebApi.Services.Fornecedor
 
                 f.Inserir(fornecedor.CdUsuario.Value);
 
-                // The new code is read back by looking the supplier up by document. If both Cnpj
-                // and Cpf are null, SelecionarFornecedor returns no supplier, and reading
-                // responseBusca.Fornecedor below throws.
+                // The new code is read back by looking the supplier up by document. If the lookup
+                // finds no supplier, the insert still succeeded and the code comes back null.
                 ResponseFornecedor responseBusca = SelecionarFornecedor(cdEmpresa, null, fornecedor.Cnpj ?? fornecedor.Cpf);
 
                 response.Status = true;
@@ -101,7 +100,7 @@ namespace WebApi.Services.Fornecedor
 
                 if (response.Status)
                 {
-                    return new { Status = response.Status, Message = response.Message, CodigoFornecedor = responseBusca.Fornecedor.CdFornecedor };
+                    return new { Status = response.Status, Message = response.Message, CodigoFornecedor = responseBusca.Fornecedor?.CdFornecedor };
                 }
 
             }
@@ -141,9 +140,8 @@ namespace WebApi.Services.Fornecedor
 
                 if (documento != null)
                 {
-                    // The length check uses the trimmed value but the untrimmed string is stored.
-                    // Input with surrounding spaces can pass the check and still be searched as
-                    // typed.
+                    // Only the digits are searched, so spaces and a CPF or CNPJ mask are dropped.
+                    documento = new string(documento.Where(char.IsDigit).ToArray());
                     if (documento?.Trim().Length == 14)
                     {
                         cnpj = documento;
