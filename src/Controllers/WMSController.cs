@@ -86,11 +86,13 @@ namespace WebApi.Controllers
         {
             Response r = new Response();
 
+            if (t == null)
+                ModelState.AddModelError(nameof(t), "O corpo da requisição é inválido");
+
             if (ModelState.IsValid)
             {
                 WMSService s = new WMSService();
-                // Usuario is nullable; .Value throws when the body omits it, because model
-                // validation does not stop a null here unless the model marks it required.
+                // Usuario is nullable but marked required, so a valid body always has it.
                 return Ok(s.ExecutaPicking(cdEmpresa, t, CodigoPedidoVenda, t.Usuario.Value, codigoProdutoKit));
             }
 
@@ -112,11 +114,13 @@ namespace WebApi.Controllers
         {
             Response r = new Response();
 
+            if (t == null)
+                ModelState.AddModelError(nameof(t), "O corpo da requisição é inválido");
+
             if (ModelState.IsValid)
             {
                 WMSService s = new WMSService();
-                // Same as picking: t.Usuario must be present or .Value throws before the service
-                // is called.
+                // Same as picking: a valid body always has t.Usuario.
                 return Ok(s.ExecutaPickingSemEndereco(cdEmpresa, t, CodigoPedidoVenda, t.Usuario.Value, codigoProdutoKit));
             }
 
@@ -136,6 +140,9 @@ namespace WebApi.Controllers
         public IHttpActionResult atualizaDadosPickingSemEndereco([FromUri] int cdEmpresa, [FromUri] int CodigoPedidoVenda, [FromBody] DadosPicking t)
         {
             Response r = new Response();
+
+            if (t == null)
+                ModelState.AddModelError(nameof(t), "O corpo da requisição é inválido");
 
             if (ModelState.IsValid)
             {

@@ -54,10 +54,15 @@ namespace WebApi.Tests
         {
             Assert.Equal(100m, Saldo(1));
             Assert.Equal("Endereço encontrado!", (string)Chamar("api/wms/consultarEndereco?cdEmpresa=1", new { NrEndereco = "R.00.0" })["Message"]);
+            Assert.Equal("Endereço não encontrado!", (string)Chamar("api/wms/consultarEndereco?cdEmpresa=1", new { NrEndereco = "R.00.0", Movel = false, Transitorio = false })["Message"]);
+            Assert.Equal("R.00.0", (string)Chamar("api/wms/consultarEnderecosProduto?cdEmpresa=1&pageCount=10&pageNumber=1", new { Endereco = new { NrEndereco = "R.00.0" } })["Grupos"].Single()["NrEndereco"]);
             var movimento = Chamar("api/wms/consultarMovimentacoes?cdEmpresa=1&pageCount=10&pageNumber=1", new { Produto = new { CdProduto = 1 } })["Lancamentos"].Single();
             Assert.Equal("RECEBIMENTO", (string)movimento["TipoMovimentacao"]);
             Assert.StartsWith("Um erro ocorreu durante o cadastro da ordem de entrada - O inventário informado deve ser do tipo",
                 (string)Chamar("api/Recebimento/EnviarRecebimento?cdempresa=1", OrdemEntrada(inventario: 1))["Message"]);
+            var semMateriasPrimas = JObject.FromObject(OrdemEntrada(inventario: 2));
+            semMateriasPrimas["MateriasPrimas"] = null;
+            Assert.True((bool)Chamar("api/Recebimento/EnviarRecebimento?cdempresa=1", semMateriasPrimas)["Status"]);
         }
 
         [Fact]

@@ -137,9 +137,9 @@ namespace WebApi.Models.WMS
             get
             {
                 // An explicit value wins. Otherwise the result is null when both movable and
-                // transitory flags are null, and true only when both are true.
+                // transitory flags are null, and true only when neither is true.
                 return fg_fixo ?? ((fg_movel != null || fg_transitorio != null)
-                    ? fg_movel == true && fg_transitorio == true
+                    ? fg_movel != true && fg_transitorio != true
                     : default(bool?));
             }
 

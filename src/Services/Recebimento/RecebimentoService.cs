@@ -67,7 +67,7 @@ namespace WebApi.Services.Recebimento
                     throw new ArgumentException($"O código do cliente deve ser informado");
                 if (o.Inventario?.CdInventario == null)
                     throw new ArgumentException($"O código do inventário deve ser informado");
-                if (o.Produtos?.Count <= 0 && o.MateriasPrimas?.Count <= 0)
+                if ((o.Produtos?.Count ?? 0) <= 0 && (o.MateriasPrimas?.Count ?? 0) <= 0)
                     throw new ArgumentException($"Pelo menos um produto ou matéria prima deve ser informado");
 
                 // The default CFOP is taken from the first fiscal operation row with a non-null
@@ -77,13 +77,13 @@ namespace WebApi.Services.Recebimento
                     .Where(c => c.GetValue<string>("ds_codigo_operacao_fiscal") != null)
                     .FirstOrDefault()?.GetValue<int?>("cd_operacao_fiscal");
 
-                o.Produtos.ForEach(p =>
+                o.Produtos?.ForEach(p =>
                 {
                     if (!p.CdCfop.HasValue)
                         p.CdCfop = cfopPadrao;
                 });
 
-                o.MateriasPrimas.ForEach(mp =>
+                o.MateriasPrimas?.ForEach(mp =>
                 {
                     if (!mp.CdCfop.HasValue)
                         mp.CdCfop = cfopPadrao;

@@ -55,7 +55,7 @@ namespace WebApi.Services.WMS
                 var cls = new clsWmsLancamento();
                 var endereco = model?.Endereco;
                 int? tipo = endereco?.Movel == true ? 3 : endereco?.Transitorio == true ? 2 : endereco?.Fixo == true ? 1 : new int?();
-                var ds = cls.ConsultaPaginada(endereco?.NrEndereco ?? string.Empty, model?.Produto.NrCodigo ?? string.Empty, 2, tipo ?? int.MinValue, pageNumber, pageCount, " ds_produto");
+                var ds = cls.ConsultaPaginada(endereco?.NrEndereco ?? string.Empty, model?.Produto?.NrCodigo ?? string.Empty, 2, tipo ?? int.MinValue, pageNumber, pageCount, " ds_produto");
                 var dt = ds.Tables[0];
                 dt.Columns["ds_endereco_atual"].ColumnName = "ds_endereco_codigo";
                 dt.Columns["cd_endereco"].ColumnName = "cd_wms_endereco";
