@@ -20,6 +20,8 @@ namespace WebApi.Controllers
         public IHttpActionResult Encrypt(EncryptToolModel model)
         {
             Response response = new Response() { Message = "O corpo da requisição é inválido" };
+            if (model == null)
+                return Ok(response);
             if (ModelState.IsValid)
             {
                 ToolsService service = new ToolsService();

@@ -39,11 +39,7 @@ namespace WebApi.Models.DisponibilizacaoDados
         public DateTime? DataCadastroDe { get => dt_inclusao_de; set => dt_inclusao_de = value; }
         [System.ComponentModel.DataAnnotations.DataType(System.ComponentModel.DataAnnotations.DataType.DateTime)]
         public DateTime? DataCadastroAte { get => dt_inclusao_ate; set => dt_inclusao_ate = value; }
-        /// <summary>
-        /// This DataType(DateTime) attribute sits on the string TipoCliente, not on a date. It only
-        /// adds metadata and does not parse or validate the text.
-        /// </summary>
-        [System.ComponentModel.DataAnnotations.DataType(System.ComponentModel.DataAnnotations.DataType.DateTime)]
+        [System.ComponentModel.DataAnnotations.DataType(System.ComponentModel.DataAnnotations.DataType.Text)]
         public string TipoCliente { get => ds_tipo_cliente; set => ds_tipo_cliente = value; }
         public string GrupoCliente { get => ds_grupo_cliente; set => ds_grupo_cliente = value; }
         public string Pais { get => pais; set => pais = value; }

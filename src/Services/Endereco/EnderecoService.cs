@@ -111,9 +111,8 @@ namespace WebApi.Services.Endereco
 
                 var responseViaCEP = result.DeserializedClass;
 
-                // Any status other than OK falls through and returns an unset status with no
-                // message. A CEP in a valid format that does not exist comes back with OK and Erro
-                // set.
+                // Any status other than OK returns a failure with that status in the message. A CEP
+                // in a valid format that does not exist comes back with OK and Erro set.
                 if (result.ResponseCode == HttpStatusCode.OK)
                 {
                     response.Status = !responseViaCEP.Erro;
@@ -126,6 +125,8 @@ namespace WebApi.Services.Endereco
                         CEP = responseViaCEP
                     };
                 }
+
+                response.Message = $"Erro ao consultar informações sobre o CEP - {(int)result.ResponseCode} {result.ResponseCode}";
 
             }
             catch (Exception ex)

@@ -282,7 +282,7 @@ namespace WebApi.Services.Usuario
                     strMSG = "Olá ";
                     if (DateTime.Now.Hour > 18 && DateTime.Now.Hour <= 23)
                         strMSG += "Boa Noite!";
-                    else if (DateTime.Now.Hour > 13)
+                    else if (DateTime.Now.Hour >= 12)
                         strMSG += "Boa Tarde!";
                     else
                         strMSG += "Bom dia!";
@@ -298,6 +298,7 @@ namespace WebApi.Services.Usuario
                     {
                         response.Status = false;
                         response.Message = "Falha enviando e-mail para troca de senha.";
+                        Methods.RegistraExecption(SERVICO, response.Message, MethodBase.GetCurrentMethod().Name, Ex1, null, model.Email);
                         return response;
                     }
                 }
