@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -76,7 +77,7 @@ namespace WebApi.Controllers
             }
             catch (Exception ex)
             {
-                objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", 438, "INTEGRACAO RETORNO MELI", 2, DateTime.Now, "Ao Cadastrar a Notificação.", r.Resource.ToString(), string.Empty, ex.Message, "");
+                objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", 438, "INTEGRACAO RETORNO MELI", 2, DateTime.Now, "Ao Cadastrar a Notificação.", Convert.ToString(r?.Resource), string.Empty, ex.Message, "");
                 return Request.CreateResponse(HttpStatusCode.InternalServerError, "Erro ao Salvar a Notificação.");
             }
             objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", 438, "INTEGRACAO RETORNO MELI", 0, DateTime.Now, "OK", string.Empty, string.Empty, "", "");
@@ -87,6 +88,11 @@ namespace WebApi.Controllers
 
         private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
         {
+            // o recurso da notificação é um caminho no host do Mercado Livre
+            if (r1.Resource == null || !r1.Resource.StartsWith("/"))
+            {
+                throw new Exception("Recurso da notificação inválido");
+            }
             var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + r1.Resource);
             client.Timeout = -1;
             var request = new RestRequest(Method.GET);
@@ -188,7 +194,13 @@ namespace WebApi.Controllers
 
             try
             {
-
+                // só as imagens da pasta de arquivos da integração são enviadas
+                string pasta = Path.GetFullPath(HttpContext.Current.Server.MapPath("~/") + "/Arquivo/");
+                caminhoArquivo = Path.GetFullPath(Path.Combine(pasta, caminhoArquivo));
+                if (!caminhoArquivo.StartsWith(pasta, StringComparison.OrdinalIgnoreCase))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest, "Caminho do arquivo inválido.");
+                }
             
                 var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + "/pictures/items/upload");
                 client.Timeout = -1;
@@ -214,7 +226,7 @@ namespace WebApi.Controllers
             }
             catch (Exception ex)
             {
-                var message = string.Format("some Message");
+                var message = ex.Message;
                 dict.Add("error", message);
                 return Request.CreateResponse(HttpStatusCode.NotFound, dict);
             }
@@ -319,7 +331,8 @@ namespace WebApi.Controllers
                 objProdutoEcommerce.flagHabilitado = true;
                 codigoProdutoDadoIntegracaoEcommerceReplica = objProdutoEcommerce.Gravar(codigoUsuarioLogado);
 
-                for (int i = 0; i < objResultadoGeral.Rows.Count; i++)
+                // as imagens, juntadas ao fim da geral, são gravadas uma vez, com o tipo 4
+                for (int i = 0; i < objResultadoGeral.Rows.Count - objImagens.Rows.Count; i++)
                 {
                     objAtributoEcommerce.GravaAtributos(codigoProdutoDadoIntegracaoEcommerceReplica, Convert.ToInt32(codigoProduto), objResultadoGeral.Rows[i]["nr_atributo"].ToString(), objResultadoGeral.Rows[i]["ds_atributo"].ToString(), objResultadoGeral.Rows[i]["ds_valor_atributo"].ToString(), Convert.ToBoolean(objResultadoGeral.Rows[i]["fg_obrigatorio"].ToString()), codigoUsuarioLogado, 0, Int32.MinValue, string.Empty);
                 }
@@ -393,7 +406,7 @@ namespace WebApi.Controllers
             }
             catch (Exception ex)
             {
-                var message = string.Format("some Message");
+                var message = ex.Message;
                 dict.Add("error", message);
                 return Request.CreateResponse(HttpStatusCode.BadRequest, dict);
             }

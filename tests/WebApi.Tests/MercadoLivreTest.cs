@@ -77,13 +77,16 @@ namespace WebApi.Tests
         [Fact]
         public void CargaImagem_EnviaOArquivo()
         {
-            string arquivo = Path.Combine(contexto.Pasta, "foto.jpg");
+            string arquivo = Path.Combine(Directory.CreateDirectory(Path.Combine(contexto.Pasta, "Arquivo", "1")).FullName, "foto.jpg");
             File.WriteAllBytes(arquivo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            File.Copy(arquivo, Path.Combine(contexto.Pasta, "foto.jpg"));
 
             var r = Contexto.Chamar(HttpMethod.Post, $"api/RetornoMeli/CargaImagem?token=x&tokenMELI=tok&caminhoArquivo={arquivo}");
             Assert.Equal(201, (int)r["HttpStatus"]);
             Assert.Equal("Token do Mercado Livre Não informado.",
                 (string)Contexto.Chamar(HttpMethod.Post, $"api/RetornoMeli/CargaImagem?token=x&tokenMELI=&caminhoArquivo={arquivo}")["Itens"]);
+            // um arquivo fora da pasta de arquivos da integração não é enviado
+            Assert.Equal(400, (int)Contexto.Chamar(HttpMethod.Post, $"api/RetornoMeli/CargaImagem?token=x&tokenMELI=tok&caminhoArquivo={Path.Combine(contexto.Pasta, "foto.jpg")}")["HttpStatus"]);
         }
 
         [Fact]
@@ -91,15 +94,17 @@ namespace WebApi.Tests
         {
             clsBase.Executar(Banco(1), "INSERT INTO produto_dado_integracao_ecommerce VALUES (1, 1, 1, 1, 1);" +
                 "INSERT INTO atributo_ecommerce (cd_atributo_ecommerce, cd_produto_dado_integracao_ecommerce, cd_produto, nr_atributo, ds_atributo, ds_valor_atributo, fg_obrigatorio, ind_tipo) VALUES " +
-                "(1, 1, 1, 'COLOR', 'Cor', 'Branco', 0, 0), (2, 1, 1, 'TITLE', 'Título', 'Arroz', 1, 1), (3, 1, 1, 'PERMALINK', 'Link', 'http://x', 0, 1);" +
+                "(1, 1, 1, 'COLOR', 'Cor', 'Branco', 0, 0), (2, 1, 1, 'TITLE', 'Título', 'Arroz', 1, 1), (3, 1, 1, 'PERMALINK', 'Link', 'http://x', 0, 1), (4, 1, 1, 'PICTURE', 'Imagem', 'a.png', 0, 4);" +
                 "INSERT INTO variacao_ecommerce (cd_produto_dado_integracao_ecommerce, cd_produto, nr_quantidade, cd_atributo_ecommerce, vlr_preco, ds_valor) VALUES (1, 1, 30, 1, 24.90, 'Branco')");
 
             var r = Contexto.Chamar(HttpMethod.Post, "api/RetornoMeli/ReplicarPublicacao?token=x&codigoEmpresaAdmin=1&codigoEmpresaAdminReplicada=2&codigoProduto=1&codigoProdutoDadoIntegracaoEcommerce=1&codigoUsuarioLogado=1");
             Assert.Equal("Replicação Criada com Sucesso, id:1", (string)r["Itens"]);
             var replica = clsBase.Consultar(Banco(2), "SELECT group_concat(nr_atributo) FROM (SELECT nr_atributo FROM atributo_ecommerce ORDER BY nr_atributo);" +
                 "SELECT ds_valor FROM variacao_ecommerce").Tables;
-            Assert.Equal("COLOR,TITLE", replica[0].Rows[0][0]);
+            Assert.Equal("COLOR,PICTURE,TITLE", replica[0].Rows[0][0]);
             Assert.Equal("Branco", replica[1].Rows[0][0]);
+            Assert.Equal("Erro a Procurar a Empresa", (string)Contexto.Chamar(HttpMethod.Post,
+                "api/RetornoMeli/ReplicarPublicacao?token=x&codigoEmpresaAdmin=1&codigoEmpresaAdminReplicada=99&codigoProduto=1&codigoProdutoDadoIntegracaoEcommerce=1&codigoUsuarioLogado=1")["error"]);
         }
     }
 }
