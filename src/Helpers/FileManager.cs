@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -20,14 +21,15 @@ namespace WebApi.Helpers
                 string fileName = $"{m.CdPedidoVenda}_{Regex.Replace(dataTimeAgora, "[^0-9a-zA-Z ]", "-").Replace(" ", "_H")}.{m.ExtensaoArquivo.ToString()}";
                 string caminho = ConfigurationManager.AppSettings["egestao.sistema.caminho.fisico"] + "EMPRESAS/" + pastaEmpresa.ToUpper() + "/ETIQUETAS";
                 Response pastaEmpresaRetorno = CheckDirectory(caminho, true);
-                if (pastaEmpresaRetorno.Status)
-                    DeleteFile(caminho, $"{m.CdPedidoVenda}_*");
                 if (!pastaEmpresaRetorno.Status) throw new Exception(pastaEmpresaRetorno.Message);
                 if (m.EtiquetaBase64 != null)
                     retorno = SaveBase64File(m.EtiquetaBase64, caminho, fileName);
                 else if (m.LinkDownloadEtiqueta != null)
                     retorno = DownloadFile(m.LinkDownloadEtiqueta, caminho, fileName);
                 else throw new Exception("Nenhuma fonte de arquivo foi fornecida (URL de download ou string base64)");
+                // as etiquetas anteriores do pedido saem só depois que a nova foi gravada
+                if (retorno.Status)
+                    DeleteFile(caminho, $"{m.CdPedidoVenda}_*", fileName);
 
                 return retorno;
             }
@@ -71,6 +73,11 @@ namespace WebApi.Helpers
             Response retorno = new Response();
             try
             {
+                // só endereços http(s) externos: nem arquivos locais nem a rede interna do servidor
+                Uri url;
+                if (!Uri.TryCreate(downloadURL, UriKind.Absolute, out url) || (url.Scheme != Uri.UriSchemeHttp && url.Scheme != Uri.UriSchemeHttps)
+                    || Dns.GetHostAddresses(url.DnsSafeHost).Any(EnderecoInterno))
+                    throw new Exception("o endereço não é um endereço externo http ou https");
                 using (var client = new WebClient())
                 {
                     client.DownloadFile(downloadURL, path + "/" + fileName);
@@ -111,13 +118,24 @@ namespace WebApi.Helpers
             return result;
         }
 
-        public static void DeleteFile(string directoryPath, string fileNamePattern)
+        public static void DeleteFile(string directoryPath, string fileNamePattern, string exceto = null)
         {
             string[] files = Directory.GetFiles(directoryPath, fileNamePattern, SearchOption.TopDirectoryOnly);
             foreach (var file in files)
             {
-                File.Delete(file);
+                if (Path.GetFileName(file) != exceto)
+                    File.Delete(file);
             }
+        }
+
+        private static bool EnderecoInterno(IPAddress ip)
+        {
+            if (ip.IsIPv4MappedToIPv6) ip = ip.MapToIPv4();
+            byte[] b = ip.GetAddressBytes();
+            if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+                return IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal || (b[0] & 0xFE) == 0xFC || ip.Equals(IPAddress.IPv6Any);
+            return b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 169 && b[1] == 254) || (b[0] == 172 && (b[1] & 0xF0) == 16)
+                || (b[0] == 192 && b[1] == 168) || (b[0] == 100 && (b[1] & 0xC0) == 64) || b[0] >= 224;
         }
     }
 }

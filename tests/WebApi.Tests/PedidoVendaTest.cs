@@ -183,6 +183,9 @@ namespace WebApi.Tests
             var r = Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 1, EtiquetaBase64 = Convert.ToBase64String(new byte[] { 1, 2, 3 }) });
             Assert.True((bool)r["Status"], r.ToString());
             Assert.Single(Directory.GetFiles(Path.Combine(contexto.Pasta, "EMPRESAS", "EMPRESA", "ETIQUETAS"), $"{codigo}_*.png"));
+            // uma nova etiqueta que não pode ser gravada deixa a anterior
+            Assert.False((bool)Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 1, EtiquetaBase64 = "não é base64" })["Status"]);
+            Assert.Single(Directory.GetFiles(Path.Combine(contexto.Pasta, "EMPRESAS", "EMPRESA", "ETIQUETAS"), $"{codigo}_*.png"));
             Assert.Equal("O valor do campo ExtensaoArquivo é inválido",
                 (string)Chamar("Api/Venda/EnviarEtiqueta?cdEmpresa=1", new { CdPedidoVenda = codigo, ExtensaoArquivo = 9, EtiquetaBase64 = "AQID" })["Message"]);
         }
