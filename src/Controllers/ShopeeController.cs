@@ -139,10 +139,9 @@ namespace WebApi.Controllers
                                 if (shop_id.ToString() == dr.Field<string>("ds_indentificador_webservice"))
                                 {
                                     cd_dados = dr.Field<int>("cd_dados_integracao_ecommerce"); 
+                                    v_cd_centro_custo = dr.Field<int>("cd_centro_custo");
+                                    break;
                                 }
-
-                                v_cd_centro_custo = dr.Field<int>("cd_centro_custo");
-                                break;
                             }
                         }
 

@@ -46,6 +46,11 @@ namespace WebApi.Tests
             Assert.Equal(new[] { (string)segunda["Token_access"], (string)segunda["Token_refresh"] }, dados.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
             Assert.Equal("dados da loja não foram informados", (string)Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=&shop_id=777001")["Message"]);
             Assert.Equal("Requisicao de conta principal 1", (string)Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&main_account_id=55")["Message"]);
+            // uma segunda loja, que não é a primeira linha, também é achada na repetição
+            Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&shop_id=777002");
+            Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&shop_id=777002");
+            Assert.Single(clsBase.Consultar(WebApi.Helpers.Methods.GetConnectionStringEmpresa(1),
+                "SELECT 1 FROM dados_integracao_ecommerce WHERE ds_indentificador_webservice = '777002'").Tables[0].Rows);
         }
 
         [Fact]
