@@ -86,6 +86,7 @@ namespace WebApi.Controllers
                     request.AddParameter("application/json", "{\"query\":\"{\\r\\n    phase(id:" + phaseId + "){\\r\\n        cards(after:" + cursorLiteral + "){\\r\\n            edges{\\r\\n                node{\\r\\n                    id\\r\\n                    title\\r\\n                    fields{\\r\\n                        name\\r\\n                        value\\r\\n                        report_value\\r\\n                    }\\r\\n                    child_relations{\\r\\n                        cards{\\r\\n                            id\\r\\n                            fields{\\r\\n                                name\\r\\n                                value\\r\\n                            }\\r\\n                            child_relations{\\r\\n                                cards{\\r\\n                                    id\\r\\n                                    fields{\\r\\n                                        name\\r\\n                                        value\\r\\n                                    }\\r\\n                                }   \\r\\n                            }\\r\\n                        }\\r\\n                    }\\r\\n                }\\r\\n            }\\r\\n            pageInfo{\\r\\n                hasNextPage\\r\\n                hasPreviousPage\\r\\n                endCursor\\r\\n            }\\r\\n        }\\r\\n    }\\r\\n}\",\"variables\":{}}", ParameterType.RequestBody);
                 }
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful) throw new Exception(response.ErrorMessage ?? response.Content);
                 strRetorno = response.Content;                
             }
             catch (Exception ex)
@@ -179,6 +180,8 @@ namespace WebApi.Controllers
             
                 request.AddParameter("application/json", "{\"query\":\"mutation{\\r\\n    moveCardToPhase(input:{\\r\\n        card_id:" + cardId + "\\r\\n        destination_phase_id:" + phaseId + "\\r\\n    }){\\r\\n        clientMutationId\\r\\n    }\\r\\n}\",\"variables\":{}}", ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful || JObject.Parse(response.Content)["errors"] != null)
+                    throw new Exception(response.ErrorMessage ?? response.Content);
                 strRetorno = "Card movido com sucesso";              
             }
             catch (Exception ex)
@@ -264,6 +267,7 @@ namespace WebApi.Controllers
                 request.AddParameter("application/json", "{\"query\":\"{ card (id: "+ cardId + ") {\\r\\n        fields{\\r\\n            name\\r\\n            value\\r\\n        }\\r\\n    }\\r\\n}\\r\\n\",\"variables\":{}}", ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
                 Console.WriteLine(response.Content);
+                if (!response.IsSuccessful) throw new Exception(response.ErrorMessage ?? response.Content);
                 strRetorno = response.Content;                
             }
             catch (Exception ex)

@@ -97,6 +97,7 @@ namespace WebApi.Tests
 
             Assert.Equal("Card movido com sucesso", (string)Pipefy("MoverCardPhase", "phaseId=3002&cardId=101")["ValorRetorno"]);
             Assert.Contains("101", Cards(3002)["edges"].Select(e => (string)e["node"]["id"]));
+            Assert.Equal(0, (int)Contexto.Chamar(HttpMethod.Get, $"api/integracaoPipefy/MoverCardPhase?{Credenciais}&tokenPipefy=pipefy-token&phaseId=3002&cardId=999")["CodigoRetorno"]);
 
             var campos = JObject.Parse((string)Pipefy("BaixarAnexos", "cardId=101")["ValorRetorno"])["data"]["card"]["fields"];
             Assert.Contains("nf-4410.pdf", (string)campos.Single(c => (string)c["name"] == "Anexos")["value"]);
