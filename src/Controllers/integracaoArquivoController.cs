@@ -3,6 +3,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
+using WebApi.Helpers;
 using WebApi.Models;
 using lormero.Paginas.Externo;
 using System.Net;
@@ -51,7 +52,7 @@ namespace WebApi.Controllers
                 return result;
             }
 
-            if (nr_codigo_produto == string.Empty)
+            if (string.IsNullOrEmpty(nr_codigo_produto))
             {
                 result.CodigoRetorno = 0;
                 result.MensagemRetorno = "nr_codigo_produto não informado";
@@ -88,6 +89,20 @@ namespace WebApi.Controllers
                 return result;
             }
 
+            lormero.Negocio.clsConfiguracaoSistema configSistema = new lormero.Negocio.clsConfiguracaoSistema();
+            configSistema.Carregar();
+
+            if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
+            {
+                objLog.RegistroLogServico(string.Empty, codigoEmpresa, "INTEGRACAO UPLOAD ARQUIVOS", 1, DateTime.Now, "Consulta de Produto.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", "Produto: " + nr_codigo_produto.ToString());
+
+                result.CodigoRetorno = 0;
+                result.MensagemRetorno = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+                result.ValorRetorno = string.Empty;
+                result.ValorRetornoComplementar = string.Empty;
+
+                return result;
+            }
 
             _clsProduto = new lormero.Negocio.Segmento.Terceirista.clsProduto();
 
@@ -136,7 +151,7 @@ namespace WebApi.Controllers
                 return Request.CreateResponse(HttpStatusCode.BadRequest, "Código da Empresa não informado");
             }
 
-            if (string.IsNullOrEmpty(nr_codigo_produto.ToString()))
+            if (string.IsNullOrEmpty(nr_codigo_produto))
             {
                 objLog.RegistroLogServico(string.Empty, codigoEmpresa, "INTEGRACAO UPLOAD ARQUIVOS", 2, DateTime.Now, "nr_codigo_produto não informado.", string.Empty, string.Empty, "Erro no nr_codigo_produto.", "Arquivo: " + arquivo.ToString());
                 return Request.CreateResponse(HttpStatusCode.BadRequest, "nr_codigo_produto não informado");
@@ -145,6 +160,16 @@ namespace WebApi.Controllers
 
             try
             {
+                HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(codigoEmpresa);
+                lormero.Negocio.clsConfiguracaoSistema configSistema = new lormero.Negocio.clsConfiguracaoSistema();
+                configSistema.Carregar();
+
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
+                {
+                    objLog.RegistroLogServico(string.Empty, codigoEmpresa, "INTEGRACAO UPLOAD ARQUIVOS", 2, DateTime.Now, "Token ou CNPJ inválidos.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", "Arquivo: " + arquivo.ToString());
+                    return Request.CreateResponse(HttpStatusCode.BadRequest, "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.");
+                }
+
                 byte[] file;
                 lormero.Negocio.clsArquivo _clsArquivo = new lormero.Negocio.clsArquivo();
                 var file2 = Convert.FromBase64String(empresa);
@@ -183,12 +208,11 @@ namespace WebApi.Controllers
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
                         FileInfo newFile = new FileInfo(filePath);
-                        FileStream fileStream = new FileStream(filePath, FileMode.CreateNew);
-
-                        BinaryWriter BWriter = new BinaryWriter(fileStream);
-                        BWriter.Write(file2);
-                        BWriter.Close();
-                        BWriter.Dispose();
+                        using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
+                        using (BinaryWriter BWriter = new BinaryWriter(fileStream))
+                        {
+                            BWriter.Write(file2);
+                        }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
                         objLog.RegistroLogServico(string.Empty, codigoEmpresa, "INTEGRACAO UPLOAD ARQUIVOS", 0, DateTime.Now, "Upload para Produto.", string.Empty, result.ToString(), "Tipo: ERP | Tipo de Imagem: Produto | Arquivo: " + arquivo.ToString());
@@ -218,16 +242,15 @@ namespace WebApi.Controllers
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
                         FileInfo newFile = new FileInfo(filePath);
-                        FileStream fileStream = new FileStream(filePath, FileMode.CreateNew);
-
-                        BinaryWriter BWriter = new BinaryWriter(fileStream);
-                        BWriter.Write(file2);
-                        BWriter.Close();
-                        BWriter.Dispose();
+                        using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
+                        using (BinaryWriter BWriter = new BinaryWriter(fileStream))
+                        {
+                            BWriter.Write(file2);
+                        }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
 
-                        SalvaImagem(codigoEmpresa, nr_codigo_produto, nomeArquivo, count);
+                        SalvaImagem(codigoEmpresa, nr_codigo_produto, Path.GetFileName(filePath), count);
 
                         objLog.RegistroLogServico(string.Empty, codigoEmpresa, "INTEGRACAO UPLOAD ARQUIVOS", 0, DateTime.Now, "Upload para Produto.", string.Empty, result.ToString(), "Tipo: ERP | Tipo de Imagem: Produto | Arquivo: " + nomeArquivo + arquivo.ToString());
                     }

@@ -69,10 +69,13 @@ namespace WebApi.Tests
             for (int i = 0; i < 2; i++)
                 Assert.Equal("Arquivo|Salvo com sucesso!|N/A", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=2&empresa={base64}")["Itens"]);
             Assert.Equal(imagem, File.ReadAllBytes(Path.Combine(contexto.Pasta, "Arquivo", "1", "ARZ-5-2-2.png")));
-            Assert.Equal("ARZ-5-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
+            Assert.Equal("ARZ-5-2-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
 
             Assert.Equal("Produto não foi encontrado ", (string)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{Credenciais}&nr_codigo_produto=XYZ")["MensagemRetorno"]);
             Assert.Equal("Token não informado", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?CNPJ=1&token=&codigoEmpresa=1&nr_codigo_produto=ARZ-5&count=1&empresa=AAAA")["Itens"]);
+            const string TokenErrado = "CNPJ=11222333000181&token=outro&codigoEmpresa=1";
+            Assert.Equal(0, (int)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{TokenErrado}&nr_codigo_produto=ARZ-5")["CodigoRetorno"]);
+            Assert.Equal(400, (int)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{TokenErrado}&nr_codigo_produto=ARZ-5&count=3&empresa={base64}")["HttpStatus"]);
         }
 
         private static JObject Pipefy(string acao, string parametros)
