@@ -305,7 +305,7 @@ namespace WebApi.Controllers
 
                 caminhosImagens[0] = dtImagens.Rows[0]["ds_caminho_arquivo"].ToString();
 
-                for (int i = 2; i <= 9; i++)
+                for (int i = 2; i <= 10; i++)
                 {
                     var campoCaminho = "ds_caminho_arquivo" + i.ToString();
 

@@ -70,6 +70,10 @@ namespace WebApi.Tests
                 Assert.Equal("Arquivo|Salvo com sucesso!|N/A", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=2&empresa={base64}")["Itens"]);
             Assert.Equal(imagem, File.ReadAllBytes(Path.Combine(contexto.Pasta, "Arquivo", "1", "ARZ-5-2-2.png")));
             Assert.Equal("ARZ-5-2-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
+            // a décima imagem fica quando outra posição é gravada
+            Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=10&empresa={base64}");
+            Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=1&empresa={base64}");
+            Assert.Contains("ARZ-5-10.png", Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"].Select(i => (string)i));
 
             Assert.Equal("Produto não foi encontrado ", (string)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{Credenciais}&nr_codigo_produto=XYZ")["MensagemRetorno"]);
             Assert.Equal("Token não informado", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?CNPJ=1&token=&codigoEmpresa=1&nr_codigo_produto=ARZ-5&count=1&empresa=AAAA")["Itens"]);
