@@ -46,6 +46,11 @@ namespace WebApi.Tests
             Assert.Equal(new[] { (string)segunda["Token_access"], (string)segunda["Token_refresh"] }, dados.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
             Assert.Equal("dados da loja não foram informados", (string)Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=&shop_id=777001")["Message"]);
             Assert.Equal("Requisicao de conta principal 1", (string)Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&main_account_id=55")["Message"]);
+            // uma segunda loja, que não é a primeira linha, também é achada na repetição
+            Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&shop_id=777002");
+            Contexto.Chamar(HttpMethod.Get, "api/Shopee/code/1?code=abc123&shop_id=777002");
+            Assert.Single(clsBase.Consultar(WebApi.Helpers.Methods.GetConnectionStringEmpresa(1),
+                "SELECT 1 FROM dados_integracao_ecommerce WHERE ds_indentificador_webservice = '777002'").Tables[0].Rows);
         }
 
         [Fact]
@@ -64,10 +69,17 @@ namespace WebApi.Tests
             for (int i = 0; i < 2; i++)
                 Assert.Equal("Arquivo|Salvo com sucesso!|N/A", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=2&empresa={base64}")["Itens"]);
             Assert.Equal(imagem, File.ReadAllBytes(Path.Combine(contexto.Pasta, "Arquivo", "1", "ARZ-5-2-2.png")));
-            Assert.Equal("ARZ-5-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
+            Assert.Equal("ARZ-5-2-2.png", (string)Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"][1]);
+            // a décima imagem fica quando outra posição é gravada
+            Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=10&empresa={base64}");
+            Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{Credenciais}&nr_codigo_produto=ARZ-5&count=1&empresa={base64}");
+            Assert.Contains("ARZ-5-10.png", Contexto.Chamar(HttpMethod.Post, "api/Produto/BuscarProduto?cdEmpresa=1&nrCdProduto=ARZ-5", null, token)["Data"]["Imagens"].Select(i => (string)i));
 
             Assert.Equal("Produto não foi encontrado ", (string)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{Credenciais}&nr_codigo_produto=XYZ")["MensagemRetorno"]);
             Assert.Equal("Token não informado", (string)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?CNPJ=1&token=&codigoEmpresa=1&nr_codigo_produto=ARZ-5&count=1&empresa=AAAA")["Itens"]);
+            const string TokenErrado = "CNPJ=11222333000181&token=outro&codigoEmpresa=1";
+            Assert.Equal(0, (int)Contexto.Chamar(HttpMethod.Get, $"api/integracaoArquivo/ConsultarProduto?{TokenErrado}&nr_codigo_produto=ARZ-5")["CodigoRetorno"]);
+            Assert.Equal(400, (int)Contexto.Chamar(HttpMethod.Post, $"api/integracaoArquivo/CargaImagem?{TokenErrado}&nr_codigo_produto=ARZ-5&count=3&empresa={base64}")["HttpStatus"]);
         }
 
         private static JObject Pipefy(string acao, string parametros)
@@ -92,6 +104,7 @@ namespace WebApi.Tests
 
             Assert.Equal("Card movido com sucesso", (string)Pipefy("MoverCardPhase", "phaseId=3002&cardId=101")["ValorRetorno"]);
             Assert.Contains("101", Cards(3002)["edges"].Select(e => (string)e["node"]["id"]));
+            Assert.Equal(0, (int)Contexto.Chamar(HttpMethod.Get, $"api/integracaoPipefy/MoverCardPhase?{Credenciais}&tokenPipefy=pipefy-token&phaseId=3002&cardId=999")["CodigoRetorno"]);
 
             var campos = JObject.Parse((string)Pipefy("BaixarAnexos", "cardId=101")["ValorRetorno"])["data"]["card"]["fields"];
             Assert.Contains("nf-4410.pdf", (string)campos.Single(c => (string)c["name"] == "Anexos")["value"]);
