@@ -66,8 +66,13 @@ namespace WebApi.Tests
         [Fact]
         public void MontagemCarga_TokenDataOuPesoInvalidos()
         {
-            Assert.Equal("Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.",
-                (string)Chamar("Api/MontagemCarga/consultaMontagemCarga?cdEmpresa=1&CNPJ=11222333000181&token=errado&codigoMontagemCarga=1", null, HttpMethod.Get)["Message"]);
+            string falha = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+            Assert.Equal(falha, (string)Chamar("Api/MontagemCarga/consultaMontagemCarga?cdEmpresa=1&CNPJ=11222333000181&token=errado&codigoMontagemCarga=1", null, HttpMethod.Get)["Message"]);
+            Assert.Equal(falha, (string)Chamar("Api/MontagemCarga/inserirMontagemCarga?cdempresa=1&CNPJ=11222333000181&token=errado", Carga(1))["Message"]);
+            var alterada = Carga(1);
+            alterada["CdMontagemCarga"] = 1;
+            Assert.Equal(falha, (string)Chamar("Api/MontagemCarga/alterarMontagemCarga?cdempresa=1&CNPJ=&token=", alterada, HttpMethod.Put)["Message"]);
+            Assert.Equal(falha, (string)Chamar("Api/MontagemCarga/consultarMontagensCarga?cdempresa=1&CNPJ=11222333000181&token=errado&pageCount=10&pageNumber=1", new { })["Message"]);
             var passada = Carga(1);
             passada["DataEntrega"] = "2020-01-01";
             Assert.Equal("A 'Data de Entrega' não pode ser inferior a data atual ", (string)Chamar($"Api/MontagemCarga/inserirMontagemCarga?cdempresa=1&{Credenciais}", passada)["Message"]);

@@ -78,6 +78,18 @@ namespace WebApi.Services.MontagemCarga
 
                 #endregion Validações e criação das HttpContext
 
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
+
+                if (!Methods.ValidaTokenCNPJ(token.Replace("\"", ""), CNPJ.Replace("\"", ""), configSistema))
+                {
+                    objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, servico, string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
+
+                    retorno.Status = false;
+                    retorno.Message = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+                    return retorno;
+                }
+
                 if (ValidaMontagemDeCarga(mc, ref retorno))
                 {
                     clsMontagemCarga MontagemCarga = BindClsMontagemCarga(mc);
@@ -121,7 +133,7 @@ namespace WebApi.Services.MontagemCarga
                         return new { mensagem = false, result = "a cubagem excedeu o limite descrito no cadastro de transportadora" };
                     }
 
-                    if (totalCarga > transportadora.CargaMaxima)
+                    if (transportadora.CargaMaxima != decimal.MinValue && totalCarga > transportadora.CargaMaxima)
                     {
                         return new { mensagem = false, result = "o peso excedeu o limite descrito no cadastro de transportadora" };
                     }
@@ -153,6 +165,18 @@ namespace WebApi.Services.MontagemCarga
             try
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
+
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
+
+                if (!Methods.ValidaTokenCNPJ(token?.Replace("\"", ""), CNPJ?.Replace("\"", ""), configSistema))
+                {
+                    objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, servico, string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
+
+                    retorno.Status = false;
+                    retorno.Message = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+                    return retorno;
+                }
 
                 if (mc?.CdMontagemCarga == null)
                 {
@@ -204,7 +228,7 @@ namespace WebApi.Services.MontagemCarga
                         return new { mensagem = false, result = "a cubagem excedeu o limite descrito no cadastro de transportadora" };
                     }
 
-                    if (totalCarga > transportadora.CargaMaxima)
+                    if (transportadora.CargaMaxima != decimal.MinValue && totalCarga > transportadora.CargaMaxima)
                     {
                         return new { mensagem = false, result = "o peso excedeu o limite descrito no cadastro de transportadora" };
                     }
@@ -414,6 +438,18 @@ namespace WebApi.Services.MontagemCarga
             try
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
+
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
+
+                if (!Methods.ValidaTokenCNPJ(token?.Replace("\"", ""), CNPJ?.Replace("\"", ""), configSistema))
+                {
+                    objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, servico, string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
+
+                    retorno.Status = false;
+                    retorno.Message = "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.";
+                    return retorno;
+                }
 
                 if (mc != null)
                 {
