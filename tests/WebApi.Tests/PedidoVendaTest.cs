@@ -68,6 +68,9 @@ namespace WebApi.Tests
             Assert.Equal(278.10m, (decimal)pedido["ValorTotal"]);
             Assert.Equal(new[] { 224.10m, 54.00m }, pedido["Produtos"].Select(p => (decimal)p["ValorTotalComDesconto"]));
             Assert.Equal(10m, (decimal)pedido["Produtos"][1]["Desconto"]);
+            var soCodigo = Pedido();
+            ((JObject)soCodigo["Produtos"][0]).Remove("NrCodigo");
+            Inserir(soCodigo);
         }
 
         [Fact]

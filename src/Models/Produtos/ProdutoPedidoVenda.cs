@@ -90,11 +90,8 @@ namespace WebApi.Models.Produtos
         /// <summary>
         /// O CdProduto ou o NrCodigo deverão ser informados
         /// </summary>
-        [Required(ErrorMessage = "O número do produto deve ser informado")]
         public override string NrCodigo
         {
-            // Both CdProduto and NrCodigo carry [Required], so validation rejects an item that is
-            // missing either one, even though the summary says one or the other is enough.
             get { return base.NrCodigo; }
             set { base.NrCodigo = value; }
         }
