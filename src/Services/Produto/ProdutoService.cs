@@ -98,8 +98,8 @@ namespace WebApi.Services.Produto
                          (i is DBNull) ? ((string)null) : Convert.ToString(i))?.Where(arquivo => arquivo != null)?.ToList() ?? null
                 };
 
-                retorno.Status = true;
-                retorno.Message = "Busca realizada";
+                retorno.Status = code != 0;
+                retorno.Message = retorno.Status ? "Busca realizada" : "Produto não encontrado";
 
                 if (code != 0)
                 {

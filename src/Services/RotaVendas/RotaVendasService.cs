@@ -49,7 +49,7 @@ namespace WebApi.Services.RotaVendas
                     listaRotaVendas.Add(BindRotaVendas(int.Parse(item["cd_rota_vendas"].ToString())));
                 }
 
-                response.Status = listaRotaVendas != null;
+                response.Status = listaRotaVendas.Count > 0;
                 response.Message = response.Status ? "Busca realizada" : "Rotas de Vendas não encontrados";
 
                 return new
