@@ -263,6 +263,7 @@ namespace WebApi.Controllers
 
 
 
+        [AuthFilter]
         [HttpPost]
         [Route("EnvioPedidoVenda")]
         public ClasseRetorno EnvioPedidoVenda(int codigopedido, int codigoEmpresa)
@@ -394,6 +395,7 @@ namespace WebApi.Controllers
             return classeretorno;
         }
 
+        [AuthFilter]
         [HttpPost]
         [Route("EnvioPedidoVendaPDF")]
         public ClasseRetorno EnvioPedidoVendaPDF(int codigopedido, int codigoEmpresa, string email)
@@ -521,6 +523,7 @@ namespace WebApi.Controllers
         }
 
 
+        [AuthFilter]
         [HttpPost]
         [Route("RetornoPedidoVendaPDF")]
         public ClasseRetorno RetornoPedidoVendaPDF(int codigopedido, int codigoEmpresa, string email)
@@ -580,6 +583,7 @@ namespace WebApi.Controllers
 
 
 
+        [AuthFilter]
         [HttpPost]
         [Route("RetornoPedidoVendaPDF")]
         public ClasseRetorno RetornoPedidoVendaPDF(int codigopedido, int codigoEmpresa)
@@ -766,6 +770,7 @@ namespace WebApi.Controllers
                 else
                 {
                     codigoClientExistente = pedido.DadosCliente.CodigoCliente;
+                    NomeExistente = pedido.DadosCliente.Nome;
                 }
 
                 // validando os dados do pedido
@@ -792,8 +797,8 @@ namespace WebApi.Controllers
                     }
                     catch (Exception ex)
                     {
-                        objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", codigoEmpresa, "INTEGRACAO", 0, DateTime.Now, "Cadastro de Cliente.", string.Empty, string.Empty, string.Empty, string.Empty);
-                        classeretorno.CodigoRetorno = 1;
+                        objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", codigoEmpresa, "INTEGRACAO", 2, DateTime.Now, "Cadastro de Cliente.", string.Empty, string.Empty, ex.Message, string.Empty);
+                        classeretorno.CodigoRetorno = 0;
                         classeretorno.MensagemRetorno = "Falha cadastrando cliente: " + ex.Message;
                         classeretorno.ValorRetorno = "-1";
                         return classeretorno;
@@ -1014,8 +1019,19 @@ namespace WebApi.Controllers
                 classeretorno.ValorRetorno = string.Empty;
                 return classeretorno;
             }
+            bool sucessoNfe = false;
             try
             {
+                egestao.Negocio.clsConfiguracaoSistema objCS = new egestao.Negocio.clsConfiguracaoSistema();
+                objCS.Carregar();
+                if (!Methods.ValidaTokenCNPJ(token.Replace("\"", ""), CNPJ, objCS))
+                {
+                    objLog.RegistroLogServico("LOG_SERVICE_KEY_PLACEHOLDER", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Cadastro de Pedido.", string.Empty, string.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", string.Empty);
+                    classeretorno.CodigoRetorno = 0;
+                    classeretorno.MensagemRetorno = "Conjunto de informações – Código da empresa / Token / CNPJ inválidos";
+                    classeretorno.ValorRetorno = string.Empty;
+                    return classeretorno;
+                }
                 // geração do xml
                 nfe.Carregar(codigoEmpresa, Convert.ToInt32(codigoNotaFiscal));
                 XmlDocument doctoXmlGerado = new XmlDocument();
@@ -1044,6 +1060,7 @@ namespace WebApi.Controllers
                 IRestResponse response_nfe = rest_nfe.Execute(request_nfe);
 
                 retorno_bling = response_nfe.Content;
+                sucessoNfe = response_nfe.IsSuccessful;
 
 
             }
@@ -1056,7 +1073,7 @@ namespace WebApi.Controllers
                 return classeretorno;
             }
 
-            if (retorno_bling.Contains("400") || retorno_bling.Contains("401") || retorno_bling.Contains("404"))
+            if (!sucessoNfe)
             {
                 classeretorno.CodigoRetorno = 0;
                 classeretorno.MensagemRetorno = "Requisição executada incorretamente";
@@ -1152,7 +1169,7 @@ namespace WebApi.Controllers
                 foreach (var p in pedido.DadosPagamento)
                 {
                     PagamentoModel pagto = (PagamentoModel)p;
-                    objPedido.ValorTotal = pagto.ValorTotal;
+                    objPedido.ValorTotal = pedido.DadosPagamento.Sum(x => x.ValorTotal);
                     if (objPedido.DataEntrega == DateTime.MinValue)
                     {
                         objPedido.DataEntrega = pagto.DataVencimento;
@@ -1253,7 +1270,7 @@ namespace WebApi.Controllers
                 objContaReceber.CodigoAutorizacao = pagto.CodigoAutorizacao;
                 objContaReceber.TID = pagto.CodigoTid;
                 objContaReceber.NSU = pagto.Nsu;
-                objContaReceber.ValorTotal = pagto.ValorTotal;
+                objContaReceber.ValorTotal = pedido.DadosPagamento.Sum(x => x.ValorTotal);
                 objContaReceber.CodigoCliente = pedido.DadosCliente.CodigoCliente;
                 objContaReceber.CodigoContaContabil = pedido.ContaContabil == Int32.MinValue ? 9243 : pedido.ContaContabil;
                 objContaReceber.CentroCusto = pedido.CentroCusto == Int32.MinValue ? 3 : pedido.CentroCusto;
@@ -1405,7 +1422,7 @@ namespace WebApi.Controllers
 
                 WebApi.Models.ContatoModel ctt = (WebApi.Models.ContatoModel)pessoaAdicionar;
                 objPessoa.Nome = ctt.Nome;
-                objPessoa.CPF = ctt.Cpf.Replace(".", "").Replace("-", "");
+                objPessoa.CPF = ctt.Cpf?.Replace(".", "").Replace("-", "");
                 objPessoa.email = ctt.Email;
                 objPessoa.Cargo = 82;
 
@@ -1621,7 +1638,7 @@ namespace WebApi.Controllers
             if (!string.IsNullOrEmpty(cliente.CNPJ))
             {
                 // VALIDAÇÃO DO CNPJ
-                cliente.CNPJ = cliente.CNPJ.Replace(".", "").Replace("-", "").Replace(" ", "").Trim();
+                cliente.CNPJ = cliente.CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace(" ", "").Trim();
                 if (cliente.CNPJ.Length != 14)
                 {
                     if (cliente.CNPJ.Length == 13)

@@ -14,10 +14,11 @@ namespace WebApi.Tests
         private readonly Contexto contexto = new Contexto();
         private readonly IDisposable servicos = Contexto.ServicosExternos();
         private readonly string conexao;
+        private readonly string token;
 
         public VendaIntegracaoTest()
         {
-            string token = Contexto.Token();
+            token = Contexto.Token();
             conexao = WebApi.Helpers.Methods.GetConnectionStringEmpresa(1);
             Contexto.Chamar(HttpMethod.Post, "api/Produto/InserirProduto?cdEmpresa=1", ProdutoTest.Produto("ARZ-5", "Arroz", 24.90m), token);
             Contexto.Chamar(HttpMethod.Post, "api/Produto/InserirProduto?cdEmpresa=1", ProdutoTest.Produto("DET-1", "Detergente", 2.50m), token);
@@ -58,9 +59,9 @@ namespace WebApi.Tests
             });
         }
 
-        private static JToken Post(string caminho, object corpo = null)
+        private static JToken Post(string caminho, object corpo = null, string token = null)
         {
-            return Contexto.Chamar(HttpMethod.Post, "Api/Venda/" + caminho, corpo);
+            return Contexto.Chamar(HttpMethod.Post, "Api/Venda/" + caminho, corpo, token);
         }
 
         [Fact]
@@ -70,9 +71,9 @@ namespace WebApi.Tests
             Assert.Equal(1, (int)r["CodigoRetorno"]);
 
             var dados = clsBase.Consultar(conexao, "SELECT c.nr_cpf, e.ds_bairro, (SELECT COUNT(*) FROM pedido_venda_produto WHERE cd_pedido_venda = @p0) AS itens, " +
-                "(SELECT group_concat(vlr_parcela, '+') FROM conta_receber_parcela) AS parcelas FROM cliente c JOIN endereco e ON e.cd_cliente = c.cd_cliente WHERE c.ds_razao_social = 'Ana Cliente'",
+                "(SELECT group_concat(vlr_parcela, '+') FROM conta_receber_parcela) AS parcelas, (SELECT vlr_total FROM conta_receber) AS total FROM cliente c JOIN endereco e ON e.cd_cliente = c.cd_cliente WHERE c.ds_razao_social = 'Ana Cliente'",
                 (int)r["ValorRetorno"]).Tables[0].Rows[0];
-            Assert.Equal("39053344705 Sé 2 40+24.8", string.Join(" ", dados.ItemArray));
+            Assert.Equal("39053344705 Sé 2 40+24.8 64.8", string.Join(" ", dados.ItemArray));
         }
 
         [Fact]
@@ -85,8 +86,13 @@ namespace WebApi.Tests
             var cnpj = Venda(cpf: null);
             cnpj["DadosCliente"]["CNPJ"] = "11.222.333.0001-80";
             Assert.Equal("Documento do cliente com CNPJ invalido: 11222333000180", (string)Post("Venda?" + Credenciais, cnpj)["MensagemRetorno"]);
+            cnpj["DadosCliente"]["CNPJ"] = "11.444.777/0001-61";
+            Assert.Equal(1, (int)Post("Venda?" + Credenciais, cnpj)["CodigoRetorno"]);
             cnpj["DadosCliente"]["CNPJ"] = "11444777000161";
             Assert.Equal(1, (int)Post("Venda?" + Credenciais, cnpj)["CodigoRetorno"]);
+            var contatoSemCpf = Venda(cpf: "52998224725");
+            ((JObject)contatoSemCpf["DadosCliente"]["DadosPessoa"][0]).Remove("Cpf");
+            Assert.Equal(1, (int)Post("Venda?" + Credenciais, contatoSemCpf)["CodigoRetorno"]);
         }
 
         [Fact]
@@ -121,7 +127,7 @@ namespace WebApi.Tests
         {
             int codigo = (int)Post("Venda?" + Credenciais, Venda())["ValorRetorno"];
 
-            Assert.Equal("e-mail enviado com sucesso.", (string)Post($"EnvioPedidoVenda?codigopedido={codigo}&codigoEmpresa=1")["MensagemRetorno"]);
+            Assert.Equal("e-mail enviado com sucesso.", (string)Post($"EnvioPedidoVenda?codigopedido={codigo}&codigoEmpresa=1", null, token)["MensagemRetorno"]);
             string eml = File.ReadAllText(Directory.GetFiles(Path.Combine(contexto.Pasta, "email")).Single());
             Assert.Contains($"pedido_venda_{codigo}.pdf", eml);
             Assert.Contains("To: pedidos@destinatario.example", eml);
@@ -132,11 +138,26 @@ namespace WebApi.Tests
         {
             int codigo = (int)Post("Venda?" + Credenciais, Venda())["ValorRetorno"];
 
-            Assert.Equal("2. - e-mail enviado com sucesso.", (string)Post($"EnvioPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["MensagemRetorno"]);
+            Assert.Equal(401, (int)Post($"EnvioPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["HttpStatus"]);
+            Assert.Equal(401, (int)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1")["HttpStatus"]);
+            Assert.Equal("2. - e-mail enviado com sucesso.", (string)Post($"EnvioPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example", null, token)["MensagemRetorno"]);
             string link = $"http://127.0.0.1:8080/dados/sistema/empresas/empresa/pedidos/pedido_venda_{codigo}.pdf";
-            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example")["ValorRetorno"]);
-            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1")["ValorRetorno"]);
+            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1&email=vendas@x.example", null, token)["ValorRetorno"]);
+            Assert.Equal(link, (string)Post($"RetornoPedidoVendaPDF?codigopedido={codigo}&codigoEmpresa=1", null, token)["ValorRetorno"]);
             Assert.StartsWith("%PDF", File.ReadAllText($"./dados/sistema/empresas/empresa/pedidos/pedido_venda_{codigo}.pdf"));
+        }
+
+        [Fact]
+        public void EnviaNfeMLB_ConfereOTokenEOStatusDaResposta()
+        {
+            int codigo = (int)Post("Venda?" + Credenciais, Venda())["ValorRetorno"];
+            string nfe = "<nfeProc xmlns=\"http://www.portalfiscal.inf.br/nfe\"><NFe><infNFe versao=\"4.00\" Id=\"NFe35261211222333000181550010000012351000012355\"><ide><nNF>1235</nNF>" +
+                "<serie>1</serie></ide><total><ICMSTot><vNF>64.80</vNF></ICMSTot></total></infNFe></NFe><protNFe versao=\"4.00\"><infProt><nProt>135260000012345</nProt></infProt></protNFe></nfeProc>";
+            Post($"EnviarXML?cdEmpresa=1&cdPedidoVenda={codigo}", new { NfXML = nfe }, token);
+
+            string envio = "Api/Venda/EnviaNfeMLB?tokenMLB=tok&codigoNotaFiscal=1&ShippmentID=40000001&codigoEmpresa=1&CNPJ=11222333000181&token=";
+            Assert.Equal("Conjunto de informações – Código da empresa / Token / CNPJ inválidos", (string)Contexto.Chamar(HttpMethod.Get, envio + "errado")["MensagemRetorno"]);
+            Assert.Equal(1, (int)Contexto.Chamar(HttpMethod.Get, envio + "token-integracao-exemplo")["CodigoRetorno"]);
         }
     }
 }
