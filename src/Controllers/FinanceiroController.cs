@@ -145,16 +145,16 @@ namespace WebApi.Controllers
             try
             {
 
-                System.Data.DataSet dt = objEcommerce.RetornoContaReceberWebservice(1);
+                System.Data.DataSet dt = objEcommerce.RetornoContaReceberWebservice(CodigoAluno);
 
                 for (int i = 0; i < dt.Tables.Count; i++)
                 {
                     if (dt.Tables[i].Rows.Count > 0)
                     {
                         string json = JsonConvert.SerializeObject(dt.Tables[i]);
-                        lstFinanceiro = JsonConvert.DeserializeObject<List<FinanceiroModel>>(json);
-                        lstFinanceiro[i].CodigoRetorno = 1;
-                        lstFinanceiro[i].MensagemRetorno = "Requisição executada com sucesso";
+                        lstFinanceiro.AddRange(JsonConvert.DeserializeObject<List<FinanceiroModel>>(json));
+                        lstFinanceiro[0].CodigoRetorno = 1;
+                        lstFinanceiro[0].MensagemRetorno = "Requisição executada com sucesso";
                     }
                 }
 

@@ -13,10 +13,6 @@ namespace WebApi.Models
         private string informacoesAVencer;
         private string informacoes12Meses;
         private string documento;
-        /// <summary>
-        /// Has no public property. It is written only through the constructor and is otherwise
-        /// unreachable.
-        /// </summary>
         private bool creditoAprovado;
         private int totalDiasAtraso;
         private decimal valorTitulosAberto;
@@ -34,9 +30,7 @@ namespace WebApi.Models
         private string mensagemRetorno;
 
         /// <summary>
-        /// Sets neither CodigoRetorno nor MensagemRetorno, and valorCreditoCliente and
-        /// valorTotalTituloVencido get no public property, so those two values never reach
-        /// serialization or callers.
+        /// Sets neither CodigoRetorno nor MensagemRetorno.
         /// </summary>
         public FinanceiroModel(int aluno, string informacoes, string informacoesAVencer,
                                string informacoes12Meses, string documento, bool creditoAprovado, int totalDiasAtraso,
@@ -134,6 +128,19 @@ namespace WebApi.Models
             }
         }
 
+        public bool CreditoAprovado
+        {
+            get
+            {
+                return creditoAprovado;
+            }
+
+            set
+            {
+                creditoAprovado = value;
+            }
+        }
+
         /// <summary>
         /// Counts days, while TotalTituloVencido counts titles. Keep the two apart when mapping.
         /// </summary>
@@ -189,6 +196,19 @@ namespace WebApi.Models
             }
         }
 
+        public decimal ValorCreditoCliente
+        {
+            get
+            {
+                return valorCreditoCliente;
+            }
+
+            set
+            {
+                valorCreditoCliente = value;
+            }
+        }
+
         public int TotalTituloVencido
         {
             get
@@ -199,6 +219,19 @@ namespace WebApi.Models
             set
             {
                 totalTituloVencido = value;
+            }
+        }
+
+        public decimal ValorTotalTituloVencido
+        {
+            get
+            {
+                return valorTotalTituloVencido;
+            }
+
+            set
+            {
+                valorTotalTituloVencido = value;
             }
         }
 

@@ -54,8 +54,10 @@ namespace WebApi.Tests
             VencerPrimeiraParcela();
 
             var cliente = Get("ConsultarDadosFinanceiros", "")["Itens"].Single();
-            Assert.Equal("2 64.8 2 1 24.8 5", string.Join(" ", cliente["CodigoAluno"], cliente["ValorTitulosAberto"], cliente["QuantidadeTitulosAberto"],
-                cliente["TotalTituloVencido"], cliente["ValorTotalTituloAVencer"], cliente["TotalDiasAtraso"]));
+            Assert.Equal("2 64.8 2 1 24.8 5 40", string.Join(" ", cliente["CodigoAluno"], cliente["ValorTitulosAberto"], cliente["QuantidadeTitulosAberto"],
+                cliente["TotalTituloVencido"], cliente["ValorTotalTituloAVencer"], cliente["TotalDiasAtraso"], cliente["ValorTotalTituloVencido"]));
+            // o cliente 1 (registro RA2026001) não tem títulos
+            Assert.Empty(Get("ConsultarDadosFinanceiros", "&RegistroAluno=RA2026001")["Itens"]);
         }
 
         [Fact]

@@ -81,22 +81,23 @@ namespace egestao.Negocio
         }
 
         /// <summary>
-        /// A situação financeira de cada cliente com contas a receber em aberto (tipo 1: uma linha por cliente): títulos abertos,
-        /// vencidos e a vencer, dias de atraso, crédito e saldo, com os nomes que a integração lê.
+        /// A situação financeira do cliente informado (sem ele, de cada cliente) com contas a receber em aberto, uma linha por
+        /// cliente: títulos abertos, vencidos e a vencer, dias de atraso, crédito e saldo, com os nomes que a integração lê.
         /// </summary>
-        public DataSet RetornoContaReceberWebservice(int tipo)
+        public DataSet RetornoContaReceberWebservice(int codigoCliente)
         {
             DataSet ds = Consultar(ConexaoEmpresa,
                 "SELECT c.cd_cliente AS CodigoAluno, IFNULL(c.nr_cnpj, c.nr_cpf) AS Documento, " +
                 "CAST(IFNULL(MAX(CASE WHEN date(p.dt_parcela) < date('now', 'localtime') THEN julianday(date('now', 'localtime')) - julianday(date(p.dt_parcela)) END), 0) AS INT) AS TotalDiasAtraso, " +
                 "SUM(p.vlr_parcela) AS ValorTitulosAberto, COUNT(*) AS QuantidadeTitulosAberto, " +
                 "SUM(CASE WHEN date(p.dt_parcela) < date('now', 'localtime') THEN 1 ELSE 0 END) AS TotalTituloVencido, " +
+                "SUM(CASE WHEN date(p.dt_parcela) < date('now', 'localtime') THEN p.vlr_parcela ELSE 0 END) AS ValorTotalTituloVencido, " +
                 "SUM(CASE WHEN date(p.dt_parcela) >= date('now', 'localtime') THEN p.vlr_parcela ELSE 0 END) AS ValorTotalTituloAVencer, " +
                 "SUM(CASE WHEN date(p.dt_parcela) >= date('now', 'localtime') THEN 1 ELSE 0 END) AS QuantidadeTotalTituloAVencer, " +
-                "IFNULL(c.vlr_credito, 0) - SUM(p.vlr_parcela) AS ValorSaldo, " +
+                "IFNULL(c.vlr_credito, 0) - SUM(p.vlr_parcela) AS ValorSaldo, IFNULL(c.vlr_credito, 0) AS ValorCreditoCliente, c.fg_credito_aprovado AS CreditoAprovado, " +
                 "group_concat(p.nr_parcela || ' ' || date(p.dt_parcela) || ' ' || p.vlr_parcela, '; ') AS Informacoes " +
                 "FROM conta_receber_parcela p JOIN conta_receber cr ON cr.cd_conta_receber = p.cd_conta_receber JOIN cliente c ON c.cd_cliente = cr.cd_cliente " +
-                "WHERE p.fg_recebido = 0 GROUP BY c.cd_cliente ORDER BY c.cd_cliente");
+                "WHERE p.fg_recebido = 0 AND (@p0 = @p1 OR c.cd_cliente = @p0) GROUP BY c.cd_cliente ORDER BY c.cd_cliente", codigoCliente, int.MinValue);
             return ds;
         }
     }
