@@ -269,7 +269,16 @@ namespace WebApi.Controllers
 
                 return objRetorno;
             }
-            DateTime.Parse(dataVencimento);
+            DateTime vencimento;
+            if (!DateTime.TryParse(dataVencimento, out vencimento))
+            {
+                objRetorno.CodigoRetorno = 0;
+                objRetorno.MensagemRetorno = "Data de Vencimento inválida.";
+                objRetorno.ValorRetorno = string.Empty;
+                objRetorno.ValorRetornoComplementar = string.Empty;
+
+                return objRetorno;
+            }
             if (Convert.ToDateTime(dataVencimento) < Convert.ToDateTime(DateTime.Now.Year.ToString() + "/" + DateTime.Now.Month.ToString() + "/" + DateTime.Now.Day.ToString()))
             {
                 objRetorno.CodigoRetorno = 0;
@@ -422,6 +431,8 @@ namespace WebApi.Controllers
                         }
                         catch (Exception ex)
                         {
+                            // Desfaz o boleto na parcela
+                            objCR.AtualizaBoletoIndividual(Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), ds.Tables[0].Rows[0]["cd_banco"] == DBNull.Value ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_banco"]), ds.Tables[0].Rows[0]["nr_nosso_numero"] as string, codigoEndereco, ds.Tables[0].Rows[0]["ds_carteira"] as string, -1);
                             // Loga consulta no sistema
                             objLog.RegistroLogServico("YOUR_LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Geração de Boleto - Visualização.", string.Empty, ex.Message, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             objRetorno.CodigoRetorno = 0;
@@ -435,6 +446,8 @@ namespace WebApi.Controllers
 
                         if (Erro != string.Empty)
                         {
+                            // Desfaz o boleto na parcela
+                            objCR.AtualizaBoletoIndividual(Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), ds.Tables[0].Rows[0]["cd_banco"] == DBNull.Value ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_banco"]), ds.Tables[0].Rows[0]["nr_nosso_numero"] as string, codigoEndereco, ds.Tables[0].Rows[0]["ds_carteira"] as string, -1);
                             // Loga consulta no sistema
                             objLog.RegistroLogServico("YOUR_LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, Erro, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             objRetorno.CodigoRetorno = 0;
@@ -776,6 +789,10 @@ namespace WebApi.Controllers
                     if (System.IO.Directory.Exists(pastaArquivo + objConf.PastaEmpresa))
                     {
                         urlRetorno = caminhoAplicacao + "/arquivo/" + objConf.PastaEmpresa + "/" + nomeArquivopdf;
+                    }
+                    else
+                    {
+                        throw new System.IO.DirectoryNotFoundException(pastaArquivo + objConf.PastaEmpresa);
                     }
                 }
                 catch (Exception ex)

@@ -88,12 +88,23 @@ namespace WebApi.Tests
         }
 
         [Fact]
+        public void GerarBoleto_FalhaNaVisualizacaoNaoGuardaNossoNumero()
+        {
+            // sem o cliente a visualização do boleto falha
+            clsBase.Executar(conexao, "UPDATE cliente SET cd_cliente = 9 WHERE cd_cliente = 2");
+
+            Assert.Equal(0, (int)Boleto(1)["CodigoRetorno"]);
+            Assert.Equal(0, clsBase.Consultar(conexao, "SELECT COUNT(*) FROM conta_receber_parcela WHERE nr_nosso_numero IS NOT NULL").Tables[0].Rows[0][0]);
+        }
+
+        [Fact]
         public void ConsultaECancelaBoleto()
         {
             Boleto(1);
             Boleto(1);
 
             Assert.EndsWith("/arquivo/empresa/00000000001.html", (string)Get("ConsultaBoleto", "&codigoAluno=2&nossoNumero=00000000001&tipoRetorno=1")["ValorRetorno"]);
+            Assert.Contains("Ana Cliente", File.ReadAllText(Path.Combine(contexto.Pasta, "arquivo/empresa/00000000001.html")));
             Assert.StartsWith("Nosso Numero não encontrado", (string)Get("ConsultaBoleto", "&codigoAluno=2&nossoNumero=00000000099&tipoRetorno=1")["MensagemRetorno"]);
 
             Assert.Equal(1, (int)Contexto.Chamar(HttpMethod.Put, $"api/Financeiro/CancelarBoleto?{Credenciais}&codigoPedido={pedido}")["CodigoRetorno"]);

@@ -71,7 +71,7 @@ namespace egestao.Negocio
         public void AtualizaBoletoIndividual(int codigoParcela, DateTime vencimento, int codigoBanco, string nossoNumero, int codigoEndereco, string carteira, int instrucao)
         {
             Executar(ConexaoEmpresa, "UPDATE conta_receber_parcela SET dt_parcela = @p1, cd_banco = @p2, nr_nosso_numero = @p3, cd_endereco_cobranca = @p4, ds_carteira = @p5 " +
-                "WHERE cd_conta_receber_parcela = @p0", codigoParcela, vencimento, codigoBanco, nossoNumero, codigoEndereco, carteira);
+                "WHERE cd_conta_receber_parcela = @p0", codigoParcela, vencimento, Nulo(codigoBanco), nossoNumero, codigoEndereco, carteira);
         }
 
         /// <summary>O HTML do boleto da parcela com seus valores (pagador, endereço, vencimento, valor, nosso número) e a linha digitável.</summary>
