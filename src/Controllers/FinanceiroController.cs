@@ -1309,9 +1309,9 @@ namespace WebApi.Controllers
             }
             CNPJ = CNPJ.Replace("\"", "");
             token = token.Replace("\"", "");
+            clsConfiguracaoSistema objConf = new clsConfiguracaoSistema();
             try
             {
-                clsConfiguracaoSistema objConf = new clsConfiguracaoSistema();
                 objConf.Carregar();
                 if (Convert.ToString(objConf.TokenIntegracaoAPIeGestao + "YOUR_TOKEN_SUFFIX") != token.Replace("\"", "") || objConf.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
@@ -1358,7 +1358,7 @@ namespace WebApi.Controllers
                             {
                                 lstfinanceiro.Anexos = new List<AnexoModel>();
                             }
-                            ListaAnexo[i].CaminhoArquivo = "https://app.example/dados/sistema/empresas/cliente-exemplo/conta_pagar/" + ListaAnexo[i].Nome;
+                            ListaAnexo[i].CaminhoArquivo = "https://app.example/dados/sistema/empresas/" + objConf.PastaEmpresa + "/conta_pagar/" + ListaAnexo[i].Nome;
                             lstfinanceiro.Anexos.Add(ListaAnexo[i]);
                             ListaAnexo.RemoveAt(i);
                         }
@@ -1474,7 +1474,7 @@ namespace WebApi.Controllers
                 //Verifica financeiros dos clientes
                 System.Data.DataTable dtFinanceiro = objCliente.VerificaFinanceiro(codigoCliente);
 
-                var vlrCredito = objCliente.ValorCredito == Decimal.MinValue ? Decimal.Zero : objCliente.ValorCredito - ((decimal)dtFinanceiro.Rows[0]["vlr_aberto"]);
+                var vlrCredito = objCliente.ValorCredito == Decimal.MinValue ? Decimal.Zero : objCliente.ValorCredito - (dtFinanceiro.Rows[0]["vlr_aberto"] == DBNull.Value ? Decimal.Zero : (decimal)dtFinanceiro.Rows[0]["vlr_aberto"]);
 
                 FinanceiroInformacoesClienteModel objFinanceiroClienteRetorno = new  FinanceiroInformacoesClienteModel();
 

@@ -122,10 +122,12 @@ namespace WebApi.Tests
         public void ConsultarDadosFinanceirosDetalhados_SituacaoPeloVencimento()
         {
             VencerPrimeiraParcela();
+            clsBase.Executar(conexao, "INSERT INTO conta_receber_anexo VALUES (1, 'nota.pdf')");
             string periodo = "&DataInicial=2026-01-01&DataFinal=2027-12-31";
 
             var itens = Contexto.Chamar(HttpMethod.Get, "api/Financeiro/ConsultarDadosFinanceirosDetalhados?CNPJ=11222333000181&token=token-integracao-exemploYOUR_TOKEN_SUFFIX&codigoEmpresa=1" + periodo)["Itens"];
             Assert.Equal(new[] { "VENCIDO", "EM ABERTO", null }, itens.Select(i => (string)i["status_lancamento"]));
+            Assert.EndsWith("/empresas/empresa/conta_pagar/nota.pdf", (string)itens[0]["Anexos"][0]["CaminhoArquivo"]);
             Assert.Equal("Requisição executada com sucesso", (string)itens.Last()["MensagemRetorno"]);
             Assert.Equal("Conjunto de informações – Código da empresa / Token / CNPJ inválidos",
                 (string)Get("ConsultarDadosFinanceirosDetalhados", periodo)["Itens"].Single()["MensagemRetorno"]);
@@ -134,11 +136,13 @@ namespace WebApi.Tests
         [Fact]
         public void ConsultarFinanceiroCliente_SaldoDoCreditoMenosAberto()
         {
-            clsBase.Executar(conexao, "UPDATE cliente SET vlr_credito = 100, fg_credito_aprovado = 1 WHERE cd_cliente = 2");
+            clsBase.Executar(conexao, "UPDATE cliente SET vlr_credito = 100, fg_credito_aprovado = 1 WHERE cd_cliente IN (1, 2)");
             VencerPrimeiraParcela();
 
             var r = Contexto.Chamar(HttpMethod.Get, $"Api/Alunos/consultarFinanceiroCliente?{Credenciais}&codigoCliente=2")["Retorno"];
             Assert.Equal("64.8 35.2 True True", string.Join(" ", r["ValorAberto"], r["Saldo"], r["Inadimplente"], r["CreditoAprovado"]));
+            // o cliente 1 não tem nada em aberto
+            Assert.Equal(100m, (decimal)Contexto.Chamar(HttpMethod.Get, $"Api/Alunos/consultarFinanceiroCliente?{Credenciais}&codigoCliente=1")["Retorno"]["Saldo"]);
         }
 
         [Fact]

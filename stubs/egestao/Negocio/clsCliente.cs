@@ -133,11 +133,11 @@ namespace egestao.Negocio
             CreditoAprovado = (bool)r["fg_credito_aprovado"];
         }
 
-        /// <summary>O valor em aberto do cliente e se ele tem parcela vencida sem recebimento.</summary>
+        /// <summary>O valor em aberto do cliente (nulo quando não há) e se ele tem parcela vencida sem recebimento.</summary>
         public DataTable VerificaFinanceiro(int codigo)
         {
             DataTable dt = Consultar(ConexaoEmpresa,
-                "SELECT IFNULL(SUM(p.vlr_parcela), 0) AS vlr_aberto, MAX(date(p.dt_parcela) < date('now', 'localtime')) AS fg_inadimplente FROM conta_receber_parcela p " +
+                "SELECT SUM(p.vlr_parcela) AS vlr_aberto, MAX(date(p.dt_parcela) < date('now', 'localtime')) AS fg_inadimplente FROM conta_receber_parcela p " +
                 "JOIN conta_receber cr ON cr.cd_conta_receber = p.cd_conta_receber WHERE cr.cd_cliente = @p0 AND p.fg_recebido = 0", codigo).Tables[0];
             if (dt.Rows[0]["fg_inadimplente"] == DBNull.Value)
                 dt.Rows[0]["fg_inadimplente"] = 0;
