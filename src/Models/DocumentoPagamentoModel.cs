@@ -10,10 +10,7 @@ namespace WebApi.Models
     public class DocumentoPagamentoModel
     {
         private int v_IDPagamento;
-        /// <summary>
-        /// An int cannot hold every CPF or CNPJ, and leading zeros are dropped.
-        /// </summary>
-        private int v_CPFCNPJFornecedor;
+        private string v_CPFCNPJFornecedor;
         private string v_NomeFornecedor;
         private DateTime v_DataEmissao;
         private DateTime v_DataDespesa;
@@ -72,7 +69,7 @@ namespace WebApi.Models
         /// The arguments are positional and many share a type, so swapped strings or dates still
         /// compile. Keep call sites aligned with this order.
         /// </summary>
-        public DocumentoPagamentoModel(int idpagamento, int cpfcnpjfornecedor, string nomefornecedor, DateTime dataemissao,
+        public DocumentoPagamentoModel(int idpagamento, string cpfcnpjfornecedor, string nomefornecedor, DateTime dataemissao,
                                        DateTime datadespesa, eTipoDocumento tipodocumento, string numerodocumento, string caminhoarquivodocumento,
                                        string contacontabil, string centrocusto, string funcao, string natureza, string empresafavorecida,
                                        decimal valorpagamento, DateTime datavencimento, string observacoes, string codigobarras, string codigoreceita,
@@ -120,7 +117,7 @@ namespace WebApi.Models
             }
         }
 
-        public int CPFCNPJFornecedor
+        public string CPFCNPJFornecedor
         {
             get
             {

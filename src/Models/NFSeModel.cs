@@ -3,21 +3,20 @@ using System.Web;
 namespace WebApi.Models
 {
     /// <summary>
-    /// Company identity. CPFCNPJEmpresa is an int, so any leading zeros are lost and numbers above
-    /// int.MaxValue cannot be stored.
+    /// Company identity.
     /// </summary>
     public class NFSeModel
     {
         private int v_IDEmpresa;
 
-        public NFSeModel(int idempresa, int cpfcnpjempresa, string nomeempresa)
+        public NFSeModel(int idempresa, string cpfcnpjempresa, string nomeempresa)
         {
             v_IDEmpresa = idempresa;
             this.v_CPFCNPJEmpresa = cpfcnpjempresa;
             this.v_NomeEmpresa = nomeempresa;
         }
 
-        private int v_CPFCNPJEmpresa;
+        private string v_CPFCNPJEmpresa;
 
         private string v_NomeEmpresa;
 
@@ -41,7 +40,7 @@ namespace WebApi.Models
             }
         }
 
-        public int CPFCNPJEmpresa
+        public string CPFCNPJEmpresa
         {
             get
             {
