@@ -58,6 +58,17 @@ namespace WebApi.Tests
         }
 
         [Fact]
+        public void SelecionarContaPagar_ComAsSuasParcelas()
+        {
+            Chamar(HttpMethod.Post, "InserirContaPagar?cdempresa=1", Conta());
+            Chamar(HttpMethod.Post, "InserirContaPagar?cdempresa=1", Conta("NF-2002"));
+
+            var parcelas = Chamar(HttpMethod.Get, "SelecionarContaPagar?cdempresa=1&cdContaPagar=2&contaPaga=false")["Conta"]["Parcelas"];
+            Assert.Equal(new[] { 1, 2 }, parcelas.Select(p => ((System.DateTime)p["Vencimento"]).Month));
+            Assert.Equal(2, Chamar(HttpMethod.Get, "SelecionarContaPagar?cdempresa=1&cdContaPagar=&contaPaga=false")["Conta"]["Parcelas"].Count());
+        }
+
+        [Fact]
         public void Inserir_ContaInvalida()
         {
             var semFornecedor = Conta();
@@ -107,6 +118,12 @@ namespace WebApi.Tests
 
             Assert.True((bool)Chamar(HttpMethod.Put, "AlterarContaPagar?cdempresa=1", conta)["Status"]);
             Assert.Equal(170m, (decimal)Parcelas("NF-1001")[1]["ValorParcela"]);
+            // sem fornecedor, conta contábil e tipo de documento, a conta fica com os que tem
+            conta.Remove("Fornecedor");
+            conta.Remove("ContaContabil");
+            conta.Remove("TipoDocumento");
+            Assert.True((bool)Chamar(HttpMethod.Put, "AlterarContaPagar?cdempresa=1", conta)["Status"]);
+            Assert.Equal(5, (int)Chamar(HttpMethod.Get, "SelecionarContaPagar?cdempresa=1&cdContaPagar=1&contaPaga=false")["Conta"]["ContaContabil"]["CdContaContabil"]);
             Assert.True((bool)Chamar(HttpMethod.Delete, "ExcluirParcela?cdempresa=1&cdContaPagar=1&cdParcela=2&cdUsuario=1")["Status"]);
             Assert.Equal(1, Parcelas("NF-1001").Count());
         }

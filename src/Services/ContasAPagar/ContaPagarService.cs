@@ -139,7 +139,7 @@ namespace WebApi.Services.ContasAPagar
         /// Buscar o cabeçalho da conta a pagar e suas parcelas
         /// </summary>
         /// <param name="cdEmpresa">Código da empresa</param>
-        /// <param name="cdContaPagar">Código da conta a pagar, se informado retornará apenas as parcelas</param>
+        /// <param name="cdContaPagar">Código da conta a pagar, se não informado retornará a primeira conta encontrada</param>
         /// <param name="contaPaga">Conta paga, true/false</param>
         /// <returns>Cabeçalho da conta a pagar e suas parcelas</returns>
         public object BuscarContaAPagar(int cdEmpresa, int? cdContaPagar, bool contaPaga)
@@ -152,8 +152,11 @@ namespace WebApi.Services.ContasAPagar
                 var data = cp.Pesquisar(int.MinValue, int.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, contaPaga, cdContaPagar ?? int.MinValue, string.Empty, int.MinValue);
                 var conta = data.DataTableToSingleObject<ContaPagar>(true);
 
-                if (conta != null && !cdContaPagar.HasValue)
-                    conta.Parcelas = data.DataTableToList<ParcelaContaPagar>(true);
+                if (data != null)
+                    data.Columns["dt_parcela"].ColumnName = "dt_vencimento";
+
+                if (conta != null)
+                    conta.Parcelas = data.DataTableToList<ParcelaContaPagar>(true).Where(p => p.CdContaPagar == conta.CdContaPagar).ToList();
 
                 var auxFornecedor = data.AsEnumerable().FirstOrDefault()?.GetValue<string>("cnpjcpf");
                 if (auxFornecedor != null)
@@ -227,7 +230,7 @@ namespace WebApi.Services.ContasAPagar
                 responseAPI.Status = true;
                 responseAPI.Message = responseAPI.Status ? "Conta a pagar cadastrada!" : "Não foi possível cadastrar a conta a pagar";
 
-                var row = cp.Pesquisar(int.MinValue, int.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, false, int.MinValue, c.NrDocumento, int.MinValue).AsEnumerable().FirstOrDefault();
+                var row = cp.Pesquisar(int.MinValue, int.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, false, int.MinValue, c.NrDocumento, int.MinValue).AsEnumerable().OrderByDescending(r => r.GetValue<int>("cd_conta_pagar")).FirstOrDefault();
                 var cdContaPagar = row?.GetValue<int>("cd_conta_pagar");
 
                 return new
@@ -265,7 +268,7 @@ namespace WebApi.Services.ContasAPagar
                 if (!c.CdContaPagar.HasValue)
                     throw new ArgumentException("O código da conta a pagar deve ser informado");
 
-                if (c.Fornecedor.CdFornecedor.HasValue)
+                if (c.Fornecedor?.CdFornecedor != null)
                 {
                     var fornecedorService = new FornecedorService();
                     var isValid = fornecedorService.SelecionarFornecedor(cdEmpresa, c.Fornecedor.CdFornecedor, null, true).Status;
@@ -367,8 +370,8 @@ namespace WebApi.Services.ContasAPagar
             var cp = new clsContaPagar();
             cp.CodigoContaPagar = c.CdContaPagar ?? int.MinValue;
             cp.CodigoFornecedor = c.Fornecedor?.CdFornecedor ?? int.MinValue;
-            cp.CodigoContaContabil = c.ContaContabil.CdContaContabil ?? int.MinValue;
-            cp.CodigoTipoDocumento = c.TipoDocumento.CdTipoDocumento ?? int.MinValue;
+            cp.CodigoContaContabil = c.ContaContabil?.CdContaContabil ?? int.MinValue;
+            cp.CodigoTipoDocumento = c.TipoDocumento?.CdTipoDocumento ?? int.MinValue;
             cp.NumeroDocumento = c.NrDocumento ?? string.Empty;
             cp.CentroCusto = c.CentroCusto?.CdCentroCusto ?? int.MinValue;
             cp.DataEmissao = c.DataEmissao ?? DateTime.MinValue;

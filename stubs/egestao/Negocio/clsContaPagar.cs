@@ -82,7 +82,7 @@ namespace egestao.Negocio
             Array.Resize(ref valores, valores.Length + 1);
             valores[valores.Length - 1] = CodigoContaPagar;
             if (Executar(ConexaoEmpresa,
-                "UPDATE conta_pagar SET cd_fornecedor = IFNULL(@p0, cd_fornecedor), cd_conta_contabil = @p1, cd_tipo_documento = @p2, nr_documento = @p3, " +
+                "UPDATE conta_pagar SET cd_fornecedor = IFNULL(@p0, cd_fornecedor), cd_conta_contabil = IFNULL(@p1, cd_conta_contabil), cd_tipo_documento = IFNULL(@p2, cd_tipo_documento), nr_documento = @p3, " +
                 "cd_centro_custo = @p4, dt_emissao = @p5, dt_despesa = @p6, vlr_total = @p7, ds_observacao = @p8, cd_usuario = @p9 WHERE cd_conta_pagar = @p10",
                 valores) == 0)
                 throw new Exception("Conta a pagar não encontrada");
