@@ -145,16 +145,16 @@ namespace WebApi.Controllers
             try
             {
 
-                System.Data.DataSet dt = objEcommerce.RetornoContaReceberWebservice(1);
+                System.Data.DataSet dt = objEcommerce.RetornoContaReceberWebservice(CodigoAluno);
 
                 for (int i = 0; i < dt.Tables.Count; i++)
                 {
                     if (dt.Tables[i].Rows.Count > 0)
                     {
                         string json = JsonConvert.SerializeObject(dt.Tables[i]);
-                        lstFinanceiro = JsonConvert.DeserializeObject<List<FinanceiroModel>>(json);
-                        lstFinanceiro[i].CodigoRetorno = 1;
-                        lstFinanceiro[i].MensagemRetorno = "Requisição executada com sucesso";
+                        lstFinanceiro.AddRange(JsonConvert.DeserializeObject<List<FinanceiroModel>>(json));
+                        lstFinanceiro[0].CodigoRetorno = 1;
+                        lstFinanceiro[0].MensagemRetorno = "Requisição executada com sucesso";
                     }
                 }
 
@@ -269,7 +269,16 @@ namespace WebApi.Controllers
 
                 return objRetorno;
             }
-            DateTime.Parse(dataVencimento);
+            DateTime vencimento;
+            if (!DateTime.TryParse(dataVencimento, out vencimento))
+            {
+                objRetorno.CodigoRetorno = 0;
+                objRetorno.MensagemRetorno = "Data de Vencimento inválida.";
+                objRetorno.ValorRetorno = string.Empty;
+                objRetorno.ValorRetornoComplementar = string.Empty;
+
+                return objRetorno;
+            }
             if (Convert.ToDateTime(dataVencimento) < Convert.ToDateTime(DateTime.Now.Year.ToString() + "/" + DateTime.Now.Month.ToString() + "/" + DateTime.Now.Day.ToString()))
             {
                 objRetorno.CodigoRetorno = 0;
@@ -422,6 +431,8 @@ namespace WebApi.Controllers
                         }
                         catch (Exception ex)
                         {
+                            // Desfaz o boleto na parcela
+                            objCR.AtualizaBoletoIndividual(Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), ds.Tables[0].Rows[0]["cd_banco"] == DBNull.Value ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_banco"]), ds.Tables[0].Rows[0]["nr_nosso_numero"] as string, codigoEndereco, ds.Tables[0].Rows[0]["ds_carteira"] as string, -1);
                             // Loga consulta no sistema
                             objLog.RegistroLogServico("YOUR_LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Geração de Boleto - Visualização.", string.Empty, ex.Message, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             objRetorno.CodigoRetorno = 0;
@@ -435,6 +446,8 @@ namespace WebApi.Controllers
 
                         if (Erro != string.Empty)
                         {
+                            // Desfaz o boleto na parcela
+                            objCR.AtualizaBoletoIndividual(Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(ds.Tables[0].Rows[0]["dt_parcela"]), ds.Tables[0].Rows[0]["cd_banco"] == DBNull.Value ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_banco"]), ds.Tables[0].Rows[0]["nr_nosso_numero"] as string, codigoEndereco, ds.Tables[0].Rows[0]["ds_carteira"] as string, -1);
                             // Loga consulta no sistema
                             objLog.RegistroLogServico("YOUR_LOG_SERVICE_KEY", codigoEmpresa, "INTEGRACAO", 1, DateTime.Now, "Consulta de Boleto.", string.Empty, Erro, string.Empty, "Aluno: " + codigoAluno + " Pedido: " + codigoPedido);
                             objRetorno.CodigoRetorno = 0;
@@ -776,6 +789,10 @@ namespace WebApi.Controllers
                     if (System.IO.Directory.Exists(pastaArquivo + objConf.PastaEmpresa))
                     {
                         urlRetorno = caminhoAplicacao + "/arquivo/" + objConf.PastaEmpresa + "/" + nomeArquivopdf;
+                    }
+                    else
+                    {
+                        throw new System.IO.DirectoryNotFoundException(pastaArquivo + objConf.PastaEmpresa);
                     }
                 }
                 catch (Exception ex)
@@ -1292,9 +1309,9 @@ namespace WebApi.Controllers
             }
             CNPJ = CNPJ.Replace("\"", "");
             token = token.Replace("\"", "");
+            clsConfiguracaoSistema objConf = new clsConfiguracaoSistema();
             try
             {
-                clsConfiguracaoSistema objConf = new clsConfiguracaoSistema();
                 objConf.Carregar();
                 if (Convert.ToString(objConf.TokenIntegracaoAPIeGestao + "YOUR_TOKEN_SUFFIX") != token.Replace("\"", "") || objConf.NumeroCnpj.Replace(".", "").Replace("-", "").Replace("/", "") != CNPJ.Replace(".", "").Replace("-", "").Replace("/", "").Replace("\"", ""))
                 {
@@ -1341,7 +1358,7 @@ namespace WebApi.Controllers
                             {
                                 lstfinanceiro.Anexos = new List<AnexoModel>();
                             }
-                            ListaAnexo[i].CaminhoArquivo = "https://app.example/dados/sistema/empresas/cliente-exemplo/conta_pagar/" + ListaAnexo[i].Nome;
+                            ListaAnexo[i].CaminhoArquivo = "https://app.example/dados/sistema/empresas/" + objConf.PastaEmpresa + "/conta_pagar/" + ListaAnexo[i].Nome;
                             lstfinanceiro.Anexos.Add(ListaAnexo[i]);
                             ListaAnexo.RemoveAt(i);
                         }
@@ -1457,7 +1474,7 @@ namespace WebApi.Controllers
                 //Verifica financeiros dos clientes
                 System.Data.DataTable dtFinanceiro = objCliente.VerificaFinanceiro(codigoCliente);
 
-                var vlrCredito = objCliente.ValorCredito == Decimal.MinValue ? Decimal.Zero : objCliente.ValorCredito - ((decimal)dtFinanceiro.Rows[0]["vlr_aberto"]);
+                var vlrCredito = objCliente.ValorCredito == Decimal.MinValue ? Decimal.Zero : objCliente.ValorCredito - (dtFinanceiro.Rows[0]["vlr_aberto"] == DBNull.Value ? Decimal.Zero : (decimal)dtFinanceiro.Rows[0]["vlr_aberto"]);
 
                 FinanceiroInformacoesClienteModel objFinanceiroClienteRetorno = new  FinanceiroInformacoesClienteModel();
 

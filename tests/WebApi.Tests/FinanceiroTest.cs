@@ -54,8 +54,10 @@ namespace WebApi.Tests
             VencerPrimeiraParcela();
 
             var cliente = Get("ConsultarDadosFinanceiros", "")["Itens"].Single();
-            Assert.Equal("2 64.8 2 1 24.8 5", string.Join(" ", cliente["CodigoAluno"], cliente["ValorTitulosAberto"], cliente["QuantidadeTitulosAberto"],
-                cliente["TotalTituloVencido"], cliente["ValorTotalTituloAVencer"], cliente["TotalDiasAtraso"]));
+            Assert.Equal("2 64.8 2 1 24.8 5 40", string.Join(" ", cliente["CodigoAluno"], cliente["ValorTitulosAberto"], cliente["QuantidadeTitulosAberto"],
+                cliente["TotalTituloVencido"], cliente["ValorTotalTituloAVencer"], cliente["TotalDiasAtraso"], cliente["ValorTotalTituloVencido"]));
+            // o cliente 1 (registro RA2026001) não tem títulos
+            Assert.Empty(Get("ConsultarDadosFinanceiros", "&RegistroAluno=RA2026001")["Itens"]);
         }
 
         [Fact]
@@ -86,12 +88,23 @@ namespace WebApi.Tests
         }
 
         [Fact]
+        public void GerarBoleto_FalhaNaVisualizacaoNaoGuardaNossoNumero()
+        {
+            // sem o cliente a visualização do boleto falha
+            clsBase.Executar(conexao, "UPDATE cliente SET cd_cliente = 9 WHERE cd_cliente = 2");
+
+            Assert.Equal(0, (int)Boleto(1)["CodigoRetorno"]);
+            Assert.Equal(0, clsBase.Consultar(conexao, "SELECT COUNT(*) FROM conta_receber_parcela WHERE nr_nosso_numero IS NOT NULL").Tables[0].Rows[0][0]);
+        }
+
+        [Fact]
         public void ConsultaECancelaBoleto()
         {
             Boleto(1);
             Boleto(1);
 
             Assert.EndsWith("/arquivo/empresa/00000000001.html", (string)Get("ConsultaBoleto", "&codigoAluno=2&nossoNumero=00000000001&tipoRetorno=1")["ValorRetorno"]);
+            Assert.Contains("Ana Cliente", File.ReadAllText(Path.Combine(contexto.Pasta, "arquivo/empresa/00000000001.html")));
             Assert.StartsWith("Nosso Numero não encontrado", (string)Get("ConsultaBoleto", "&codigoAluno=2&nossoNumero=00000000099&tipoRetorno=1")["MensagemRetorno"]);
 
             Assert.Equal(1, (int)Contexto.Chamar(HttpMethod.Put, $"api/Financeiro/CancelarBoleto?{Credenciais}&codigoPedido={pedido}")["CodigoRetorno"]);
@@ -109,10 +122,12 @@ namespace WebApi.Tests
         public void ConsultarDadosFinanceirosDetalhados_SituacaoPeloVencimento()
         {
             VencerPrimeiraParcela();
+            clsBase.Executar(conexao, "INSERT INTO conta_receber_anexo VALUES (1, 'nota.pdf')");
             string periodo = "&DataInicial=2026-01-01&DataFinal=2027-12-31";
 
             var itens = Contexto.Chamar(HttpMethod.Get, "api/Financeiro/ConsultarDadosFinanceirosDetalhados?CNPJ=11222333000181&token=token-integracao-exemploYOUR_TOKEN_SUFFIX&codigoEmpresa=1" + periodo)["Itens"];
             Assert.Equal(new[] { "VENCIDO", "EM ABERTO", null }, itens.Select(i => (string)i["status_lancamento"]));
+            Assert.EndsWith("/empresas/empresa/conta_pagar/nota.pdf", (string)itens[0]["Anexos"][0]["CaminhoArquivo"]);
             Assert.Equal("Requisição executada com sucesso", (string)itens.Last()["MensagemRetorno"]);
             Assert.Equal("Conjunto de informações – Código da empresa / Token / CNPJ inválidos",
                 (string)Get("ConsultarDadosFinanceirosDetalhados", periodo)["Itens"].Single()["MensagemRetorno"]);
@@ -121,11 +136,13 @@ namespace WebApi.Tests
         [Fact]
         public void ConsultarFinanceiroCliente_SaldoDoCreditoMenosAberto()
         {
-            clsBase.Executar(conexao, "UPDATE cliente SET vlr_credito = 100, fg_credito_aprovado = 1 WHERE cd_cliente = 2");
+            clsBase.Executar(conexao, "UPDATE cliente SET vlr_credito = 100, fg_credito_aprovado = 1 WHERE cd_cliente IN (1, 2)");
             VencerPrimeiraParcela();
 
             var r = Contexto.Chamar(HttpMethod.Get, $"Api/Alunos/consultarFinanceiroCliente?{Credenciais}&codigoCliente=2")["Retorno"];
             Assert.Equal("64.8 35.2 True True", string.Join(" ", r["ValorAberto"], r["Saldo"], r["Inadimplente"], r["CreditoAprovado"]));
+            // o cliente 1 não tem nada em aberto
+            Assert.Equal(100m, (decimal)Contexto.Chamar(HttpMethod.Get, $"Api/Alunos/consultarFinanceiroCliente?{Credenciais}&codigoCliente=1")["Retorno"]["Saldo"]);
         }
 
         [Fact]
