@@ -3,21 +3,20 @@ using System.Web;
 namespace WebApi.Models
 {
     /// <summary>
-    /// Same shape as NFSeModel. CPFCNPJEmpresa is an int, so leading zeros are dropped and longer
-    /// numbers overflow.
+    /// Same shape as NFSeModel.
     /// </summary>
     public class EmpresaModel
     {
         private int v_IDEmpresa;
 
-        public EmpresaModel(int idempresa, int cpfcnpjempresa, string nomeempresa)
+        public EmpresaModel(int idempresa, string cpfcnpjempresa, string nomeempresa)
         {
             v_IDEmpresa = idempresa;
             this.v_CPFCNPJEmpresa = cpfcnpjempresa;
             this.v_NomeEmpresa = nomeempresa;
         }
 
-        private int v_CPFCNPJEmpresa;
+        private string v_CPFCNPJEmpresa;
 
         private string v_NomeEmpresa;
 
@@ -41,7 +40,7 @@ namespace WebApi.Models
             }
         }
 
-        public int CPFCNPJEmpresa
+        public string CPFCNPJEmpresa
         {
             get
             {
