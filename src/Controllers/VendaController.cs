@@ -21,7 +21,6 @@ using WebApi.Models.Produtos;
 using WebApi.Models.Recebimento;
 using WebApi.Models.ResponseAPI;
 using WebApi.Services.PedidoVenda;
-using String = System.String;
 
 namespace WebApi.Controllers
 {
