@@ -1472,29 +1472,29 @@ namespace WebApi.Controllers
                 bRetorno = false;
                 return bRetorno;
             }
-            short[] @params;
+            short[] pesos;
             int iSum;
-            short[] array1 = StringToShortArray(strCNPJ);
+            short[] digitos = StringToShortArray(strCNPJ);
 
-            @params = new short[] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[12] = Convert.ToInt16(iMod);
+            digitos[12] = Convert.ToInt16(iMod);
 
-            @params = new short[] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[13] = Convert.ToInt16(iMod);
+            digitos[13] = Convert.ToInt16(iMod);
 
-            bRetorno = (strCNPJ.EndsWith(array1[12].ToString() + array1[13].ToString()));
+            bRetorno = (strCNPJ.EndsWith(digitos[12].ToString() + digitos[13].ToString()));
             return bRetorno;
         }
 
@@ -1520,49 +1520,49 @@ namespace WebApi.Controllers
                 return bRetorno;
             }
 
-            short[] @params;
+            short[] pesos;
             int iSum;
-            short[] array1 = StringToShortArray(strCPF);
+            short[] digitos = StringToShortArray(strCPF);
 
-            @params = new short[] { 10, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 10, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[9] = Convert.ToInt16(iMod);
+            digitos[9] = Convert.ToInt16(iMod);
 
-            @params = new short[] { 0, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 0, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[10] = Convert.ToInt16(iMod);
+            digitos[10] = Convert.ToInt16(iMod);
 
-            bRetorno = (strCPF.EndsWith(array1[9].ToString() + array1[10].ToString()));
+            bRetorno = (strCPF.EndsWith(digitos[9].ToString() + digitos[10].ToString()));
             return bRetorno;
         }
 
-        private static int ArrayProduto(short[] aArray1, short[] aArray2)
+        private static int ArrayProduto(short[] digitos, short[] pesos)
         {
             int iRetorno = 0;
             int iNumberOfItems = 0;
 
             //Obtem a quantidade de itens a loopar
-            iNumberOfItems = aArray1.Length;
+            iNumberOfItems = digitos.Length;
 
-            if (aArray2.Length < iNumberOfItems)
+            if (pesos.Length < iNumberOfItems)
             {
-                iNumberOfItems = aArray2.Length;
+                iNumberOfItems = pesos.Length;
             }
 
             for (int iCounter = 0; iCounter < iNumberOfItems; iCounter++)
             {
                 //Soma
-                iRetorno = iRetorno + (aArray1[iCounter] * aArray2[iCounter]);
+                iRetorno = iRetorno + (digitos[iCounter] * pesos[iCounter]);
             }
 
             //retorna o valor da funcao
@@ -1589,14 +1589,14 @@ namespace WebApi.Controllers
 
         private static short[] CharToShortArray(char[] chrArray)
         {
-            short[] iivArray = new short[chrArray.Length];
+            short[] digitos = new short[chrArray.Length];
             //Loopa pelo array de digitos do numero
             for (int i = 0; i < chrArray.Length; i++)
             {
-                iivArray[i] = Int16.Parse(chrArray[i].ToString());
+                digitos[i] = Int16.Parse(chrArray[i].ToString());
             }
             //retorna
-            return iivArray;
+            return digitos;
         }
 
         private string ValidarCliente(WebApi.Models.ClienteModel cliente)
