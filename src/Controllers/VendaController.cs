@@ -1142,10 +1142,9 @@ namespace WebApi.Controllers
 
 
             objPedido.PedidoVendaProduto = new System.Collections.ArrayList();
-            foreach (var pp in pedido.DadosProduto)
+            foreach (var produto in pedido.DadosProduto)
             {
                 egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto objPedidoDetalhe = new egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto();
-                ProdutosModel produto = (ProdutosModel)pp;
                 objPedidoDetalhe.CodigoPedidoVenda = objPedido.CodigoPedidoVenda;
 
                 egestao.Negocio.Segmento.Terceirista.clsProduto objTabelaProduto = new egestao.Negocio.Segmento.Terceirista.clsProduto();
@@ -1165,9 +1164,8 @@ namespace WebApi.Controllers
             }
             if (pedido.CodigoFormaPagamento == Int32.MinValue)
             {
-                foreach (var p in pedido.DadosPagamento)
+                foreach (var pagto in pedido.DadosPagamento)
                 {
-                    PagamentoModel pagto = (PagamentoModel)p;
                     objPedido.ValorTotal = pedido.DadosPagamento.Sum(x => x.ValorTotal);
                     if (objPedido.DataEntrega == DateTime.MinValue)
                     {
@@ -1225,9 +1223,8 @@ namespace WebApi.Controllers
             string strRetorno = string.Empty;
             bool ehProduto = false;
 
-            foreach (var p in pedidoParam.DadosProduto)
+            foreach (var produto in pedidoParam.DadosProduto)
             {
-                ProdutosModel produto = (ProdutosModel)p;
                 dtsProduto = objProduto.Pesquisar(produto.CodigoProduto.ToString(), string.Empty, string.Empty, decimal.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, true, 0, false, 10, 1, string.Empty, Int32.MinValue, Int32.MinValue);
                 if (dtsProduto.Tables.Count == 0)
                 {
@@ -1263,9 +1260,8 @@ namespace WebApi.Controllers
 
         private void DescarregarContaReceber(VendaModel pedido)
         {
-            foreach (var p in pedido.DadosPagamento)
+            foreach (var pagto in pedido.DadosPagamento)
             {
-                PagamentoModel pagto = (PagamentoModel)p;
                 objContaReceber.CodigoAutorizacao = pagto.CodigoAutorizacao;
                 objContaReceber.TID = pagto.CodigoTid;
                 objContaReceber.NSU = pagto.Nsu;
@@ -1413,13 +1409,12 @@ namespace WebApi.Controllers
             //PESSOAS DO ENDEREÇO PRINCIPAL
             objEndereco.Pessoas = new ArrayList();
 
-            foreach (var pessoaAdicionar in cliente.DadosPessoa)
+            foreach (var ctt in cliente.DadosPessoa)
             {
                 egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
                 egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
                 objPessoa.Telefones = new ArrayList();
 
-                WebApi.Models.ContatoModel ctt = (WebApi.Models.ContatoModel)pessoaAdicionar;
                 objPessoa.Nome = ctt.Nome;
                 objPessoa.CPF = ctt.Cpf?.Replace(".", "").Replace("-", "");
                 objPessoa.email = ctt.Email;
