@@ -1054,8 +1054,7 @@ namespace WebApi.Controllers
                 request_nfe.AddHeader("Authorization", "Bearer " + tokenMLB);
                 request_nfe.AddHeader("ContentType", "application/xml");
                 request_nfe.AddHeader("Content-Type", "application/xml");
-                var valor = retornoXml;
-                request_nfe.AddParameter("application/xml", valor, ParameterType.RequestBody);
+                request_nfe.AddParameter("application/xml", retornoXml, ParameterType.RequestBody);
                 IRestResponse response_nfe = rest_nfe.Execute(request_nfe);
 
                 retorno_bling = response_nfe.Content;
