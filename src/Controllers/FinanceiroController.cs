@@ -1483,7 +1483,7 @@ namespace WebApi.Controllers
                 objFinanceiroClienteRetorno.CreditoAprovado = objCliente.CreditoAprovado;
                 objFinanceiroClienteRetorno.ValorCredito = objCliente.ValorCredito == Decimal.MinValue ? Decimal.Zero:objCliente.ValorCredito;
                 objFinanceiroClienteRetorno.ValorAberto = dtFinanceiro.Rows[0]["vlr_aberto"].ToString() != string.Empty ? Convert.ToDecimal(dtFinanceiro.Rows[0]["vlr_aberto"].ToString()) : decimal.Zero;
-                objFinanceiroClienteRetorno.Inadimplente = (bool)Convert.ToBoolean(dtFinanceiro.Rows[0]["fg_inadimplente"].ToString());
+                objFinanceiroClienteRetorno.Inadimplente = Convert.ToBoolean(dtFinanceiro.Rows[0]["fg_inadimplente"].ToString());
                 objFinanceiroClienteRetorno.Saldo = vlrCredito;
 
                 objRetorno.Status = true;
