@@ -420,14 +420,14 @@ namespace WebApi.Controllers
 
                         TipoCarteira = objCR.SelecionaBoleto(10, Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"])).Rows[0][0].ToString();
 
-                        decimal Desconto = new decimal(-1);
-                        Desconto = Convert.ToDecimal(ds.Tables[0].Rows[0]["vlr_parcela"]);
+                        decimal ValorParcela = new decimal(-1);
+                        ValorParcela = Convert.ToDecimal(ds.Tables[0].Rows[0]["vlr_parcela"]);
 
                         objCR.AtualizaBoletoIndividual(Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), Convert.ToDateTime(dataVencimento), 10, numeroNovoRetornoBoleto.ToString(), codigoEndereco, TipoCarteira, -1);
 
                         try
                         {
-                            Erro = objCR.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), Desconto, numeroNovoRetornoBoleto, TipoCarteira.ToString(), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, new decimal(-1), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConf.PastaEmpresa, "empresas/" + objConf.PastaEmpresa + "/images/logo.jpg", "https://app.example/sistema/", -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, out VisualizarHtmlBoleto, out identificadorBancoRetornoBoleto);
+                            Erro = objCR.VisualizarBoleto(10, codigoAluno, Convert.ToDateTime(dataVencimento), ValorParcela, numeroNovoRetornoBoleto, TipoCarteira.ToString(), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber_parcela"]), false, new decimal(-1), Convert.ToInt32(ds.Tables[0].Rows[0]["cd_conta_receber"]), codigoEmpresa, false, objConf.PastaEmpresa, "empresas/" + objConf.PastaEmpresa + "/images/logo.jpg", "https://app.example/sistema/", -1, @"C:\inetpub\wwwroot\e-Gestao\Dados\Sistema\Empresas\", int.MinValue, string.Empty, out VisualizarHtmlBoleto, out identificadorBancoRetornoBoleto);
                         }
                         catch (Exception ex)
                         {
@@ -1103,8 +1103,8 @@ namespace WebApi.Controllers
                 {
                     case "Boolean": break;
                     case "Double":
-                        double valLong = Convert.ToDouble(obj);
-                        vRetorno = valLong == double.MinValue;
+                        double valDouble = Convert.ToDouble(obj);
+                        vRetorno = valDouble == double.MinValue;
                         break;
                     case "Decimal":
                         decimal ValDecimal = Convert.ToDecimal(obj);
@@ -1347,19 +1347,19 @@ namespace WebApi.Controllers
                 ListaAnexo = JsonConvert.DeserializeObject<List<AnexoModel>>(jsonAnexo);
                 //usar for para pesquisar nos itens do json com a do anexo e caso tenha correspondente incluir dentro do objeto
                 //o json tem que ser id = codigo pagar e codigo anexo
-                foreach (var lstfinanceiro in lstFinanceiroDetalhado)
+                foreach (var financeiro in lstFinanceiroDetalhado)
                 {
                     for (int i = ListaAnexo.Count - 1; i >= 0; i--)
                     {
 
-                        if (lstfinanceiro.Codigo_Identificador_lancamento == ListaAnexo[i].Codigo_Identificador_lancamento)
+                        if (financeiro.Codigo_Identificador_lancamento == ListaAnexo[i].Codigo_Identificador_lancamento)
                         {
-                            if (lstfinanceiro.Anexos == null)
+                            if (financeiro.Anexos == null)
                             {
-                                lstfinanceiro.Anexos = new List<AnexoModel>();
+                                financeiro.Anexos = new List<AnexoModel>();
                             }
                             ListaAnexo[i].CaminhoArquivo = "https://app.example/dados/sistema/empresas/" + objConf.PastaEmpresa + "/conta_pagar/" + ListaAnexo[i].Nome;
-                            lstfinanceiro.Anexos.Add(ListaAnexo[i]);
+                            financeiro.Anexos.Add(ListaAnexo[i]);
                             ListaAnexo.RemoveAt(i);
                         }
 
