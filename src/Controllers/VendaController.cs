@@ -21,7 +21,6 @@ using WebApi.Models.Produtos;
 using WebApi.Models.Recebimento;
 using WebApi.Models.ResponseAPI;
 using WebApi.Services.PedidoVenda;
-using String = System.String;
 
 namespace WebApi.Controllers
 {
@@ -1055,8 +1054,7 @@ namespace WebApi.Controllers
                 request_nfe.AddHeader("Authorization", "Bearer " + tokenMLB);
                 request_nfe.AddHeader("ContentType", "application/xml");
                 request_nfe.AddHeader("Content-Type", "application/xml");
-                var valor = retornoXml;
-                request_nfe.AddParameter("application/xml", valor, ParameterType.RequestBody);
+                request_nfe.AddParameter("application/xml", retornoXml, ParameterType.RequestBody);
                 IRestResponse response_nfe = rest_nfe.Execute(request_nfe);
 
                 retorno_bling = response_nfe.Content;
@@ -1143,10 +1141,9 @@ namespace WebApi.Controllers
 
 
             objPedido.PedidoVendaProduto = new System.Collections.ArrayList();
-            foreach (var pp in pedido.DadosProduto)
+            foreach (var produto in pedido.DadosProduto)
             {
                 egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto objPedidoDetalhe = new egestao.Negocio.Segmento.Terceirista.clsPedidoVendaProduto();
-                ProdutosModel produto = (ProdutosModel)pp;
                 objPedidoDetalhe.CodigoPedidoVenda = objPedido.CodigoPedidoVenda;
 
                 egestao.Negocio.Segmento.Terceirista.clsProduto objTabelaProduto = new egestao.Negocio.Segmento.Terceirista.clsProduto();
@@ -1166,9 +1163,8 @@ namespace WebApi.Controllers
             }
             if (pedido.CodigoFormaPagamento == Int32.MinValue)
             {
-                foreach (var p in pedido.DadosPagamento)
+                foreach (var pagto in pedido.DadosPagamento)
                 {
-                    PagamentoModel pagto = (PagamentoModel)p;
                     objPedido.ValorTotal = pedido.DadosPagamento.Sum(x => x.ValorTotal);
                     if (objPedido.DataEntrega == DateTime.MinValue)
                     {
@@ -1226,9 +1222,8 @@ namespace WebApi.Controllers
             string strRetorno = string.Empty;
             bool ehProduto = false;
 
-            foreach (var p in pedidoParam.DadosProduto)
+            foreach (var produto in pedidoParam.DadosProduto)
             {
-                ProdutosModel produto = (ProdutosModel)p;
                 dtsProduto = objProduto.Pesquisar(produto.CodigoProduto.ToString(), string.Empty, string.Empty, decimal.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, true, 0, false, 10, 1, string.Empty, Int32.MinValue, Int32.MinValue);
                 if (dtsProduto.Tables.Count == 0)
                 {
@@ -1264,9 +1259,8 @@ namespace WebApi.Controllers
 
         private void DescarregarContaReceber(VendaModel pedido)
         {
-            foreach (var p in pedido.DadosPagamento)
+            foreach (var pagto in pedido.DadosPagamento)
             {
-                PagamentoModel pagto = (PagamentoModel)p;
                 objContaReceber.CodigoAutorizacao = pagto.CodigoAutorizacao;
                 objContaReceber.TID = pagto.CodigoTid;
                 objContaReceber.NSU = pagto.Nsu;
@@ -1414,13 +1408,12 @@ namespace WebApi.Controllers
             //PESSOAS DO ENDEREÇO PRINCIPAL
             objEndereco.Pessoas = new ArrayList();
 
-            foreach (var pessoaAdicionar in cliente.DadosPessoa)
+            foreach (var ctt in cliente.DadosPessoa)
             {
                 egestao.Negocio.clsPessoa objPessoa = new egestao.Negocio.clsPessoa();
                 egestao.Negocio.clsTelefone objTelefone = new egestao.Negocio.clsTelefone();
                 objPessoa.Telefones = new ArrayList();
 
-                WebApi.Models.ContatoModel ctt = (WebApi.Models.ContatoModel)pessoaAdicionar;
                 objPessoa.Nome = ctt.Nome;
                 objPessoa.CPF = ctt.Cpf?.Replace(".", "").Replace("-", "");
                 objPessoa.email = ctt.Email;
@@ -1473,29 +1466,29 @@ namespace WebApi.Controllers
                 bRetorno = false;
                 return bRetorno;
             }
-            short[] @params;
+            short[] pesos;
             int iSum;
-            short[] array1 = StringToShortArray(strCNPJ);
+            short[] digitos = StringToShortArray(strCNPJ);
 
-            @params = new short[] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[12] = Convert.ToInt16(iMod);
+            digitos[12] = Convert.ToInt16(iMod);
 
-            @params = new short[] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 6, 5, 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[13] = Convert.ToInt16(iMod);
+            digitos[13] = Convert.ToInt16(iMod);
 
-            bRetorno = (strCNPJ.EndsWith(array1[12].ToString() + array1[13].ToString()));
+            bRetorno = (strCNPJ.EndsWith(digitos[12].ToString() + digitos[13].ToString()));
             return bRetorno;
         }
 
@@ -1521,49 +1514,49 @@ namespace WebApi.Controllers
                 return bRetorno;
             }
 
-            short[] @params;
+            short[] pesos;
             int iSum;
-            short[] array1 = StringToShortArray(strCPF);
+            short[] digitos = StringToShortArray(strCPF);
 
-            @params = new short[] { 10, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 10, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[9] = Convert.ToInt16(iMod);
+            digitos[9] = Convert.ToInt16(iMod);
 
-            @params = new short[] { 0, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
-            iSum = ArrayProduto(array1, @params);
+            pesos = new short[] { 0, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
+            iSum = ArrayProduto(digitos, pesos);
             iMod = 11 - (iSum % 11);
             if ((iMod == 10) || (iMod == 11))
             {
                 iMod = 0;
             }
-            array1[10] = Convert.ToInt16(iMod);
+            digitos[10] = Convert.ToInt16(iMod);
 
-            bRetorno = (strCPF.EndsWith(array1[9].ToString() + array1[10].ToString()));
+            bRetorno = (strCPF.EndsWith(digitos[9].ToString() + digitos[10].ToString()));
             return bRetorno;
         }
 
-        private static int ArrayProduto(short[] aArray1, short[] aArray2)
+        private static int ArrayProduto(short[] digitos, short[] pesos)
         {
             int iRetorno = 0;
             int iNumberOfItems = 0;
 
             //Obtem a quantidade de itens a loopar
-            iNumberOfItems = aArray1.Length;
+            iNumberOfItems = digitos.Length;
 
-            if (aArray2.Length < iNumberOfItems)
+            if (pesos.Length < iNumberOfItems)
             {
-                iNumberOfItems = aArray2.Length;
+                iNumberOfItems = pesos.Length;
             }
 
             for (int iCounter = 0; iCounter < iNumberOfItems; iCounter++)
             {
                 //Soma
-                iRetorno = iRetorno + (aArray1[iCounter] * aArray2[iCounter]);
+                iRetorno = iRetorno + (digitos[iCounter] * pesos[iCounter]);
             }
 
             //retorna o valor da funcao
@@ -1590,14 +1583,14 @@ namespace WebApi.Controllers
 
         private static short[] CharToShortArray(char[] chrArray)
         {
-            short[] iivArray = new short[chrArray.Length];
+            short[] digitos = new short[chrArray.Length];
             //Loopa pelo array de digitos do numero
             for (int i = 0; i < chrArray.Length; i++)
             {
-                iivArray[i] = Int16.Parse(chrArray[i].ToString());
+                digitos[i] = Int16.Parse(chrArray[i].ToString());
             }
             //retorna
-            return iivArray;
+            return digitos;
         }
 
         private string ValidarCliente(WebApi.Models.ClienteModel cliente)
