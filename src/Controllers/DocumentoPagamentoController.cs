@@ -49,8 +49,7 @@ namespace WebApi.Controllers
         public IHttpActionResult InserirContaPagar([FromUri]int cdempresa, [FromBody] ContaPagar c)
         {
             Response response = new Response();
-            ModelStateDictionary s = ModelState;
-            s.RemoveSubClass("Fornecedor");
+            ModelState.RemoveSubClass("Fornecedor");
             if (ModelState.IsValid)
             {
                 return Ok(service.InserirContaAPagar(cdempresa, c));
@@ -68,8 +67,7 @@ namespace WebApi.Controllers
         public IHttpActionResult AlterarContaPagar([FromUri]int cdempresa, [FromBody] ContaPagar c)
         {
             Response response = new Response();
-            ModelStateDictionary s = ModelState;
-            s.RemoveSubClass("Fornecedor");
+            ModelState.RemoveSubClass("Fornecedor");
             if (ModelState.IsValid)
             {
                 return Ok(service.AlterarContaAPagar(cdempresa, c));
