@@ -50,8 +50,7 @@ namespace WebApi.Controllers
 
             if (ModelState.IsValid)
             {
-                var r = this._service.InserirFornecedor(cdempresa, f);
-                return Ok(r);
+                return Ok(this._service.InserirFornecedor(cdempresa, f));
             }
 
             var error = ModelState.Values.Where(v => v.Errors?.Count > 0).First()?.Errors.First();
@@ -68,8 +67,7 @@ namespace WebApi.Controllers
             
             if (ModelState.IsValid)
             {
-                var r = this._service.AlterarFornecedor(cdempresa, f);
-                return Ok(r);
+                return Ok(this._service.AlterarFornecedor(cdempresa, f));
             }
 
             var error = ModelState.Values.Where(v => v.Errors?.Count > 0).First()?.Errors.First();
