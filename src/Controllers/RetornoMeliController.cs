@@ -35,14 +35,14 @@ namespace WebApi.Controllers
             try
             {
                 //Busca Nome do Banco
-                egestao.Negocio.clsECommerce objResultado = new egestao.Negocio.clsECommerce();
-                DataTable objReader = objResultado.PesquisarStringConexao(438);
+                egestao.Negocio.clsECommerce ecommerce = new egestao.Negocio.clsECommerce();
+                DataTable dtEmpresa = ecommerce.PesquisarStringConexao(438);
 
-                if (objReader.Rows.Count == 0)
+                if (dtEmpresa.Rows.Count == 0)
                 {
                     throw new Exception("Não existe empresa para o código");
                 }
-                HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(objReader.Rows[0]["ds_banco"]);
+                HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
             }
             catch (Exception ex)
             {
@@ -266,19 +266,18 @@ namespace WebApi.Controllers
                 egestao.Negocio.clsAtributoEcommerce objAtributoEcommerce = new egestao.Negocio.clsAtributoEcommerce();
                 egestao.Negocio.MercadoLivreAPI.Product Produto = new egestao.Negocio.MercadoLivreAPI.Product();
                 egestao.Negocio.MercadoLivreAPI.VariationRoot Variacao = new egestao.Negocio.MercadoLivreAPI.VariationRoot();
-                DataTable objResultado = new DataTable();
 
                 try
                 {
                     //Busca Nome do Banco
-                    egestao.Negocio.clsECommerce objResultado1 = new egestao.Negocio.clsECommerce();
-                    DataTable objReader = objResultado1.PesquisarStringConexao(codigoEmpresaAdmin);
+                    egestao.Negocio.clsECommerce ecommerce = new egestao.Negocio.clsECommerce();
+                    DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresaAdmin);
 
-                    if (objReader.Rows.Count == 0)
+                    if (dtEmpresa.Rows.Count == 0)
                     {
                         throw new Exception("Não existe empresa para o código");
                     }
-                    HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(objReader.Rows[0]["ds_banco"]);
+                    HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
                 }
                 catch (Exception ex)
                 {
@@ -306,14 +305,14 @@ namespace WebApi.Controllers
                 try
                 {
                     //Busca Nome do Banco
-                    egestao.Negocio.clsECommerce objResultado1 = new egestao.Negocio.clsECommerce();
-                    DataTable objReader = objResultado1.PesquisarStringConexao(codigoEmpresaAdminReplicada);
+                    egestao.Negocio.clsECommerce ecommerce = new egestao.Negocio.clsECommerce();
+                    DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresaAdminReplicada);
 
-                    if (objReader.Rows.Count == 0)
+                    if (dtEmpresa.Rows.Count == 0)
                     {
                         throw new Exception("Não existe empresa para o código");
                     }
-                    HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(objReader.Rows[0]["ds_banco"]);
+                    HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
                 }
                 catch (Exception ex)
                 {
