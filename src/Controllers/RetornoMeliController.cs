@@ -86,14 +86,14 @@ namespace WebApi.Controllers
             return Request.CreateResponse(HttpStatusCode.OK, "Mensagem Recebida.");
         }
 
-        private void AtualizacaoStatus(RetornoMeliModel r1, string token, int tipo)
+        private void AtualizacaoStatus(RetornoMeliModel notificacao, string token, int tipo)
         {
             // o recurso da notificação é um caminho no host do Mercado Livre
-            if (r1.Resource == null || !r1.Resource.StartsWith("/"))
+            if (notificacao.Resource == null || !notificacao.Resource.StartsWith("/"))
             {
                 throw new Exception("Recurso da notificação inválido");
             }
-            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + r1.Resource);
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["url.mercadolivre"] + notificacao.Resource);
             client.Timeout = -1;
             var request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", "Bearer " + token);
@@ -118,9 +118,9 @@ namespace WebApi.Controllers
 
                     objEntrega = dados.CarregaInformacoesEntrega(token.ToString(), dados.shipping.id.ToString());
 
-                    string[] Vetor = r1.Resource.Split('/');
+                    string[] partesRecurso = notificacao.Resource.Split('/');
 
-                    objResultado = objPedidoVenda.Pesquisar(Int32.MinValue, string.Empty, string.Empty, Int32.MinValue, egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda.Null, Int32.MinValue, Int32.MinValue, Vetor[Vetor.Length - 1].ToString(), DateTime.MinValue, DateTime.MinValue, Int32.MinValue, false, egestao.Negocio.clsPedidoVenda.eEcommerce.Null, false, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, -1, 10, 1, string.Empty, int.MinValue, false, int.MinValue, DateTime.MinValue, DateTime.MinValue, int.MinValue, int.MinValue, false, Int32.MinValue, false, string.Empty, Int32.MinValue, Int32.MinValue).Tables[0];
+                    objResultado = objPedidoVenda.Pesquisar(Int32.MinValue, string.Empty, string.Empty, Int32.MinValue, egestao.Negocio.clsPedidoVenda.eStatusPedidoVenda.Null, Int32.MinValue, Int32.MinValue, partesRecurso[partesRecurso.Length - 1].ToString(), DateTime.MinValue, DateTime.MinValue, Int32.MinValue, false, egestao.Negocio.clsPedidoVenda.eEcommerce.Null, false, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, Int32.MinValue, -1, 10, 1, string.Empty, int.MinValue, false, int.MinValue, DateTime.MinValue, DateTime.MinValue, int.MinValue, int.MinValue, false, Int32.MinValue, false, string.Empty, Int32.MinValue, Int32.MinValue).Tables[0];
                     if (objResultado.Rows.Count > 0)
                     {
                         ((egestao.Negocio.clsPedidoVenda)objPedidoVenda).Carregar(Convert.ToInt32(objResultado.Rows[0]["cd_pedido_venda"]));
@@ -168,7 +168,7 @@ namespace WebApi.Controllers
                                 objPedidoVenda.StatusPedidoMELI = 5;
                                 break;
                         }
-                        objPedidoVenda.AlterarStatusMeli(Vetor[Vetor.Length - 1].ToString(), objPedidoVenda.StatusPedidoMELI ,1);
+                        objPedidoVenda.AlterarStatusMeli(partesRecurso[partesRecurso.Length - 1].ToString(), objPedidoVenda.StatusPedidoMELI ,1);
 
                     }
                 }
@@ -365,15 +365,15 @@ namespace WebApi.Controllers
                     
                     codigoEcommerceVariacaoReplica = Int32.MinValue;
                     //Verifica se contém na publicação Geral e Guarda o Código
-                    DataRow[] dr20 = new DataRow[0];
+                    DataRow[] drGeral = new DataRow[0];
                     DataRow[] dr = new DataRow[0];
                     bool verificaExisteGeral = false;
                     try
                     {
-                        dr20 = objResultadoGeral.Select("cd_atributo_ecommerce='" + Convert.ToInt32(objResultadoVariacao.Rows[i]["cd_atributo_ecommerce"]) + "'");
-                        if (dr20.Length > 0)
+                        drGeral = objResultadoGeral.Select("cd_atributo_ecommerce='" + Convert.ToInt32(objResultadoVariacao.Rows[i]["cd_atributo_ecommerce"]) + "'");
+                        if (drGeral.Length > 0)
                         {
-                            dr = objRetornoAtributo.Select("nr_atributo='" + dr20[0]["nr_atributo"].ToString().Replace("'", "''") + "'");                            
+                            dr = objRetornoAtributo.Select("nr_atributo='" + drGeral[0]["nr_atributo"].ToString().Replace("'", "''") + "'");                            
                             verificaExisteGeral = false;
                             if (dr.Length > 0)
                             {
