@@ -214,7 +214,6 @@ namespace WebApi.Controllers
 
                 if (response.StatusCode == System.Net.HttpStatusCode.Created  )
                 {
-                    string Retorno = response.Content.ToString();
                     return Request.CreateResponse(HttpStatusCode.Created, response.Content.ToString());
                 }
                 else
@@ -226,8 +225,7 @@ namespace WebApi.Controllers
             }
             catch (Exception ex)
             {
-                var message = ex.Message;
-                dict.Add("error", message);
+                dict.Add("error", ex.Message);
                 return Request.CreateResponse(HttpStatusCode.NotFound, dict);
             }
         }
@@ -405,8 +403,7 @@ namespace WebApi.Controllers
             }
             catch (Exception ex)
             {
-                var message = ex.Message;
-                dict.Add("error", message);
+                dict.Add("error", ex.Message);
                 return Request.CreateResponse(HttpStatusCode.BadRequest, dict);
             }
         }
