@@ -70,12 +70,12 @@ namespace WebApi.Controllers
             try
             {
                 lormero.Negocio.clsECommerce ecommerce = new lormero.Negocio.clsECommerce();
-                DataTable dtTokenAutal = ecommerce.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresa);
 
-                if (dtTokenAutal.Rows.Count == 0)
+                if (dtEmpresa.Rows.Count == 0)
                     throw new Exception("Não existe empresa para o código");
 
-                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtTokenAutal.Rows[0]["ds_banco"]);
+                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
             }
             catch (Exception er)
             {
@@ -278,12 +278,12 @@ namespace WebApi.Controllers
             try
             {
                 lormero.Negocio.clsECommerce ecommerce = new lormero.Negocio.clsECommerce();
-                DataTable dtTokenAutal = ecommerce.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresa);
 
-                if (dtTokenAutal.Rows.Count == 0)
+                if (dtEmpresa.Rows.Count == 0)
                     throw new Exception("Não existe empresa para o código");
 
-                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtTokenAutal.Rows[0]["ds_banco"]);
+                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
             }
             catch (Exception er)
             {
