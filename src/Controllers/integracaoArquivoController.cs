@@ -170,15 +170,15 @@ namespace WebApi.Controllers
                     return Request.CreateResponse(HttpStatusCode.BadRequest, "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.");
                 }
 
-                byte[] file;
+                byte[] bytesArquivo;
                 lormero.Negocio.clsArquivo _clsArquivo = new lormero.Negocio.clsArquivo();
-                var file2 = Convert.FromBase64String(empresa);
-                file = Convert.FromBase64String(empresa);
+                var bytesImagem = Convert.FromBase64String(empresa);
+                bytesArquivo = Convert.FromBase64String(empresa);
 
-                if (file2.Length == file.Length)
+                if (bytesImagem.Length == bytesArquivo.Length)
                 {
                     _clsArquivo.CodigoCliente = codigoEmpresa;
-                    _clsArquivo.Tamanho = Convert.ToInt64(file.Length, System.Globalization.CultureInfo.CurrentCulture);
+                    _clsArquivo.Tamanho = Convert.ToInt64(bytesArquivo.Length, System.Globalization.CultureInfo.CurrentCulture);
                     _clsArquivo.FTPBanco = new lormero.Negocio.clsConfiguracaoAmbiente().FTPBanco;
 
                     string md5 = _clsArquivo.GerarMD5;
@@ -211,7 +211,7 @@ namespace WebApi.Controllers
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
-                            BWriter.Write(file2);
+                            BWriter.Write(bytesImagem);
                         }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
@@ -245,7 +245,7 @@ namespace WebApi.Controllers
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
-                            BWriter.Write(file2);
+                            BWriter.Write(bytesImagem);
                         }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
