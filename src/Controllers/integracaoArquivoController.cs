@@ -188,13 +188,13 @@ namespace WebApi.Controllers
 
                     if (dtArquivo.Rows.Count == 0)
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
+                        Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
                         string filePath = path + codigoEmpresa.ToString() + "/" + empresa + ".png";
 
                         while (true)
                         {
-                            FileInfo excelFile = new FileInfo(filePath);
-                            if ((excelFile.Exists))
+                            FileInfo infoArquivo = new FileInfo(filePath);
+                            if ((infoArquivo.Exists))
                             {
                                 filePath = path + codigoEmpresa.ToString() + "/" + empresa + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
@@ -207,7 +207,6 @@ namespace WebApi.Controllers
 
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
-                        FileInfo newFile = new FileInfo(filePath);
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
@@ -219,7 +218,7 @@ namespace WebApi.Controllers
                     }
                     else
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
+                        Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
 
                         String nomeArquivo = nr_codigo_produto + "-" + count.ToString() + ".png";
 
@@ -227,8 +226,8 @@ namespace WebApi.Controllers
 
                         while (true)
                         {
-                            FileInfo excelFile = new FileInfo(filePath);
-                            if ((excelFile.Exists))
+                            FileInfo infoArquivo = new FileInfo(filePath);
+                            if ((infoArquivo.Exists))
                             {
                                 filePath = path + codigoEmpresa.ToString() + "/" + nr_codigo_produto + "-" + count.ToString() + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
@@ -241,7 +240,6 @@ namespace WebApi.Controllers
 
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
-                        FileInfo newFile = new FileInfo(filePath);
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
