@@ -30,14 +30,14 @@ namespace WebApi.Controllers
                 {
                    if (body.Code == Convert.ToInt32(WebhookCodes.ShopAuthorization))
                     {
-                        string _jObject = Newtonsoft.Json.JsonConvert.SerializeObject(body.Data);
-                        ShopeeAuthorizationPush authorization = JsonConvert.DeserializeObject<ShopeeAuthorizationPush>(_jObject);
+                        string dadosJson = Newtonsoft.Json.JsonConvert.SerializeObject(body.Data);
+                        ShopeeAuthorizationPush authorization = JsonConvert.DeserializeObject<ShopeeAuthorizationPush>(dadosJson);
                     }
 
                     if (body.Code == Convert.ToInt32(WebhookCodes.OrderStatus))
                     {
-                        string _jObject = Newtonsoft.Json.JsonConvert.SerializeObject(body.Data);
-                        ShopeeAuthorizationPush authorization = JsonConvert.DeserializeObject<ShopeeAuthorizationPush>(_jObject);
+                        string dadosJson = Newtonsoft.Json.JsonConvert.SerializeObject(body.Data);
+                        ShopeeAuthorizationPush authorization = JsonConvert.DeserializeObject<ShopeeAuthorizationPush>(dadosJson);
                     }
                 }
                 catch (Exception)
@@ -112,9 +112,9 @@ namespace WebApi.Controllers
 
                 AuthorizationService authorizationService = new AuthorizationService(credenciaisShopee);
 
-                ResponseHelperShopee<TokenShopee> shopeeService = authorizationService.GerarTokens(code, (int) shop_id);
+                ResponseHelperShopee<TokenShopee> retornoTokens = authorizationService.GerarTokens(code, (int) shop_id);
 
-                if (shopeeService.Status)
+                if (retornoTokens.Status)
                 {
                     try
                     {
@@ -123,8 +123,8 @@ namespace WebApi.Controllers
                         objNegocioECommerce.CarregaDadosWebService(Convert.ToInt32(plataformas.Shopee));
 
 
-                        string v_access_token = shopeeService.Response.AccessToken;
-                        string v_refresh_token = shopeeService.Response.RefreshToken;
+                        string v_access_token = retornoTokens.Response.AccessToken;
+                        string v_refresh_token = retornoTokens.Response.RefreshToken;
                         
 
                         int cd_dados = 0;
@@ -182,7 +182,7 @@ namespace WebApi.Controllers
 
                
 
-                return Ok(new { Sucesso = true , Message = "Conta cadastrada com sucesso" , Token_access =  shopeeService.Response.AccessToken , Token_refresh = shopeeService.Response.RefreshToken });
+                return Ok(new { Sucesso = true , Message = "Conta cadastrada com sucesso" , Token_access =  retornoTokens.Response.AccessToken , Token_refresh = retornoTokens.Response.RefreshToken });
             }
         }
 
