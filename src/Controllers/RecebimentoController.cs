@@ -9,8 +9,6 @@ using WebApi.Models.OrdemDeEntrada;
 using WebApi.Models.Recebimento;
 using WebApi.Models.ResponseAPI;
 using WebApi.Services.Recebimento;
-using pb = egestao.Paginas.Negocio;
-using paginasEstoque = egestao.Paginas.Estoque;
 
 namespace WebApi.Controllers
 {
