@@ -8,7 +8,5 @@ namespace egestao.Paginas.Externo
 namespace egestao.Paginas { internal static class Namespace { } }
 namespace egestao.Paginas.webcontrol { internal static class Namespace { } }
 namespace egestao.Paginas.WebService { internal static class Namespace { } }
-namespace egestao.Paginas.Negocio { internal static class Namespace { } }
-namespace egestao.Paginas.Estoque { internal static class Namespace { } }
 namespace egestao.negocio { internal static class Namespace { } }
 namespace egestao.integracoes.Pipefy { internal static class Namespace { } }
