@@ -67,8 +67,8 @@ namespace WebApi.Controllers
             {
                 // Only the first field with errors is reported; later validation errors are
                 // dropped.
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 // Validation failures answer with HTTP 200 and a Response whose Message holds the
                 // error text.
@@ -98,8 +98,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }
@@ -126,8 +126,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }
@@ -152,8 +152,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }
@@ -175,8 +175,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }
@@ -203,8 +203,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }

@@ -35,8 +35,8 @@ namespace WebApi.Controllers
             {
                 // First() throws when no entry carries errors, which only happens if ModelState is
                 // invalid with zero error entries.
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 // A binding exception message wins over the attribute message; the fixed
                 // Portuguese text is used when both are null.
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
@@ -62,8 +62,8 @@ namespace WebApi.Controllers
 
             else
             {
-                var errors = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
-                var error = errors?.Errors.First();
+                var item = ModelState.Values.Where(v => v.Errors?.Count > 0).First();
+                var error = item?.Errors.First();
                 r.Message = error.Exception?.Message ?? error.ErrorMessage ?? "Erro durante a validação das informações";
                 return Ok(r);
             }
