@@ -70,12 +70,12 @@ namespace WebApi.Controllers
             try
             {
                 lormero.Negocio.clsECommerce ecommerce = new lormero.Negocio.clsECommerce();
-                DataTable dtTokenAutal = ecommerce.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresa);
 
-                if (dtTokenAutal.Rows.Count == 0)
+                if (dtEmpresa.Rows.Count == 0)
                     throw new Exception("Não existe empresa para o código");
 
-                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtTokenAutal.Rows[0]["ds_banco"]);
+                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
             }
             catch (Exception er)
             {
@@ -170,15 +170,15 @@ namespace WebApi.Controllers
                     return Request.CreateResponse(HttpStatusCode.BadRequest, "Falha na validação das informações, verifique o CNPJ e/ou o TOKEN informados.");
                 }
 
-                byte[] file;
+                byte[] bytesArquivo;
                 lormero.Negocio.clsArquivo _clsArquivo = new lormero.Negocio.clsArquivo();
-                var file2 = Convert.FromBase64String(empresa);
-                file = Convert.FromBase64String(empresa);
+                var bytesImagem = Convert.FromBase64String(empresa);
+                bytesArquivo = Convert.FromBase64String(empresa);
 
-                if (file2.Length == file.Length)
+                if (bytesImagem.Length == bytesArquivo.Length)
                 {
                     _clsArquivo.CodigoCliente = codigoEmpresa;
-                    _clsArquivo.Tamanho = Convert.ToInt64(file.Length, System.Globalization.CultureInfo.CurrentCulture);
+                    _clsArquivo.Tamanho = Convert.ToInt64(bytesArquivo.Length, System.Globalization.CultureInfo.CurrentCulture);
                     _clsArquivo.FTPBanco = new lormero.Negocio.clsConfiguracaoAmbiente().FTPBanco;
 
                     string md5 = _clsArquivo.GerarMD5;
@@ -188,13 +188,13 @@ namespace WebApi.Controllers
 
                     if (dtArquivo.Rows.Count == 0)
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
+                        Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
                         string filePath = path + codigoEmpresa.ToString() + "/" + empresa + ".png";
 
                         while (true)
                         {
-                            FileInfo excelFile = new FileInfo(filePath);
-                            if ((excelFile.Exists))
+                            FileInfo infoArquivo = new FileInfo(filePath);
+                            if ((infoArquivo.Exists))
                             {
                                 filePath = path + codigoEmpresa.ToString() + "/" + empresa + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
@@ -207,11 +207,10 @@ namespace WebApi.Controllers
 
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
-                        FileInfo newFile = new FileInfo(filePath);
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
-                            BWriter.Write(file2);
+                            BWriter.Write(bytesImagem);
                         }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
@@ -219,7 +218,7 @@ namespace WebApi.Controllers
                     }
                     else
                     {
-                        DirectoryInfo directory = Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
+                        Directory.CreateDirectory(path + codigoEmpresa.ToString() + "/");
 
                         String nomeArquivo = nr_codigo_produto + "-" + count.ToString() + ".png";
 
@@ -227,8 +226,8 @@ namespace WebApi.Controllers
 
                         while (true)
                         {
-                            FileInfo excelFile = new FileInfo(filePath);
-                            if ((excelFile.Exists))
+                            FileInfo infoArquivo = new FileInfo(filePath);
+                            if ((infoArquivo.Exists))
                             {
                                 filePath = path + codigoEmpresa.ToString() + "/" + nr_codigo_produto + "-" + count.ToString() + "-" + idx.ToString() + ".png";
                                 idx = idx + 1;
@@ -241,11 +240,10 @@ namespace WebApi.Controllers
 
                         VerificarCaminho(path + codigoEmpresa.ToString() + "/", filePath);
 
-                        FileInfo newFile = new FileInfo(filePath);
                         using (FileStream fileStream = new FileStream(filePath, FileMode.CreateNew))
                         using (BinaryWriter BWriter = new BinaryWriter(fileStream))
                         {
-                            BWriter.Write(file2);
+                            BWriter.Write(bytesImagem);
                         }
 
                         result = Request.CreateResponse(HttpStatusCode.OK, string.Format("Arquivo|Salvo com sucesso!|N/A"));
@@ -278,12 +276,12 @@ namespace WebApi.Controllers
             try
             {
                 lormero.Negocio.clsECommerce ecommerce = new lormero.Negocio.clsECommerce();
-                DataTable dtTokenAutal = ecommerce.PesquisarStringConexao(codigoEmpresa);
+                DataTable dtEmpresa = ecommerce.PesquisarStringConexao(codigoEmpresa);
 
-                if (dtTokenAutal.Rows.Count == 0)
+                if (dtEmpresa.Rows.Count == 0)
                     throw new Exception("Não existe empresa para o código");
 
-                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtTokenAutal.Rows[0]["ds_banco"]);
+                System.Web.HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtEmpresa.Rows[0]["ds_banco"]);
             }
             catch (Exception er)
             {
