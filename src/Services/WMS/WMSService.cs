@@ -111,7 +111,7 @@ namespace WebApi.Services.WMS
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 var cls = new clsWmsLancamento();
                 var endereco = model?.Endereco;
-                var ds = cls.ConsultaMovimentacoes(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, endereco?.CdEnderecoWMS ?? int.MinValue, @DataMovimentacao: model?.DataMovimentacao ?? DateTime.MinValue, DataMovimentacaoFim: DateTime.MinValue, PageNumber: pageNumber, PageCount: pageCount, Ordenacao: " dt_inclusao desc");
+                var ds = cls.ConsultaMovimentacoes(model?.Produto?.CdProduto ?? int.MinValue, int.MinValue, 1, endereco?.CdEnderecoWMS ?? int.MinValue, DataMovimentacao: model?.DataMovimentacao ?? DateTime.MinValue, DataMovimentacaoFim: DateTime.MinValue, PageNumber: pageNumber, PageCount: pageCount, Ordenacao: " dt_inclusao desc");
                 var registros = Methods.DataTableToList<LancamentoWMS>(ds.Tables[0], true);
                 response.Status = registros.Count > 0;
                 response.Message = response.Status ? "Movimentações retornadas" : "Movimentações indisponíveis";
@@ -272,8 +272,8 @@ namespace WebApi.Services.WMS
                     HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
                                 
                     var cls = new clsWmsLancamento();
-                    var cliente = new clsPedidoVenda();
-                    cliente.Carregar(codigoPedidoVenda);
+                    var pedidoVenda = new clsPedidoVenda();
+                    pedidoVenda.Carregar(codigoPedidoVenda);
                     if (cdEmpresa == 619 || cdEmpresa == 620 || cdEmpresa == 621 || cdEmpresa == 622 || cdEmpresa == 623 || cdEmpresa == 624 || cdEmpresa == 625)
                     {
                         if ((t?.Inventario?.CdInventario ?? 0) == 0)
@@ -282,18 +282,18 @@ namespace WebApi.Services.WMS
                             response.Message = "Favor informar o Inventário para continuar.";
                             return response;
                         }    
-                        cliente.CodigoInventario = t?.Inventario?.CdInventario ?? int.MinValue;
-                        cliente.StatusPedidoVenda = (clsPedidoVenda.eStatusPedidoVenda)5;
+                        pedidoVenda.CodigoInventario = t?.Inventario?.CdInventario ?? int.MinValue;
+                        pedidoVenda.StatusPedidoVenda = (clsPedidoVenda.eStatusPedidoVenda)5;
                     }
-                    cliente.Laudo = clsPedidoVenda.ePedidoVendaLaudo.Regular;
-                    cliente.QtdeVolumes = t?.QuantidadeEmbalagens ?? int.MinValue;
-                    cliente.QuantidadeNotaFiscal = t?.QuantidadeEmbalagens ?? int.MinValue;
-                    cliente.CodigoEmbalagem = t?.Especie?.Codigo ?? int.MinValue;
-                    cliente.CodigoEspecieNotaFiscal = t?.Especie?.Codigo ?? int.MinValue;
-                    cliente.PesoBrutoNotaFiscal = t?.PesoBruto ?? -1;
-                    cliente.Alterar(CodigoUsuarioLogado);
+                    pedidoVenda.Laudo = clsPedidoVenda.ePedidoVendaLaudo.Regular;
+                    pedidoVenda.QtdeVolumes = t?.QuantidadeEmbalagens ?? int.MinValue;
+                    pedidoVenda.QuantidadeNotaFiscal = t?.QuantidadeEmbalagens ?? int.MinValue;
+                    pedidoVenda.CodigoEmbalagem = t?.Especie?.Codigo ?? int.MinValue;
+                    pedidoVenda.CodigoEspecieNotaFiscal = t?.Especie?.Codigo ?? int.MinValue;
+                    pedidoVenda.PesoBrutoNotaFiscal = t?.PesoBruto ?? -1;
+                    pedidoVenda.Alterar(CodigoUsuarioLogado);
                     
-                    cliente.IncluirResponsavelPickingApp(t?.Responsavel, codigoPedidoVenda, CodigoUsuarioLogado);
+                    pedidoVenda.IncluirResponsavelPickingApp(t?.Responsavel, codigoPedidoVenda, CodigoUsuarioLogado);
 
                     response.Status = true;
                     response.Message = "Dados do Picking atualizados com sucesso";
@@ -380,13 +380,13 @@ namespace WebApi.Services.WMS
                     {
                         var filteredRows =
                             ds.AsEnumerable().Where(row => row.Field<string>("nr_lote") == Lote && row["nr_quantidade_liberada_qualidade"] != DBNull.Value);
-                        var sumFami2016 = filteredRows.Sum(row => row.Field<decimal>("nr_quantidade_liberada_qualidade"));
+                        var quantidadeLiberada = filteredRows.Sum(row => row.Field<decimal>("nr_quantidade_liberada_qualidade"));
 
                         response.Status = true;
                         response.Message = "Lote encontrado com sucesso.";
                         response.Picking = new DadosPicking()
                         {
-                            Quantidade = sumFami2016,
+                            Quantidade = quantidadeLiberada,
                             Lote = Lote,
                             CdProduto = codigoProdutoKit,
                         };
