@@ -36,8 +36,8 @@ namespace WebApi.Services.RotaVendas
 
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
-                clsRotaVendas teste = new clsRotaVendas();
-                var busca = teste.Pesquisar((rotas?.CodigoCliente ?? int.MinValue), (rotas?.CodigoExecutivoConta ?? int.MinValue), (rotas?.DataDe ?? DateTime.MinValue), (rotas?.DataAte ?? DateTime.MinValue), pageCount, pageNumber, string.Empty);
+                clsRotaVendas rotaVendas = new clsRotaVendas();
+                var busca = rotaVendas.Pesquisar((rotas?.CodigoCliente ?? int.MinValue), (rotas?.CodigoExecutivoConta ?? int.MinValue), (rotas?.DataDe ?? DateTime.MinValue), (rotas?.DataAte ?? DateTime.MinValue), pageCount, pageNumber, string.Empty);
 
                 if (busca.Tables.Count == 0)
                     throw new Exception("Nenhuma tabela foi retornada na seleção de Rotas de Vendas");
@@ -128,7 +128,7 @@ namespace WebApi.Services.RotaVendas
 
                                                 return new Pessoa
                                                 {
-                                                    CdPessoa = (cd_pessoa),
+                                                    CdPessoa = cd_pessoa,
                                                     Cargo = new CargoModel
                                                     {
                                                         CdCargo = pessoaSelected.Cargo,
@@ -140,7 +140,7 @@ namespace WebApi.Services.RotaVendas
                                                     Nome = pessoaSelected.Nome,
                                                     Contatos = pessoaSelected.Telefones.Cast<clsTelefone>().Select(t => new Contato
                                                         {
-                                                            CdContato = (t.CodigoTelefone),
+                                                            CdContato = t.CodigoTelefone,
                                                             Ddd = t.DDD,
                                                             Ddi = t.DDI,
                                                             Telefone = t.Telefone,
