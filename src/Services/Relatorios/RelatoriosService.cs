@@ -5,7 +5,6 @@ using System.Web;
 using WebApi.Helpers;
 using WebApi.Models.Relatorios;
 using static WebApi.Models.ResponseAPI.ResponseRelatorios;
-using ClsConfiguracaoSistema = egestao.Negocio.clsConfiguracaoSistema;
 using egestao.Negocio;
 using Page = System.Web.UI.Page;
 
@@ -39,13 +38,13 @@ namespace WebApi.Services.Relatorios
                 responseRelatorio.Message = "Código da Empresa não informado";
                 return responseRelatorio;
             }
-            else if ((bool)!(relatorioClientesInadimplentes?.DataReferenciaInicio > DateTime.MinValue))
+            else if (!(relatorioClientesInadimplentes?.DataReferenciaInicio > DateTime.MinValue))
             {
                 responseRelatorio.Status = false;
                 responseRelatorio.Message = "Informe o inicio da Data de Referência para extrair o relatório.";
                 return responseRelatorio;
             }
-            else if ((bool)!(relatorioClientesInadimplentes?.DataReferenciaFim > DateTime.MinValue))
+            else if (!(relatorioClientesInadimplentes?.DataReferenciaFim > DateTime.MinValue))
             {
                 responseRelatorio.Status = false;
                 responseRelatorio.Message = "Informe o Fim da Data de Referência para extrair o relatório.";
@@ -56,14 +55,14 @@ namespace WebApi.Services.Relatorios
             {
 
                 clsECommerce objecomerce = new clsECommerce();
-                DataTable dtConversa = objecomerce.PesquisarStringConexao(cdEmpresa);
+                DataTable dtConexao = objecomerce.PesquisarStringConexao(cdEmpresa);
 
-                if (dtConversa.Rows.Count == 0)
+                if (dtConexao.Rows.Count == 0)
                 {
                     throw new Exception("Não existe empresa para o código");
                 }
 
-                HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtConversa.Rows[0]["ds_banco"]);
+                HttpContext.Current.Session["v_connectionstring"] = Convert.ToString(dtConexao.Rows[0]["ds_banco"]);
 
                 var empresas = objecomerce.PesquisaTodasEmpresas();
                 var empresa = empresas.Select($"cd_empresa_admin = {cdEmpresa}");
@@ -84,7 +83,7 @@ namespace WebApi.Services.Relatorios
             token = token.Replace("\"", "");
             try
             {
-                ClsConfiguracaoSistema CONF = new ClsConfiguracaoSistema();
+                clsConfiguracaoSistema CONF = new clsConfiguracaoSistema();
                 CONF.Carregar();
 
                 if (!Methods.ValidaTokenCNPJ(token, CNPJ, CONF))
