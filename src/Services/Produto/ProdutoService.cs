@@ -37,7 +37,7 @@ namespace WebApi.Services.Produto
                         var imagens = new clsAtributoEcommerce().SelecionaImagemProdutoApp(item.NrCodigo);
 
                         item.Imagens = imagens.AsEnumerable().FirstOrDefault()?.ItemArray?.Select(i =>
-                         (i is DBNull) ? ((string)null) : Convert.ToString(i))?.Where(arquivo => arquivo != null)?.ToList() ?? null;
+                         (i is DBNull) ? null : Convert.ToString(i))?.Where(arquivo => arquivo != null)?.ToList();
                     }
 
                     return new
@@ -95,7 +95,7 @@ namespace WebApi.Services.Produto
                     NrPercMarkup = negocio.PordentagemMarkup,
                     Categoria = null,
                     Imagens = dado.AsEnumerable().FirstOrDefault()?.ItemArray?.Select(i =>
-                         (i is DBNull) ? ((string)null) : Convert.ToString(i))?.Where(arquivo => arquivo != null)?.ToList() ?? null
+                         (i is DBNull) ? null : Convert.ToString(i))?.Where(arquivo => arquivo != null)?.ToList()
                 };
 
                 retorno.Status = code != 0;
