@@ -34,7 +34,7 @@ namespace WebApi.Services.ContasAPagar
             {
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
                 var cp = new clsContaPagar();
-                var td = cp.Pesquisar(
+                var ds = cp.Pesquisar(
 
                     int.MinValue,
                     filtros.Fornecedor?.CdFornecedor ?? int.MinValue,
@@ -60,14 +60,14 @@ namespace WebApi.Services.ContasAPagar
                     filtros.TipoDocumento?.CdTipoDocumento ?? int.MinValue,
                     filtros.ContasAntecipadas, false, int.MinValue, int.MinValue, DateTime.MinValue, DateTime.MinValue, string.Empty);
 
-                var t = td.Tables[0];
-                if (t != null)
+                var dt = ds.Tables[0];
+                if (dt != null)
                 {
-                    t.Columns["nr_documento"].ColumnName = "nr_numero";
-                    t.Columns["dt_parcela"].ColumnName = "dt_vencimento";
+                    dt.Columns["nr_documento"].ColumnName = "nr_numero";
+                    dt.Columns["dt_parcela"].ColumnName = "dt_vencimento";
                 }
 
-                var parcelas = t.DataTableToList<ParcelaContaPagar>(true);
+                var parcelas = dt.DataTableToList<ParcelaContaPagar>(true);
                 var parcelasOrdenadas = parcelas?.OrderByDescending(p => p.CdContaPagar);
 
                 responseAPI.Status = true;
