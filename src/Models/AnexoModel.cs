@@ -25,9 +25,6 @@ namespace WebApi.Models
         {
         }
 
-        /// <summary>
-        /// The underscored name is the serialized name. Renaming it breaks clients.
-        /// </summary>
         public int Codigo_Identificador_lancamento
         {
             get

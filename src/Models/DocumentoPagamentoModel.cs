@@ -169,9 +169,6 @@ namespace WebApi.Models
             }
         }
 
-        /// <summary>
-        /// The lowercase name is what serializers output, so renaming it changes the JSON contract.
-        /// </summary>
         public eTipoDocumento tipoDocumento
         {
             get

@@ -131,10 +131,6 @@ namespace WebApi.Models
             }
         }
 
-        /// <summary>
-        /// The property name is spelled CodigoCondicacaoFaturamento and is part of the serialized
-        /// contract; renaming it changes the JSON key.
-        /// </summary>
         public int CodigoCondicacaoFaturamento
         {
             get

@@ -5,17 +5,10 @@ namespace WebApi.Models.DisponibilizacaoDados
     /// <summary>
     /// One row of the billing report, holding one invoice item with its issuer, customer, carrier,
     /// product, tax and sales order data. It does no checks and computes nothing, so every value
-    /// arrives as the caller sets it. The public property names, not the private fields, are what a
-    /// serializer writes out, so renaming a property changes the shared contract while renaming a
-    /// field does not.
+    /// arrives as the caller sets it.
     /// </summary>
     public class DisponibilizaDadosRelatorioFaturamento
     {
-        /// <summary>
-        /// The fields are all plain backing stores with no logic in the accessors. A property could
-        /// become an auto-property without any change in behaviour, as long as its name and type
-        /// stay the same.
-        /// </summary>
         private string empresa;
         #region LinhasCabecalho 
         public string Empresa { get { return empresa; } set { empresa = value; } }
@@ -107,10 +100,6 @@ namespace WebApi.Models.DisponibilizacaoDados
         public string BairroTransportador { get { return bairrotransportador; } set { bairrotransportador = value; } }
 
         private string ceptransportador;
-        /// <summary>
-        /// The property name differs from its field name. Only the property name is visible
-        /// outside, so keep it as it is.
-        /// </summary>
         public string CEPEnderecoTransportador { get { return ceptransportador; } set { ceptransportador = value; } }
 
         private string municipiotransportador;
@@ -367,10 +356,6 @@ namespace WebApi.Models.DisponibilizacaoDados
         public decimal? ValorICMSPartilhadoDestino { get { return valoricmspartilhadodestino; } set { valoricmspartilhadodestino = value; } }
 
         private decimal? valoricmspartilharemetente;
-        /// <summary>
-        /// The property name is spelled as shown, and serialized output uses this exact spelling,
-        /// so changing it breaks consumers.
-        /// </summary>
         public decimal? ValorICMSPartilharemetente { get { return valoricmspartilharemetente; } set { valoricmspartilharemetente = value; } }
 
         private decimal? valorbasecalculofundopobrezaicms;
@@ -443,10 +428,6 @@ namespace WebApi.Models.DisponibilizacaoDados
         public decimal? ValorIOFImportacao { get { return valoriofimportacao; } set { valoriofimportacao = value; } }
 
         private decimal? valordespesaaduaneiraimpostacao;
-        /// <summary>
-        /// This name is part of the public shape as written. Keep it unchanged unless every
-        /// consumer changes with it.
-        /// </summary>
         public decimal? ValorDespesaAduaneiraImpostacao { get { return valordespesaaduaneiraimpostacao; } set { valordespesaaduaneiraimpostacao = value; } }
 
         private decimal? percentualcreditoicmssimplesnacional;
@@ -462,10 +443,6 @@ namespace WebApi.Models.DisponibilizacaoDados
         public decimal? ValorImpostoSobreServico { get { return valorimpostosobreservico; } set { valorimpostosobreservico = value; } }
 
         private decimal? valorirffimpostosobreservico;
-        /// <summary>
-        /// The property name and the base-value property below share the spelling used here. Their
-        /// fields are spelled differently, which does not affect output.
-        /// </summary>
         public decimal? ValorIRFFImpostoSobreServico { get { return valorirffimpostosobreservico; } set { valorirffimpostosobreservico = value; } }
 
         private decimal? valorinssimpostosobreservico;

@@ -11,8 +11,7 @@ using WebApi.Models.Tipos;
 namespace WebApi.Models.Fornecedor
 {
     /// <summary>
-    /// Supplier payload validated by DataAnnotations on model binding. The Required and
-    /// StringLength messages are returned to the caller as written, so they stay in Portuguese.
+    /// Supplier payload validated by DataAnnotations on model binding.
     /// </summary>
     public class Fornecedor
     {
