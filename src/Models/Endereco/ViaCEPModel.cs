@@ -24,7 +24,7 @@ namespace WebApi.Models.Endereco
                 _uf = value;
                 if (Enum.IsDefined(typeof(UF), _uf))
                 {
-                    _codigoUf = (int)Enum.Parse(typeof(UF), _uf.ToString());
+                    _codigoUf = (int)Enum.Parse(typeof(UF), _uf);
                 }
             } 
         }
