@@ -44,10 +44,10 @@ namespace WebApi.Helpers
             //Caso seja igual, falha a validação informando (customizado ou padrão) a mensagem de erro
             if (value != null && value.Equals(fieldValue))
             {
-                string _errorMessage = this._errorMessage ?? $"O campo {validationContext.DisplayName} não pode ser igual ao campo '{prop.Name}'";
+                string message = this._errorMessage ?? $"O campo {validationContext.DisplayName} não pode ser igual ao campo '{prop.Name}'";
 
-                this.ErrorMessage = _errorMessage;
-                return new ValidationResult(_errorMessage);
+                this.ErrorMessage = message;
+                return new ValidationResult(message);
             }
             return ValidationResult.Success;
         }
