@@ -46,15 +46,15 @@ namespace WebApi.Helpers
         /// </summary>
         /// <param name="token">token que autenticará o sistema</param>
         /// <param name="authType">tipo da autorização</param>
-        /// <param name="razaoFalhaValidcao">se algo de errado ocorreu, a razão será descrita aqui</param>
-        private bool ValidateToken(string token, string authType, out string razaoFalhaValidcao)
+        /// <param name="razaoFalhaValidacao">se algo de errado ocorreu, a razão será descrita aqui</param>
+        private bool ValidateToken(string token, string authType, out string razaoFalhaValidacao)
         {
-            razaoFalhaValidcao = null;
+            razaoFalhaValidacao = null;
             //Se a requisição não especificar o tipo de atencitação, não tem como validar token
             //Retorna que a autenticação falhou
             if (string.IsNullOrEmpty(authType))
             {
-                razaoFalhaValidcao = "Token inválido";
+                razaoFalhaValidacao = "Token inválido";
                 return false;
             }
 
@@ -66,14 +66,14 @@ namespace WebApi.Helpers
 
                 if (!validacao.DeserializedClass.ResponseStatus || validacao.ResponseCode != HttpStatusCode.OK)
                 {
-                    razaoFalhaValidcao = validacao.DeserializedClass.ResponseMessage;
+                    razaoFalhaValidacao = validacao.DeserializedClass.ResponseMessage;
                     return false;
                 }
             }
             else
             {
                 //Tipo de autenticação não suportado, não tem como validar token
-                razaoFalhaValidcao = "Token inválido";
+                razaoFalhaValidacao = "Token inválido";
                 return false;
             }
 
