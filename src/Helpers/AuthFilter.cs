@@ -29,8 +29,7 @@ namespace WebApi.Helpers
                 var authType = authHeader?.Scheme;
                 string erro;
 
-                var result = ValidateToken(token, authType, out erro);
-                if (!result)
+                if (!ValidateToken(token, authType, out erro))
                 {
                     actionContext.Response = actionContext.Request.CreateResponse(HttpStatusCode.Unauthorized, new Response { Message = erro ?? "Acesso negado" });
                 }
