@@ -25,7 +25,7 @@ namespace WebApi.Helpers
             XElement dest = infNFe.Element(nfe + "dest");
             string chave = ((string)infNFe.Attribute("Id") ?? string.Empty).Replace("NFe", "");
 
-            int cdNota = new clsNotaFiscalEletronica().IncluirNotaFiscal(
+            return new clsNotaFiscalEletronica().IncluirNotaFiscal(
                 new object[] { chave, (int)ide.Element(nfe + "nNF"), (int)ide.Element(nfe + "serie"), Data(ide, "dhEmi", "dEmi"), Data(ide, "dhSaiEnt", "dSaiEnt"),
                 (string)infNFe.Element(nfe + "emit")?.Element(nfe + "CNPJ"), (string)infNFe.Element(nfe + "emit")?.Element(nfe + "xNome"),
                 (string)dest?.Element(nfe + "CNPJ") ?? (string)dest?.Element(nfe + "CPF"), Valor(total, "vProd"), Valor(total, "vNF"),
@@ -36,8 +36,6 @@ namespace WebApi.Helpers
                     return new object[] { (int)det.Attribute("nItem"), (string)prod.Element(nfe + "cProd"), (string)prod.Element(nfe + "xProd"), (string)prod.Element(nfe + "NCM"),
                         (string)prod.Element(nfe + "CFOP"), (string)prod.Element(nfe + "uCom"), Valor(prod, "qCom"), Valor(prod, "vUnCom"), Valor(prod, "vProd") };
                 }).ToList());
-
-            return cdNota;
         }
 
         private static decimal? Valor(XElement pai, string nome)
