@@ -94,8 +94,7 @@ namespace WebApi.Helpers
         public static string ConvertFileToBase64(string filePath)
         {
 
-            byte[] bytes = File.ReadAllBytes(filePath);
-            return Convert.ToBase64String(bytes);
+            return Convert.ToBase64String(File.ReadAllBytes(filePath));
         }
         public static Response CheckDirectory(string directoryPath, bool createIfNotExists = false)
         {
