@@ -40,7 +40,7 @@ namespace WebApi.Helpers
         /// <summary>
         /// O país padrão da empresa
         /// </summary>
-        public static PaisModel BuscarTipoPadrao(int cdEmpresa)
+        public static PaisModel BuscarPaisPadrao(int cdEmpresa)
         {
             return Padrao<PaisModel>(cdEmpresa, clsDominioBase.Tipodominio.tbPais);
         }

@@ -86,7 +86,7 @@ namespace WebApi.Services.Fornecedor
 
                 if (f.CodigoPais == int.MinValue)
                 {
-                    f.CodigoPais = Methods.BuscarTipoPadrao(cdEmpresa).CdPais.Value;
+                    f.CodigoPais = Methods.BuscarPaisPadrao(cdEmpresa).CdPais.Value;
                 }
 
                 f.Inserir(fornecedor.CdUsuario.Value);
