@@ -442,12 +442,12 @@ namespace WebApi.Services.Cliente
                 clsCliente clientes = new clsCliente();
                 string razaoSocial = cliente?.RazaoSocial ?? null;
                 string nomeFantasia = cliente?.NomeFantasia ?? null;
-                string cpfCnpj = cliente?.Cpf ?? null;
-                string nmCNPJ = cliente?.Cnpj ?? null;
-                int decodigoInterno = int.MinValue;
+                string cpf = cliente?.Cpf ?? null;
+                string cnpj = cliente?.Cnpj ?? null;
+                int codigoInterno = int.MinValue;
                 bool somenteAtivos = false;
                 int? cdexecutivoConta = cliente?.ExecutivosConta?.FirstOrDefault()?.CdExecutivoConta ?? null;
-                DataSet ds = clientes.Pesquisar(razaoSocial, nomeFantasia, null, cpfCnpj, nmCNPJ, decodigoInterno, somenteAtivos,
+                DataSet ds = clientes.Pesquisar(razaoSocial, nomeFantasia, null, cpf, cnpj, codigoInterno, somenteAtivos,
                     cdexecutivoConta ?? int.MinValue, true, int.MinValue, int.MinValue, null, pageNumber, pageCount, null);
 
                 DataTable dt = ds.Tables[0];
