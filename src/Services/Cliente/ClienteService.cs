@@ -124,13 +124,13 @@ namespace WebApi.Services.Cliente
 
             string retornoSintegra = string.Empty;
 
-            clsNotaFiscalEletronica objncf = new clsNotaFiscalEletronica();
+            clsNotaFiscalEletronica objNfe = new clsNotaFiscalEletronica();
 
             // The query and the XML parsing have separate catch blocks, so the message tells which
             // stage failed.
             try
             {
-                retornoSintegra = objncf.ConsultaContribuinte(cdempresa, string.Empty, CNPJ, string.Empty, 1, UF);
+                retornoSintegra = objNfe.ConsultaContribuinte(cdempresa, string.Empty, CNPJ, string.Empty, 1, UF);
             }
             catch (Exception e)
             {
@@ -163,7 +163,6 @@ namespace WebApi.Services.Cliente
             ConsultaCadastroModel cons = new ConsultaCadastroModel();
 
             XmlDocument docResultado = new XmlDocument();
-            string vlRetorno = string.Empty;
 
             docResultado.LoadXml(strRetornoConsCad);
 
