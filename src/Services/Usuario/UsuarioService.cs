@@ -294,11 +294,11 @@ namespace WebApi.Services.Usuario
                     {
                         clsIpadraoPagina.EnvioEmail("aviso@sistemasexemplo.example", "Solicitação de nova senha", strMSG, model.Email);
                     }
-                    catch (Exception Ex1)
+                    catch (Exception exEmail)
                     {
                         response.Status = false;
                         response.Message = "Falha enviando e-mail para troca de senha.";
-                        Methods.RegistraExecption(SERVICO, response.Message, MethodBase.GetCurrentMethod().Name, Ex1, null, model.Email);
+                        Methods.RegistraExecption(SERVICO, response.Message, MethodBase.GetCurrentMethod().Name, exEmail, null, model.Email);
                         return response;
                     }
                 }
