@@ -54,8 +54,7 @@ namespace WebApi.Services.PedidoVenda
 
                 clsPedidoVenda pedidoVendaCls = BindClsPedidoVenda(pv);
 
-                int? cdPedido = default(int?);
-                cdPedido = pedidoVendaCls.Inserir(pv.Usuario.Value);
+                int? cdPedido = pedidoVendaCls.Inserir(pv.Usuario.Value);
 
                 response.Status = true;
                 response.Message = "Pedido inserido com sucesso";
@@ -536,9 +535,7 @@ namespace WebApi.Services.PedidoVenda
                 var pastaEmpresa = config.PastaEmpresa;
 
                 // Arquivo e caminho
-                var response1 = FileManager.SalvarEtiquetaPedidoVenda(model, pastaEmpresa);
-                
-                return response1;
+                return FileManager.SalvarEtiquetaPedidoVenda(model, pastaEmpresa);
             }
             catch (IndexOutOfRangeException e)
             {
