@@ -94,15 +94,15 @@ namespace WebApi.Services.PedidoVenda
                 pv.CdEmpresaAdmin = cdEmpresa;
 
                 clsPedidoVenda pedidoVendaCls = BindClsPedidoVenda(pv);
-                int success = pedidoVendaCls.Alterar(pv.Usuario.Value);
-                if (success == 0)
+                int codigoRetorno = pedidoVendaCls.Alterar(pv.Usuario.Value);
+                if (codigoRetorno == 0)
                 {
                     response.Status = true;
                     response.Message = "Pedido alterado com sucesso";
                 }
                 else
                 {
-                    response.Message = $"Não foi possível alterar o pedido de venda - ({success})";
+                    response.Message = $"Não foi possível alterar o pedido de venda - ({codigoRetorno})";
                 }
             }
             catch (Exception e)
@@ -401,10 +401,10 @@ namespace WebApi.Services.PedidoVenda
                 HttpContext.Current.Session["v_connectionstring"] = Methods.GetConnectionStringEmpresa(cdEmpresa);
 
                 clsTabelaPreco table = new clsTabelaPreco();
-                int codigoTabelaPreco = int.MinValue, numeroCodigo = int.MinValue, codCliente = cdTipoCliente, cdConfigEc = int.MinValue;
+                int codigoTabelaPreco = int.MinValue, numeroCodigo = int.MinValue, codigoTipoCliente = cdTipoCliente, cdConfigEc = int.MinValue;
                 string nome = p.Nome;
 
-                DataTable dt = table.Carregar(codigoTabelaPreco, numeroCodigo, codCliente, cdConfigEc, nome, cdCategoria: p.Categoria?.CdCategoriaProduto ?? int.MinValue,
+                DataTable dt = table.Carregar(codigoTabelaPreco, numeroCodigo, codigoTipoCliente, cdConfigEc, nome, cdCategoria: p.Categoria?.CdCategoriaProduto ?? int.MinValue,
                     cdSubCategoria: p.Subcategoria?.CdSubcategoria ?? int.MinValue, cdTipo: p.Tipo?.CdTipoProduto ?? int.MinValue, codigoMarca: p.Marca?.CdMarca ?? int.MinValue);
                 List<TabelaPrecoModel> tabelaPreco = Methods.DataTableToListRecursive<TabelaPrecoModel>(dt, true);
 
