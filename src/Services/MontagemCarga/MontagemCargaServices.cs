@@ -459,9 +459,9 @@ namespace WebApi.Services.MontagemCarga
                 }
 
 
-                clsMontagemCarga montagemCargaServices = new clsMontagemCarga();
+                clsMontagemCarga montagemCarga = new clsMontagemCarga();
 
-                DataSet dsMontagemCarga = montagemCargaServices.Pesquisar(mc?.CdMontagemCarga ?? int.MinValue,
+                DataSet dsMontagemCarga = montagemCarga.Pesquisar(mc?.CdMontagemCarga ?? int.MinValue,
                                                                           mc?.Motorista ?? string.Empty,
                                                                           mc?.Placa ?? string.Empty,
                                                                           mc?.DataEntregaDe ?? DateTime.MinValue,
@@ -577,32 +577,32 @@ namespace WebApi.Services.MontagemCarga
             return novaMontagemCarga;
         }
 
-        private MontagemCargaModel BindMontagemCargaModel(int montagemCarga)
+        private MontagemCargaModel BindMontagemCargaModel(int codigoMontagemCarga)
         {
             // Obter montagem de carga completa
-            clsMontagemCarga montagemCargaServices = new clsMontagemCarga();
-            montagemCargaServices.Carregar(montagemCarga);
+            clsMontagemCarga montagemCarga = new clsMontagemCarga();
+            montagemCarga.Carregar(codigoMontagemCarga);
 
-            List<PedidoMontagemCarga> pedidos = Methods.DataTableToList<PedidoMontagemCarga>(montagemCargaServices.PedidoVenda, true);
+            List<PedidoMontagemCarga> pedidos = Methods.DataTableToList<PedidoMontagemCarga>(montagemCarga.PedidoVenda, true);
 
             MontagemCargaModel NovaMontagem = new MontagemCargaModel
             {
-                CdMontagemCarga = montagemCargaServices.CodigoMontagem == int.MinValue ? (int?)null : montagemCargaServices.CodigoMontagem,
-                DataInclusao = montagemCargaServices.DataInclusao == DateTime.MinValue ? (DateTime?)null : montagemCargaServices.DataInclusao,
-                DataEntrega = montagemCargaServices.DataEntrega == DateTime.MinValue ? (DateTime?)null : montagemCargaServices.DataEntrega,
-                Transportadora = montagemCargaServices.Transportadora == int.MinValue ? null : new TransportadoraModel(montagemCargaServices.Transportadora),
-                Recebedor = montagemCargaServices.Recebedor,
-                DataHoraChegada = montagemCargaServices.HoraChegada == null || montagemCargaServices.HoraChegada == String.Empty ? (DateTime?)null : DateTime.Parse(montagemCargaServices.HoraChegada),
-                DataHoraSaida = montagemCargaServices.HoraSaida == null || montagemCargaServices.HoraSaida == String.Empty ? (DateTime?)null : DateTime.Parse(montagemCargaServices.HoraSaida),
-                HoraTotal = montagemCargaServices.HoraTotal,
-                KmChegada = montagemCargaServices.KmChegada == decimal.MinValue ? (decimal?)null : montagemCargaServices.KmChegada,
-                KmRodado = montagemCargaServices.KmRodado == decimal.MinValue ? (decimal?)null : montagemCargaServices.KmRodado,
-                KmSaida = montagemCargaServices.KmSaida == decimal.MinValue ? (decimal?)null : montagemCargaServices.KmSaida,
-                PesoTotal = montagemCargaServices.PesoTotal == decimal.MinValue ? (decimal?)null : montagemCargaServices.PesoTotal,
-                CubagemTotal = montagemCargaServices.CubagemTotal == decimal.MinValue ? (decimal?)null : montagemCargaServices.CubagemTotal,
-                Situacao = montagemCargaServices.Situacao,
-                Placa = montagemCargaServices.Placa,
-                Motorista = montagemCargaServices.Motorista,
+                CdMontagemCarga = montagemCarga.CodigoMontagem == int.MinValue ? (int?)null : montagemCarga.CodigoMontagem,
+                DataInclusao = montagemCarga.DataInclusao == DateTime.MinValue ? (DateTime?)null : montagemCarga.DataInclusao,
+                DataEntrega = montagemCarga.DataEntrega == DateTime.MinValue ? (DateTime?)null : montagemCarga.DataEntrega,
+                Transportadora = montagemCarga.Transportadora == int.MinValue ? null : new TransportadoraModel(montagemCarga.Transportadora),
+                Recebedor = montagemCarga.Recebedor,
+                DataHoraChegada = montagemCarga.HoraChegada == null || montagemCarga.HoraChegada == String.Empty ? (DateTime?)null : DateTime.Parse(montagemCarga.HoraChegada),
+                DataHoraSaida = montagemCarga.HoraSaida == null || montagemCarga.HoraSaida == String.Empty ? (DateTime?)null : DateTime.Parse(montagemCarga.HoraSaida),
+                HoraTotal = montagemCarga.HoraTotal,
+                KmChegada = montagemCarga.KmChegada == decimal.MinValue ? (decimal?)null : montagemCarga.KmChegada,
+                KmRodado = montagemCarga.KmRodado == decimal.MinValue ? (decimal?)null : montagemCarga.KmRodado,
+                KmSaida = montagemCarga.KmSaida == decimal.MinValue ? (decimal?)null : montagemCarga.KmSaida,
+                PesoTotal = montagemCarga.PesoTotal == decimal.MinValue ? (decimal?)null : montagemCarga.PesoTotal,
+                CubagemTotal = montagemCarga.CubagemTotal == decimal.MinValue ? (decimal?)null : montagemCarga.CubagemTotal,
+                Situacao = montagemCarga.Situacao,
+                Placa = montagemCarga.Placa,
+                Motorista = montagemCarga.Motorista,
                 PedidosVenda = pedidos
             };
 
@@ -612,11 +612,11 @@ namespace WebApi.Services.MontagemCarga
             foreach (PedidoMontagemCarga pedido in NovaMontagem.PedidosVenda)
             {
                 clsPedidoVenda cmmrcPedidoVenda = new clsPedidoVenda();
-                DataRow[] row = montagemCargaServices.PedidoVenda.Select("cd_pedido_venda = " + pedido.CdPedidoVenda);
+                DataRow[] linhas = montagemCarga.PedidoVenda.Select("cd_pedido_venda = " + pedido.CdPedidoVenda);
 
-                if (row.Length > 0)
+                if (linhas.Length > 0)
                 {
-                    DataRow montagemCargaRow = row[0];
+                    DataRow montagemCargaRow = linhas[0];
                     cmmrcPedidoVenda.Carregar((int)montagemCargaRow["cd_pedido_venda"]);
 
                     pesoTotal += Convert.ToDecimal(montagemCargaRow["nr_peso_bruto"]);
