@@ -99,14 +99,14 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                clsConfiguracaoSistema funcoes = new clsConfiguracaoSistema();
-                funcoes.Carregar();
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
                 #region validação cnpj e token
 
                 // The token, the CNPJ and the loaded system configuration are checked together. A
                 // mismatch is logged and answered with one generic message that does not say which
                 // of the two values was wrong.
-                if (!Methods.ValidaTokenCNPJ(token, CNPJ, funcoes))
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
                 {
                     objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, "Disponibilização de Dados de Vendas BI.", String.Empty, String.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", String.Empty);
 
@@ -212,11 +212,11 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                clsConfiguracaoSistema funcoes = new clsConfiguracaoSistema();
-                funcoes.Carregar();
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
                 #region validação cnpj e token
 
-                if (!Methods.ValidaTokenCNPJ(token, CNPJ, funcoes))
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
                 {
                     objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, "Disponibilização de Dados de Financeiro BI.", String.Empty, String.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", String.Empty);
 
@@ -310,11 +310,11 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                clsConfiguracaoSistema funcoes = new clsConfiguracaoSistema();
-                funcoes.Carregar();
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
                 #region validação cnpj e token
 
-                if (!Methods.ValidaTokenCNPJ(token, CNPJ, funcoes))
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
                 {
                     objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, "Disponibilização de Dados de Faturamento BI.", String.Empty, String.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", String.Empty);
 
@@ -407,11 +407,11 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                clsConfiguracaoSistema funcoes = new clsConfiguracaoSistema();
-                funcoes.Carregar();
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
                 #region validação cnpj e token
 
-                if (!Methods.ValidaTokenCNPJ(token, CNPJ, funcoes))
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
                 {
                     objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, "Disponibilização de Dados de Clientes BI.", String.Empty, String.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", String.Empty);
 
@@ -558,11 +558,11 @@ namespace WebApi.Services.DisponibilizacaoDados
 
             try
             {
-                clsConfiguracaoSistema funcoes = new clsConfiguracaoSistema();
-                funcoes.Carregar();
+                clsConfiguracaoSistema configSistema = new clsConfiguracaoSistema();
+                configSistema.Carregar();
                 #region validação cnpj e token
 
-                if (!Methods.ValidaTokenCNPJ(token, CNPJ, funcoes))
+                if (!Methods.ValidaTokenCNPJ(token, CNPJ, configSistema))
                 {
                     objLog.RegistroLogServico("aqRGggxrATGT9w1bqJ5GFat8H7CECZ//", cdEmpresa, "INTEGRACAO", 1, DateTime.Now, "Disponibilização de Dados de Estoque BI.", String.Empty, String.Empty, "Conjunto de informações – Código da empresa / Token / CNPJ inválidos", String.Empty);
 
