@@ -431,21 +431,21 @@ namespace WebApi.Services.DisponibilizacaoDados
                     // Unlike the other reports, this one returns a DataSet with five tables and
                     // takes no ds_pasta argument. The tables are 0 customers, 1 account
                     // executives, 2 addresses, 3 people per address and 4 phones per person.
-                    DataSet dtRelatorio = objRelatorios.RelatorioDisponibilizacaoDadosClientesBI(dadosRelatorio?.RazaoSocial ?? string.Empty, dadosRelatorio?.NomeFantasia ?? string.Empty, dadosRelatorio?.Cpf ?? string.Empty, dadosRelatorio?.Cnpj ?? string.Empty, dadosRelatorio?.DataCadastroDe, dadosRelatorio?.DataCadastroAte, dadosRelatorio?.TipoCliente ?? string.Empty, dadosRelatorio?.GrupoCliente ?? String.Empty, dadosRelatorio?.Pais ?? String.Empty, dadosRelatorio?.Ativo ?? null, dadosRelatorio?.CodigoCliente ?? null, dadosRelatorio?.ApuracaoFiscal ?? null, dadosRelatorio?.RegiaoCliente ?? null, dadosRelatorio?.PageNumber ?? int.MinValue, dadosRelatorio?.PageCount ?? int.MinValue);
+                    DataSet dsRelatorio = objRelatorios.RelatorioDisponibilizacaoDadosClientesBI(dadosRelatorio?.RazaoSocial ?? string.Empty, dadosRelatorio?.NomeFantasia ?? string.Empty, dadosRelatorio?.Cpf ?? string.Empty, dadosRelatorio?.Cnpj ?? string.Empty, dadosRelatorio?.DataCadastroDe, dadosRelatorio?.DataCadastroAte, dadosRelatorio?.TipoCliente ?? string.Empty, dadosRelatorio?.GrupoCliente ?? String.Empty, dadosRelatorio?.Pais ?? String.Empty, dadosRelatorio?.Ativo ?? null, dadosRelatorio?.CodigoCliente ?? null, dadosRelatorio?.ApuracaoFiscal ?? null, dadosRelatorio?.RegiaoCliente ?? null, dadosRelatorio?.PageNumber ?? int.MinValue, dadosRelatorio?.PageCount ?? int.MinValue);
                     // Only table 0 maps directly to the customer list. The nested lists are built
                     // from tables 1 to 4 below.
-                    List<DisponibilizaDadosRelatorioClientes> relatorio = Methods.DataTableToList<DisponibilizaDadosRelatorioClientes>(dtRelatorio.Tables[0], true);
+                    List<DisponibilizaDadosRelatorioClientes> relatorio = Methods.DataTableToList<DisponibilizaDadosRelatorioClientes>(dsRelatorio.Tables[0], true);
 
                     foreach (DisponibilizaDadosRelatorioClientes cliente in relatorio)
                     {
                         // Executives are attached by codigocliente. A customer with no matching
                         // rows keeps its Executivos list as it was.
-                        foreach (DataRow item in dtRelatorio.Tables[1].Select(String.Format("codigocliente = {0}", cliente.CodigoCliente)))
+                        foreach (DataRow item in dsRelatorio.Tables[1].Select(String.Format("codigocliente = {0}", cliente.CodigoCliente)))
                         {
                             ExecutivosContaRelatorio execRelatorio = new ExecutivosContaRelatorio();
                             // Column names are lowercased before mapping, so that properties are
                             // matched case-insensitively against the result columns.
-                            List<string> properties = dtRelatorio.Tables[1].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
+                            List<string> properties = dsRelatorio.Tables[1].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
                             cliente.Executivos.Add(Methods.DataRowToObject(execRelatorio, item, properties, true));
                         }
 
@@ -453,23 +453,23 @@ namespace WebApi.Services.DisponibilizacaoDados
                         // Addresses are matched by codigocliente, people by codigoendereco taken
                         // from each address row, and phones by codigopessoa taken from each person
                         // row. Each key value is put straight into a DataTable.Select filter.
-                        foreach (DataRow item in dtRelatorio.Tables[2].Select(String.Format("codigocliente = {0}", cliente.CodigoCliente)))
+                        foreach (DataRow item in dsRelatorio.Tables[2].Select(String.Format("codigocliente = {0}", cliente.CodigoCliente)))
                         {
                             EnderecosRelatorio endRelatorio = new EnderecosRelatorio();
-                            List<string> properties = dtRelatorio.Tables[2].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
+                            List<string> properties = dsRelatorio.Tables[2].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
                             List<PessoasRelatorio> pessoas = new List<PessoasRelatorio>();
                             // For example, an address row with codigoendereco 12 builds the filter
                             // "codigoendereco = 12", which collects every person row of that
                             // address.
-                            foreach (DataRow itemP in dtRelatorio.Tables[3].Select($"codigoendereco = {item["codigoendereco"].ToString()}"))
+                            foreach (DataRow itemP in dsRelatorio.Tables[3].Select($"codigoendereco = {item["codigoendereco"].ToString()}"))
                             {
                                 PessoasRelatorio pessoaRelatorio = new PessoasRelatorio();
-                                List<string> propPessoa = dtRelatorio.Tables[3].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
+                                List<string> propPessoa = dsRelatorio.Tables[3].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
                                 List<TelefonesRelatorio> telefones = new List<TelefonesRelatorio>();
-                                foreach (DataRow itemT in dtRelatorio.Tables[4].Select($"codigopessoa = {itemP["codigopessoa"].ToString()}"))
+                                foreach (DataRow itemT in dsRelatorio.Tables[4].Select($"codigopessoa = {itemP["codigopessoa"].ToString()}"))
                                 {
                                     TelefonesRelatorio teleRelatorio = new TelefonesRelatorio();
-                                    List<string> propTel = dtRelatorio.Tables[4].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
+                                    List<string> propTel = dsRelatorio.Tables[4].Columns.Cast<DataColumn>().Select(column => column.ColumnName.ToLower()).ToList();
                                     telefones.Add(Methods.DataRowToObject(teleRelatorio, itemT, propTel, true));
                                 }
                                 pessoas.Add(Methods.DataRowToObject(pessoaRelatorio, itemP, propPessoa, true));
