@@ -317,7 +317,7 @@ namespace WebApi.Services.MontagemCarga
 
                 if (dtb.Rows.Count > 0)
                 {
-                    List<PedidoMontagemCargaModel> listaPedidos = (Methods.DataTableToList<PedidoMontagemCargaModel>(dtb, true)).ToList();
+                    List<PedidoMontagemCargaModel> listaPedidos = Methods.DataTableToList<PedidoMontagemCargaModel>(dtb, true);
 
                     PreencherPedidos(ref listaPedidos);
 
