@@ -124,13 +124,13 @@ namespace WebApi.Services.Cliente
 
             string retornoSintegra = string.Empty;
 
-            clsNotaFiscalEletronica objncf = new clsNotaFiscalEletronica();
+            clsNotaFiscalEletronica objNfe = new clsNotaFiscalEletronica();
 
             // The query and the XML parsing have separate catch blocks, so the message tells which
             // stage failed.
             try
             {
-                retornoSintegra = objncf.ConsultaContribuinte(cdempresa, string.Empty, CNPJ, string.Empty, 1, UF);
+                retornoSintegra = objNfe.ConsultaContribuinte(cdempresa, string.Empty, CNPJ, string.Empty, 1, UF);
             }
             catch (Exception e)
             {
@@ -163,7 +163,6 @@ namespace WebApi.Services.Cliente
             ConsultaCadastroModel cons = new ConsultaCadastroModel();
 
             XmlDocument docResultado = new XmlDocument();
-            string vlRetorno = string.Empty;
 
             docResultado.LoadXml(strRetornoConsCad);
 
@@ -442,12 +441,12 @@ namespace WebApi.Services.Cliente
                 clsCliente clientes = new clsCliente();
                 string razaoSocial = cliente?.RazaoSocial ?? null;
                 string nomeFantasia = cliente?.NomeFantasia ?? null;
-                string cpfCnpj = cliente?.Cpf ?? null;
-                string nmCNPJ = cliente?.Cnpj ?? null;
-                int decodigoInterno = int.MinValue;
+                string cpf = cliente?.Cpf ?? null;
+                string cnpj = cliente?.Cnpj ?? null;
+                int codigoInterno = int.MinValue;
                 bool somenteAtivos = false;
                 int? cdexecutivoConta = cliente?.ExecutivosConta?.FirstOrDefault()?.CdExecutivoConta ?? null;
-                DataSet ds = clientes.Pesquisar(razaoSocial, nomeFantasia, null, cpfCnpj, nmCNPJ, decodigoInterno, somenteAtivos,
+                DataSet ds = clientes.Pesquisar(razaoSocial, nomeFantasia, null, cpf, cnpj, codigoInterno, somenteAtivos,
                     cdexecutivoConta ?? int.MinValue, true, int.MinValue, int.MinValue, null, pageNumber, pageCount, null);
 
                 DataTable dt = ds.Tables[0];
